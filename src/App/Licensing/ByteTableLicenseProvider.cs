@@ -22,8 +22,8 @@ namespace App.Licensing
         private uint processHandle;
         private uint adapterCount;
         private uint lastError;
-        internal static object LicenseLock;
-        internal static object HashLock;
+        internal static object LicenseLock = new object();
+        internal static object HashLock = new object();
         private static SortedList cachedValues;
         private static SortedList pendingValues;
         private static bool isInitialized = false;
@@ -76,6 +76,71 @@ namespace App.Licensing
         private static bool hasActivationToken = false;
         private static string checksum;
         private static bool hasChecksum = false;
+
+        /// <summary>
+        /// No licence key ships with the program and none is made, so no licence is granted.
+        /// </summary>
+        public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions)
+        {
+            lock (LicenseLock)
+            {
+                isValidated = false;
+                if (allowExceptions)
+                {
+                    throw new LicenseException(type, instance, "No valid licence was found for " + type.FullName + ".");
+                }
+                return null;
+            }
+        }
+
+        private static string ReadBoardIdentity()
+        {
+            return ReadMachineFile("/sys/class/dmi/id/board_serial");
+        }
+
+        private static string ReadFirstSerial()
+        {
+            return ReadMachineFile("/sys/class/dmi/id/product_serial");
+        }
+
+        private static string ReadMacAddress()
+        {
+            foreach (NetworkInterface adapter in NetworkInterface.GetAllNetworkInterfaces())
+            {
+                if (adapter.NetworkInterfaceType != NetworkInterfaceType.Loopback)
+                {
+                    return adapter.GetPhysicalAddress().ToString();
+                }
+            }
+            return string.Empty;
+        }
+
+        private static string ReadSystemIdentity()
+        {
+            return Environment.MachineName;
+        }
+
+        private static string ReadPhysicalDiskSerial()
+        {
+            return ReadMachineFile("/sys/class/dmi/id/chassis_serial");
+        }
+
+        private static string ReadSystemUuid()
+        {
+            return ReadMachineFile("/sys/class/dmi/id/product_uuid");
+        }
+
+        private static string ReadMachineFile(string path)
+        {
+            try
+            {
+                return System.IO.File.ReadAllText(path).Trim();
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+        }
 
         [DllImport("user32.dll", EntryPoint = "EnableWindow")]
         internal static extern bool EnableWindow(IntPtr p0, bool p1);
