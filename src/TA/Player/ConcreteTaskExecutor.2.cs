@@ -98,7 +98,7 @@ namespace TA.Player
             anyFileSummary = new StringBuilder();
             if (IsRunSuite)
             {
-                anyFileSummary.Append(Properties.GlobalResources.RunsuiteName);
+                anyFileSummary.Append(Properties.GlobalResources.RunSuiteName);
             }
             else
             {

@@ -10,6 +10,7 @@ using System.Threading;
 using System.ComponentModel;
 using App.Licensing;
 using Payload.Core;
+using TA.Player.Properties;
 
 namespace TA.Player
 {
