@@ -1,5 +1,4 @@
 using Automation;
-using Automation.ExceptionTypes;
 using Automation.ObjectAccessibility;
 using Automation.ObjectModel;
 
@@ -9,12 +8,8 @@ using System.Windows.Automation;
 
 using mshtml;
 using IAccessible = Accessibility.IAccessible;
-using MindFusion.Diagramming.WinForms;
 using System.Xml;
 using System.Xml.Serialization;
-using MindFusion.Diagramming;
-using SHDocVw;
-using TA.AATMSIntegration;
 using Cybele.TNBridge;
 
 namespace TA.SMARTRecording

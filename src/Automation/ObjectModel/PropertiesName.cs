@@ -1,0 +1,10 @@
+namespace Automation.ObjectModel
+{
+    /// <summary>
+    /// Property names of web objects.
+    /// </summary>
+    public enum PropertiesName
+    {
+        HtmlTag
+    }
+}

@@ -1,0 +1,14 @@
+namespace TA.Primer.MWC
+{
+    /// <summary>
+    /// Player for tree-view controls. The program holds none of its actions, so every action
+    /// answers that the command is not available.
+    /// </summary>
+    public class TreeView : MWCAAPlayer
+    {
+        public override string PlayAction(bool IsPerformAction)
+        {
+            return global::TA.Player.Properties.GlobalResources.CmdNotAvailableInCurrProduct;
+        }
+    }
+}
