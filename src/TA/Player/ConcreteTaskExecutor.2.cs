@@ -31,7 +31,7 @@ namespace TA.Player
             if (Routines.LicenseType == LicenseTypes.FreeStarter)
             {
                 // Starter mode logs should be written to different file 
-                if (Routines.PlayerType == PlayerTypes.TaskAgent)
+                if (Routines.PlayerType == Routines.PlayerTypes.TaskAgent)
                 {
                     bool isApplicationPathAlreadyExist = false;
                     isApplicationPathAlreadyExist = fileFullPath.Contains(ApplicationPath);
@@ -753,13 +753,13 @@ namespace TA.Player
                 }
 
                 // The agent player does not free the word capture resource here.
-                if (Routines.PlayerType != PlayerTypes.TaskAgent)
+                if (Routines.PlayerType != Routines.PlayerTypes.TaskAgent)
                 {
                     AppIntegration_GetWord.FreeGetWord();
                 }
 
                 // Runs from psh or pus sources are kept out of the recently used list.
-                if (Routines.PlayerType == PlayerTypes.TaskAgent && TaskSource != CommonMethods.PlayerSource.psh.ToString() &&
+                if (Routines.PlayerType == Routines.PlayerTypes.TaskAgent && TaskSource != CommonMethods.PlayerSource.psh.ToString() &&
                     TaskSource != CommonMethods.PlayerSource.pus.ToString())
                 {
 					UserConfiguration.AddEntryInFixedList(ProductComponents.MTE, Properties.GlobalResources.MRUSectionName, int.Parse(Properties.GlobalResources.MRUMaxFiles), Automation.Common.Routines.ConvertToRelativePath(MyTask.FilePath));
@@ -778,14 +778,14 @@ namespace TA.Player
                 MyTask = IsWorkFlow ? new Task(TaskFilePath, string.Empty, TaskTypes.WorkFlow, TaskOpenModes.UIandCommands) : new Task(TaskFilePath, string.Empty, TaskTypes.Process, TaskOpenModes.UIandCommands);
 
 
-                if (IsPropertyPlayAndUpdate && (Routines.PlayerType == PlayerTypes.TaskAgent))
+                if (IsPropertyPlayAndUpdate && (Routines.PlayerType == Routines.PlayerTypes.TaskAgent))
                 {
                     SetTaskStatus();
                     PropertiesAfterTaskPlay(TaskFilePath);
                 }
 
                 // Write to Task Exe report
-                if (Routines.PlayerType != PlayerTypes.TaskAgent)
+                if (Routines.PlayerType != Routines.PlayerTypes.TaskAgent)
                 {
                     try
                     {

@@ -9,7 +9,7 @@ using System.Text;
 using System.Drawing;
 using Automation.ObjectModel;
 using Automation.Core.TaskModel.WindowModel;
-using Automation.Common.Routines;
+using BrowserType = Automation.Common.Routines.BrowserType;
 using TA.PlayerControls;
 using System.Runtime.InteropServices;
 

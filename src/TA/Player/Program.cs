@@ -205,7 +205,7 @@ namespace TA.Player
                 if (Automation.Common.Configuration.ProductConfiguration.GetValue(Automation.Common.Configuration.ProductComponents.RuntimeConfigFile, PayloadLoader.LoadConfigString(285008), AAOptionEnums.Autologin.ToString(), PayloadLoader.LoadConfigString(285046)) != PayloadLoader.LoadConfigString(285052))
                 {
                         CheckMachineStatus _objMcStatus = new CheckMachineStatus();
-                        Automation.PlayerCommon.CommonMethods _objComMethod = new Automation.PlayerCommon.CommonMethods();
+                        CommonMethods _objComMethod = new CommonMethods();
                         if (_objMcStatus.CheckAutoLogin())
                         {
                             // Add autologin options in ini file and thruogh command line parameter that set AA path id Studio installed path

@@ -1,0 +1,10 @@
+namespace Automation.Common
+{
+    /// <summary>
+    /// Option names of the run-time settings.
+    /// </summary>
+    public enum AAOptionEnums
+    {
+        Autologin
+    }
+}
