@@ -5,6 +5,7 @@ using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
 using Automation.Core.Shared.Enums;
+using Automation.ObjectModel;
 
 namespace Automation.Common
 {
@@ -41,9 +42,13 @@ namespace Automation.Common
         public enum BrowserType
         {
             None = 0,
+            [StringValue("Internet Explorer")]
             Internet_Explorer = 1,
+            [StringValue("Mozilla Firefox")]
             Mozilla_Firefox = 2,
+            [StringValue("Mozilla Firefox")]
             Firefox = Mozilla_Firefox,
+            [StringValue("Google Chrome")]
             Chrome = 3,
             Native = 4
         }

@@ -502,6 +502,50 @@ namespace TA.Player
         }
 
         /// <summary>
+        /// An image of a region of a window (x, y from its top left corner), taken from the screen
+        /// or from the window's own drawing; null, with the reason in message, when the window or
+        /// the region is empty.
+        /// </summary>
+        public static Bitmap GetImageFromHandler(IntPtr hWnd, int x, int y, int width, int height, out string message, bool fromScreen)
+        {
+            message = string.Empty;
+            Rectangle window = NativeMethods.GetWindowRectangle(hWnd);
+            if (window.IsEmpty || width <= 0 || height <= 0)
+            {
+                message = "The window or the region to capture is empty.";
+                return null;
+            }
+            Bitmap image = new Bitmap(width, height);
+            using (Graphics graphics = Graphics.FromImage(image))
+            {
+                if (fromScreen)
+                {
+                    graphics.CopyFromScreen(window.Left + x, window.Top + y, 0, 0, new Size(width, height));
+                }
+                else
+                {
+                    using (Bitmap whole = new Bitmap(window.Width, window.Height))
+                    {
+                        using (Graphics wholeGraphics = Graphics.FromImage(whole))
+                        {
+                            IntPtr hdc = wholeGraphics.GetHdc();
+                            try
+                            {
+                                NativeMethods.PrintWindow(hWnd, hdc, 0);
+                            }
+                            finally
+                            {
+                                wholeGraphics.ReleaseHdc(hdc);
+                            }
+                        }
+                        graphics.DrawImage(whole, new Rectangle(0, 0, width, height), new Rectangle(x, y, width, height), GraphicsUnit.Pixel);
+                    }
+                }
+            }
+            return image;
+        }
+
+        /// <summary>
         /// Makes the windows of a stealth play visible again and forgets them.
         /// </summary>
         public static void SetVisibleTransparentWindow(ref List<IntPtr> handles)
