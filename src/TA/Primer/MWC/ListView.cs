@@ -2,13 +2,13 @@ namespace TA.Primer.MWC
 {
     /// <summary>
     /// Player for list-view controls. The program holds none of its actions, so every action
-    /// answers that the command is not available.
+    /// answers the command-not-available message, naming the action and this player.
     /// </summary>
     public class ListView : MWCAAPlayer
     {
         public override string PlayAction(bool IsPerformAction)
         {
-            return global::TA.Player.Properties.GlobalResources.CmdNotAvailableInCurrProduct;
+            return string.Format(global::TA.Player.Properties.GlobalResources.CmdNotAvailableInCurrProduct, Action, GetType().Name);
         }
     }
 }
