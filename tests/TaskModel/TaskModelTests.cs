@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using Automation.Common;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.CommandModel;
 using Automation.Core.TaskModel.WindowModel;
@@ -147,6 +148,28 @@ namespace TA.Player.Tests.TaskModel
             Task right = new Task(path, "secret", TaskTypes.APPMAP, TaskOpenModes.READWRITE);
             Assert.Equal(string.Empty, right.LastErrorMessage);
             Assert.Single(right.Commands);
+        }
+    
+        [Fact]
+        public void ThePropertyStoreKeepsEachAttributeOfEachEntry()
+        {
+            Routines.CustomApplicationPath = folder;
+            try
+            {
+                Property script = Property.LoadEntry(@"Scripts\a.vbs", false);
+                script.UpdateSingleAttribute(@"Scripts\a.vbs", Property.Attributes.LastRunTime, "12/13/2026 14:00:00");
+                script.UpdateSingleAttribute(@"Scripts\a.vbs", Property.Attributes.Status, "Failed");
+                script.UpdateSingleAttribute(@"Tasks\b.exe", Property.Attributes.Status, "Succeeded");
+
+                Property read = Property.LoadEntry(@"Scripts\a.vbs", false);
+                Assert.Equal("12/13/2026 14:00:00", read.LastRunTime);
+                Assert.Equal("Failed", read.Status);
+                Assert.Equal("Succeeded", Property.LoadEntry(@"Tasks\b.exe", true).Status);
+            }
+            finally
+            {
+                Routines.CustomApplicationPath = null;
+            }
         }
     }
 }
