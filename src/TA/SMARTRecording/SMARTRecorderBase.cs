@@ -239,12 +239,12 @@ namespace TA.SMARTRecording
         /// <summary>
         /// Property get/set the AAObject set in AAObjectNode class
         /// </summary>
-        private Automation.ObjectAccessibility.AASMARTObjects mAASmartObject;
+        private AASMARTObjects mAASmartObject;
 
         /// <summary>
         /// Property get/set the AAObject set in AAObjectNode class
         /// </summary>
-        private Automation.ObjectAccessibility.AASMARTObjects mAASmartObjectOrg;
+        private AASMARTObjects mAASmartObjectOrg;
 
         /// <summary>
         /// Bitmap of Object captured
@@ -403,7 +403,7 @@ namespace TA.SMARTRecording
                 // pass-through properties such as SelectedAction and MouseX stay usable instead of
                 // dereferencing null.
                 mAAObjNode = value;
-                mAASmartObject = new Automation.ObjectAccessibility.AASMARTObjects();
+                mAASmartObject = new AASMARTObjects();
                 mAASmartObjectOrg = new AASMARTObjects();
             }
         }
@@ -501,7 +501,7 @@ namespace TA.SMARTRecording
         /// <summary>
         /// Property get/set the AAObject set in AAObjectNode class
         /// </summary>
-        public Automation.ObjectAccessibility.AASMARTObjects AASmartObject
+        public AASMARTObjects AASmartObject
         {
             get { return mAASmartObject; }
             set { mAASmartObject = value; }
@@ -510,7 +510,7 @@ namespace TA.SMARTRecording
         /// <summary>
         /// Property get/set the AAObject set in AAObjectNode class
         /// </summary>
-        public Automation.ObjectAccessibility.AASMARTObjects AASmartObjectOrg
+        public AASMARTObjects AASmartObjectOrg
         {
             get { return mAASmartObjectOrg; }
             set { mAASmartObjectOrg = value; }

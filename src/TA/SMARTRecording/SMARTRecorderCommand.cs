@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Automation.Core.DataModel;
 using System.Collections.Generic;
 
 using Automation.Common;

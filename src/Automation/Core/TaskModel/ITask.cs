@@ -1,3 +1,4 @@
+using Automation.Core.CommonFiles.Avatar;
 using Automation.Core.TaskModel.WindowModel;
 
 namespace Automation.Core.TaskModel
@@ -10,5 +11,7 @@ namespace Automation.Core.TaskModel
         TaskProperties Properties { get; }
 
         WindowCollection Windows { get; }
+
+        AvatarFile LocalAvatar { get; }
     }
 }

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Xml.Serialization;
 using Automation.Common;
+using Automation.Core.CommonFiles.Avatar;
 using Automation.Core.TaskModel.CommandModel;
 using Automation.Core.TaskModel.VariableModel;
 using Automation.Core.TaskModel.WindowModel;
@@ -92,6 +93,12 @@ namespace Automation.Core.TaskModel
         public WindowCollection Windows { get; private set; }
 
         public TaskProperties Properties { get; private set; }
+
+        /// <summary>
+        /// The task's own avatar store, which SMART steps can name objects from. Task files hold
+        /// none, so it is null.
+        /// </summary>
+        public AvatarFile LocalAvatar { get; private set; }
 
         /// <summary>
         /// Whether the task has a password; the task's one password protects all of it.

@@ -67,7 +67,7 @@ namespace Automation.Core.TaskModel.CommandModel
             return new Bitmap(new MemoryStream(Convert.FromBase64String(value)));
         }
 
-        public void SetParameter(string name, object value)
+        public string SetParameter(string name, object value)
         {
             string text;
             Image image = value as Image;
@@ -91,6 +91,7 @@ namespace Automation.Core.TaskModel.CommandModel
             {
                 parameter.Value = text;
             }
+            return string.Empty;
         }
 
         public void InitializeParameters()

@@ -36,8 +36,9 @@ namespace Automation.Core.TaskModel.CommandModel
 
         /// <summary>
         /// Sets the named parameter, adding it when the command has none by that name.
+        /// Gives an error message when it cannot be set, otherwise an empty string.
         /// </summary>
-        void SetParameter(string name, object value);
+        string SetParameter(string name, object value);
 
         /// <summary>
         /// Removes every parameter, so the command starts again from none.
