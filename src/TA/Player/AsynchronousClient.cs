@@ -173,7 +173,7 @@ namespace TA.Player
 			if (bytesRead > 0 )
 			{
 				// There might be more data, so store the data received so far.
-				state.sb.Append(Encoding.ASCII.GetString(state.buffer,0,bytesRead));
+				state.TextBuilder.Append(Encoding.ASCII.GetString(state.buffer,0,bytesRead));
 
 				// Get the rest of the data.
 				client.BeginReceive(state.buffer,0,256,0, new AsyncCallback(ReceiveCallback), state );
@@ -181,9 +181,9 @@ namespace TA.Player
 			else
 			{
 				// All the data has arrived; put it in response.
-				if (state.sb.Length > 1)
+				if (state.TextBuilder.Length > 1)
 				{
-					response = state.sb.ToString();
+					response = state.TextBuilder.ToString();
 				}
 				// Signal that all bytes have been received.
 				receiveDone.Set();				

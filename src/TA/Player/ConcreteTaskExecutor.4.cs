@@ -21,7 +21,6 @@ using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using SHDocVw;
 using Cybele.TNBridge;
-using TA.Player.Server;
 using Automation.Core.Services.DeviceCommunication.Cisco;
 using TA.PlayerControls;
 using Cybele.TNBridge.RDP;
@@ -47,6 +46,7 @@ using System.Web.Services.Protocols;
 using System.Management;
 using Payload.Core;
 using Scripting;
+using PlayModel;
 namespace TA.Player {
 	public partial class ConcreteTaskExecutor : TaskExecutor {
 		private static Dictionary<string, int> checkPointGroupCodes;
@@ -130,8 +130,8 @@ namespace TA.Player {
 									lastPassedIndex = this.currentCmdIndex;
 								}
 								for (int j = 0; j <= lastPassedIndex; j++) {
-									if (this.checkPointResults[j] != 'P') {
-										this.SetStatusChar(ref this.checkPointResults, 'P', j);
+									if (this.ecrsCPREgq[j] != 'P') {
+										this.checkToggles(ref this.ecrsCPREgq, 'P', j);
 										// lastMarkIndex grows once for each mark newly set to 'P',
 										// so it stays the index of the last passed mark. Marks
 										// that are already 'P' are not counted twice.
@@ -143,12 +143,12 @@ namespace TA.Player {
 						bool isExecuted = false;
 						// Per-step outputs are cleared before each command so that text from the
 						// previous step does not leak into this step's log entry.
-						base.CheckPointErrorText = string.Empty;
-						base.Warning = string.Empty;
+						this.CheckPointErrorText = string.Empty;
+						this.Warning = string.Empty;
 						this.SMARTTip = string.Empty;
-						base.HelpIndex = -1;
+						this.HelpIndex = -1;
 						if (!base.MyTask.Commands[commandIndex].IsDisabled) {
-							base.CmdLineNo = commandIndex;
+							this.CmdLineNo = commandIndex;
 							// Commands in this group, and commands with an empty group, are not
 							// played. They still reach UpdateTestLogForCommand below.
 							if (group != PayloadLoader.LoadConfigString(38684) && !string.IsNullOrEmpty(group)) {
@@ -173,7 +173,7 @@ namespace TA.Player {
 									// A non-empty errorText after this call means the command
 									// could not be built. Play then stops at once, with no error
 									// handler tried.
-									playCommand = this.CreatePlayCommand(ref playCommand, ref command, ref errorText);
+									playCommand = this.ResolveCommand(ref playCommand, ref command, ref errorText);
 									if (base.IsPropertyPlayAndUpdate) {
 										this.testLogReport.CmdStartTime = this.GetTimestampText();
 									}
@@ -216,7 +216,7 @@ namespace TA.Player {
 										// the current index and that mark passed ('P'); otherwise
 										// shouldPlay stays false and the step is skipped.
 										if (this.currentCmdIndex > -1) {
-											if (this.currentCmdIndex == this.lastMarkIndex && this.checkPointResults[this.currentCmdIndex].CompareTo('P') == 0) {
+											if (this.currentCmdIndex == this.lastMarkIndex && this.ecrsCPREgq[this.currentCmdIndex].CompareTo('P') == 0) {
 												shouldPlay = true;
 											} else {
 												shouldPlay = false;
@@ -280,7 +280,7 @@ namespace TA.Player {
 													// currentCmdIndex and commandIndex by reference. The
 													// index checks below read the values it leaves
 													// behind.
-													errorText = this.PlayCheckPoint(ref this.lastMarkIndex, ref this.currentCmdIndex, ref this.checkPointResults, ref playCommand, ref commandIndex);
+													errorText = this.PlayCheckPoint(ref this.lastMarkIndex, ref this.currentCmdIndex, ref this.ecrsCPREgq, ref playCommand, ref commandIndex);
 													if (base.MyTask.Commands[commandIndex].GetParameter(PayloadLoader.LoadConfigString(39030)) != null && base.IsPropertyPlayAndUpdate) {
 														if (base.MyTask.Commands[commandIndex].Group.Contains(PayloadLoader.LoadConfigString(39046))) {
 															this.testLogReport.RecordedImageName = base.MyTask.Commands[commandIndex].GetParameter(PayloadLoader.LoadConfigString(39072)).ToString();
@@ -294,7 +294,7 @@ namespace TA.Player {
 															// sits directly after the last passed mark. Example:
 															// lastMarkIndex 2 with mark 2 = 'P' needs
 															// currentCmdIndex 3.
-															if (this.currentCmdIndex - 1 == this.lastMarkIndex && this.checkPointResults[this.lastMarkIndex].CompareTo('P') == 0) {
+															if (this.currentCmdIndex - 1 == this.lastMarkIndex && this.ecrsCPREgq[this.lastMarkIndex].CompareTo('P') == 0) {
 																isExecuted = true;
 															}
 														} else if (this.currentCmdIndex == 0) {
@@ -305,7 +305,7 @@ namespace TA.Player {
 														// allows the steps guarded by it to play.
 														if (((PlayCommandAdapter)playCommand).IsCheckPointPassed()) {
 															this.lastMarkIndex++;
-															this.SetStatusChar(ref this.checkPointResults, 'P', this.lastMarkIndex);
+															this.checkToggles(ref this.ecrsCPREgq, 'P', this.lastMarkIndex);
 														}
 													} else if (base.ErrorCnt > 0 && base.StackErrorHandling != null && base.StackErrorHandling.Count > 0) {
 														this.lastMarkIndex--;
@@ -333,7 +333,7 @@ namespace TA.Player {
 												case 7:
 												case 8:
 												case 9:
-													errorText = this.PlayContentCheckPoint(ref this.lastMarkIndex, ref this.currentCmdIndex, ref this.checkPointResults, ref playCommand, ref commandIndex);
+													errorText = this.PlayContentCheckPoint(ref this.lastMarkIndex, ref this.currentCmdIndex, ref this.ecrsCPREgq, ref playCommand, ref commandIndex);
 													if (base.MyTask.Commands[commandIndex].GetParameter(PayloadLoader.LoadConfigString(39126)) != null && base.IsPropertyPlayAndUpdate) {
 														if (base.MyTask.Commands[commandIndex].Group.Contains(PayloadLoader.LoadConfigString(39142))) {
 															this.testLogReport.RecordedImageName = base.MyTask.Commands[commandIndex].GetParameter(PayloadLoader.LoadConfigString(39168)).ToString();
@@ -356,12 +356,12 @@ namespace TA.Player {
 															this.ReportError(errorText, lineNumberText);
 														}
 													} else if (this.currentCmdIndex - this.lastMarkIndex == 1) {
-														char status = this.checkPointResults[this.currentCmdIndex];
+														char status = this.ecrsCPREgq[this.currentCmdIndex];
 														if (status.CompareTo('F') == 0) {
 															isExecuted = true;
 															if (((PlayCommandAdapter)playCommand).IsCheckPointPassed()) {
 																this.lastMarkIndex++;
-																this.SetStatusChar(ref this.checkPointResults, 'P', this.lastMarkIndex);
+																this.checkToggles(ref this.ecrsCPREgq, 'P', this.lastMarkIndex);
 															}
 														}
 													}
@@ -717,7 +717,7 @@ namespace TA.Player {
 								}
 							}
 						} else {
-							base.CmdLineNo = commandIndex;
+							this.CmdLineNo = commandIndex;
 						}
 						// Steps without an error are logged here. Steps in this group are logged
 						// even when they fail. Failures in other groups are logged on the stop
@@ -745,7 +745,7 @@ namespace TA.Player {
 								this.UpdateDebugClient(-1, true);
 							}
 							if (base.IsFromRunSuite && base.IsStopHotKeyFired) {
-								base.MyParent.runSuiteObject.DisplayAbortForm = true;
+								this.MyParent.runSuiteObject.DisplayAbortForm = true;
 							}
 							break;
 						}
@@ -855,8 +855,8 @@ namespace TA.Player {
 				this.GObjPool = new GenericObjectPool();
 			}
 			if (base.IsPropertyPlayAndUpdate) {
-				this.testLogReport.CpFailed = base.TotalFailCheckPoint.ToString();
-				this.testLogReport.CpPassed = base.TotalPassCheckPoint.ToString();
+				this.testLogReport.CpFailed = this.TotalFailCheckPoint.ToString();
+				this.testLogReport.CpPassed = this.TotalPassCheckPoint.ToString();
 				// Deciding the result: a run with no task error and no stop still counts as failed
 				// when a similar-window mismatch was recorded.
 				if (string.IsNullOrEmpty(base.TaskErrorText) && !base.IsStopHotKeyFired) {
@@ -939,12 +939,12 @@ namespace TA.Player {
 				}
 				// The error flags are reset only for a top-level run, so a parent run can still
 				// read them after a child task finishes.
-				if (base.MyParent == null) {
+				if (this.MyParent == null) {
 					base.IsTaskStatusInErrHandling = false;
 					base.IsErrorOcurred = false;
 				}
 				this.testLogReport.TestSource = base.TaskSourceString;
-				this.testLogReport.TotalWarning = base.TotalWarning.ToString();
+				this.testLogReport.TotalWarning = this.TotalWarning.ToString();
 				this.testLogReport.PlayBrowserType = this.GetPlayBrowserType(this.PlayBrowserType);
 				this.testLogReport.SetTestLogProperties();
 				this.testLogReport.SaveTestLogData(base.ApplicationPath, base.TaskFilePath, this.lastErrorLine, this.checkPointNote);

@@ -24,6 +24,7 @@ using TA.Player.Properties;
 using TA.Player.Runtime;
 using TA.Player.Workflow;
 using BrowserType = Automation.Common.Routines.BrowserType;
+using PlayModel;
 
 namespace TA.Player
 {

@@ -18,6 +18,7 @@ using System.CodeDom.Compiler;
 using System.Security.Cryptography;
 using Microsoft.Office.Interop.Excel;
 using System.Security.Principal;
+using PlayModel;
 
 namespace TA.Player
 {

@@ -76,7 +76,7 @@ namespace TA.Player
                     // Each If goes one level deeper and starts that level as 'F'. EndIf undoes
                     // this with the decrement of currentCmdIndex, so If and EndIf must stay
                     // paired.
-                    SetBlockStatus(ref ecrsCPREgq, 'F', currentCmdIndex); break;
+                    checkToggles(ref ecrsCPREgq, 'F', currentCmdIndex); break;
                 case Constants.SE_ElseCommand: o = new BranchEndCommand();
                     //check whether this is the If's else command or else if's else command.
                     if (lastMarkIndex != -1)
@@ -88,7 +88,7 @@ namespace TA.Player
                             // status is left as it is.
                             char cStatus = ecrsCPREgq[lastMarkIndex];
                             if (cStatus.CompareTo('P') == 0)
-                                SetBlockStatus(ref ecrsCPREgq, 'T', lastMarkIndex);
+                                checkToggles(ref ecrsCPREgq, 'T', lastMarkIndex);
                         }
                     }
 
@@ -106,7 +106,7 @@ namespace TA.Player
                                 // The mark moves one level deeper and that level becomes 'P', but
                                 // only when the next level is still 'F'.
                                 lastMarkIndex++;
-                                SetBlockStatus(ref ecrsCPREgq, 'P', lastMarkIndex);
+                                checkToggles(ref ecrsCPREgq, 'P', lastMarkIndex);
                             }
                         }
 
@@ -120,7 +120,7 @@ namespace TA.Player
                             if (cNextcIfStatus.CompareTo('F') == 0)
                             {
                                 lastMarkIndex++;
-                                SetBlockStatus(ref ecrsCPREgq, 'P', lastMarkIndex);
+                                checkToggles(ref ecrsCPREgq, 'P', lastMarkIndex);
                             }
                         }
                     }
@@ -148,7 +148,7 @@ namespace TA.Player
                     if (currentCmdIndex == lastMarkIndex)
                     {
 
-                        SetBlockStatus(ref ecrsCPREgq, 'F', currentCmdIndex);
+                        checkToggles(ref ecrsCPREgq, 'F', currentCmdIndex);
                         lastMarkIndex--;
                     }
                     currentCmdIndex--;
@@ -277,7 +277,7 @@ namespace TA.Player
                 case Constants.SE_PdfPage: o = new PdfPageCommand(); break;
                 case Constants.SE_MessageDialog: o = new MessageDialogCommand(); break;
                 case Constants.SE_Timer: o = new TimerCommand(); break;
-                case Constants.SE_Window: o = new WindowCommand(); break;
+                case Constants.SE_Window: o = new KeyCommands.WindowCommand(); break;
                 case Constants.SE_ProcessOrTaskStep: o = new ProcessCommand(); break;
                 case Constants.SE_TaskResult: o = new TaskReporting.TaskResultReporter(); break;
                 case Constants.SE_Variable: o = new VariablePlayCommand(); break;
@@ -376,7 +376,7 @@ namespace TA.Player
                     {
                         // With visual logging, the capture is saved through the player window, and
                         // the path it returns becomes the current snapshot path.
-                        playerWindow.SnapImageCapture(ApplicationPath, CmdLineNo, TaskFilePath, lastErrorLine, checkPointNote, img, out var imgPath);
+                        playerWindow.SaveSnapshot(ApplicationPath, CmdLineNo, TaskFilePath, lastErrorLine, checkPointNote, img, out var imgPath);
                         SnapPointImagePath = imgPath;
                         if (IsPropertyPlayAndUpdate)
                         {

@@ -124,15 +124,15 @@ namespace TA.Player
                             // Both counters rise together, so an ARRAYEND that finds them equal
                             // closes the latest array command.
                             currentCmdIndex++;
-                            UpdateIf(ref ecrsCPREgq, 'F', currentCmdIndex);
+                            checkToggles(ref ecrsCPREgq, 'F', currentCmdIndex);
                             lastMarkIndex++;
                             break;
                         case CommonConstants.ARRAYEND:
-                            // UpdateIf runs and lastMarkIndex drops only when the counters match.
+                            // checkToggles runs and lastMarkIndex drops only when the counters match.
                             // currentCmdIndex always drops.
                             if (currentCmdIndex == lastMarkIndex)
                             {
-                                UpdateIf(ref ecrsCPREgq, 'F', currentCmdIndex);
+                                checkToggles(ref ecrsCPREgq, 'F', currentCmdIndex);
                                 lastMarkIndex--;
                             }
                             currentCmdIndex--;

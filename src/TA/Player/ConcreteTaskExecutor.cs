@@ -19,6 +19,7 @@ using System.ServiceProcess;
 using Microsoft.Win32;
 using TA;
 using Scripting;
+using PlayModel;
 
 namespace TA.Player
 {

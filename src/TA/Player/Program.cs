@@ -23,7 +23,7 @@ namespace TA.Player
         [System.STAThread]
         static void Main(string[] a)
         {
-            LicenseManager.Validate(typeof(ByteTableLicenseProvider));
+            LicenseManager.Validate(typeof(Program));
             // Launch through this branch needs at least four arguments, because a[3] is read
             // below, even though the length check only guarantees three. a[1] must contain the
             // marker text; the comparison is case-insensitive because of ToLower.

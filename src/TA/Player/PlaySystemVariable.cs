@@ -1,0 +1,70 @@
+using System;
+using System.Collections.Generic;
+
+namespace TA.Player
+{
+    /// <summary>
+    /// The system variables of a run (error line and text, loop name, return value, ...) and the
+    /// run-wide switches read with them.
+    /// </summary>
+    public class PlaySystemVariable
+    {
+        private readonly Dictionary<string, string> values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+
+        public bool IsErrorFoundInSystemVar;
+        public string ErrorTextInSystemVar = string.Empty;
+        public bool DoPerfTest;
+        public bool RemoteDebug;
+        public bool HPQC_ReqdPluginEnabled;
+
+        /// <summary>
+        /// Sets a system variable.
+        /// </summary>
+        public void SetSystemVariable(string name, string value)
+        {
+            values[name] = value;
+        }
+
+        /// <summary>
+        /// True with the value when name is a system variable. A name asking for a data table's
+        /// row or column count gives that property's name as the value.
+        /// </summary>
+        public bool IfSystemVariableGetValue(string name, out string value)
+        {
+            if (values.TryGetValue(name, out value))
+            {
+                return true;
+            }
+            if (name.ToLower().Contains(Constants.CountryProperty))
+            {
+                value = Constants.CountryProperty;
+                return true;
+            }
+            if (name.ToLower().Contains(Constants.ColumnProperty))
+            {
+                value = Constants.ColumnProperty;
+                return true;
+            }
+            value = string.Empty;
+            return false;
+        }
+
+        public int GetTotalRowsFromDataTable(PlayVariable variable)
+        {
+            return variable.VarDataTable.VariableValue == null ? 0 : variable.VarDataTable.VariableValue.Rows.Count;
+        }
+
+        public int GetTotalColsFromDataTable(PlayVariable variable)
+        {
+            return variable.VarDataTable.VariableValue == null ? 0 : variable.VarDataTable.VariableValue.Columns.Count;
+        }
+
+        /// <summary>
+        /// The date in the given format.
+        /// </summary>
+        public string GetDateVariableAsPerFormat(string format, DateTime date)
+        {
+            return date.ToString(format);
+        }
+    }
+}

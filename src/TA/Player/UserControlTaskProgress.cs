@@ -1,0 +1,51 @@
+using System.Windows.Forms;
+
+namespace TA.Player
+{
+    /// <summary>
+    /// One task's line in the task manager's window: its name, status and the pause/resume and
+    /// stop buttons.
+    /// </summary>
+    public class UserControlTaskProgress : UserControl
+    {
+        public Button btnPauseResume;
+        public Button btnStop;
+        private Label lblStatus;
+        private string taskAction;
+
+        public UserControlTaskProgress()
+        {
+            lblStatus = new Label();
+            lblStatus.Dock = DockStyle.Fill;
+            btnPauseResume = new Button();
+            btnPauseResume.Text = "Pause";
+            btnPauseResume.Dock = DockStyle.Right;
+            btnStop = new Button();
+            btnStop.Text = "Stop";
+            btnStop.Dock = DockStyle.Right;
+            Controls.Add(lblStatus);
+            Controls.Add(btnPauseResume);
+            Controls.Add(btnStop);
+            Dock = DockStyle.Top;
+            Height = 30;
+        }
+
+        /// <summary>
+        /// The move the task manager has asked of the task, such as Suspending.
+        /// </summary>
+        public string TaskAction
+        {
+            get { return taskAction; }
+            set { taskAction = value; }
+        }
+
+        /// <summary>
+        /// The status shown beside the task's name.
+        /// </summary>
+        public string TaskStatus
+        {
+            get { return lblStatus.Text; }
+            set { lblStatus.Text = value; }
+        }
+    }
+}

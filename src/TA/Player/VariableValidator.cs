@@ -1,0 +1,25 @@
+using Automation.Core.TaskModel;
+
+namespace TA.Player
+{
+    /// <summary>
+    /// Checks the variable references of a task's steps.
+    /// </summary>
+    public class VariableValidator
+    {
+        private Task task;
+
+        public VariableValidator(Task task)
+        {
+            this.task = task;
+        }
+
+        /// <summary>
+        /// True when the text is one variable reference, such as $name$.
+        /// </summary>
+        public bool ValidateVariable(string text)
+        {
+            return text.Length > 2 && text.StartsWith(Constants.StartVariableChar.ToString()) && text.EndsWith(Constants.EndVariableChar.ToString());
+        }
+    }
+}

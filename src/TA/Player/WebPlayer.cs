@@ -1,0 +1,51 @@
+using System;
+using Automation.Common;
+using Automation.Core.TaskModel.CommandModel;
+using IEAutomation;
+using TA.EditorX.UI.WebAutomation.CommonFiles;
+
+namespace TA.Player
+{
+    /// <summary>
+    /// The web step: its recorded browser action (an AAHtmlControl serialized in the step's
+    /// event data) is played by the player of the browser the run plays in: Chrome, otherwise
+    /// Internet Explorer.
+    /// </summary>
+    public class WebPlayer : PlayCommand
+    {
+        private WebPlayerEventWatcher eventWatcher = new WebPlayerEventWatcher();
+        private int runTimeFormState;
+
+        public override string ReadAndPlayCommand(ICommand command)
+        {
+            try
+            {
+                AAHtmlControl control = (AAHtmlControl)new SerializeDeserialize().DeserializeHTMLObject(command.EventData);
+                IEPlayerCommand browserCommand = new IEPlayerCommand(eventWatcher);
+                browserCommand.TaskExecutor = CmdTask;
+                if (CmdTask.PlayBrowserType == (int)Routines.BrowserType.Chrome)
+                {
+                    browserCommand.Player = new ChromePlayer();
+                    browserCommand.Player.WebEventWatchOfIEPlayer = eventWatcher;
+                    browserCommand.Player.ObjPlayer = browserCommand.Player;
+                }
+                browserCommand.Player.CmdTask = CmdTask;
+                return browserCommand.PerformAction(control);
+            }
+            catch (Exception ex)
+            {
+                Log.Write(Log.Modules.Browser, Log.LogTypes.Error, "Error in web step", ex.Message, ex);
+                return ex.Message;
+            }
+        }
+
+        /// <summary>
+        /// Shows (1), hides (0) or marks inactive (3) the run-time window of the web steps; this
+        /// player keeps no such window, so only the state is kept.
+        /// </summary>
+        public void ShowHideRunTimeForm(int state)
+        {
+            runTimeFormState = state;
+        }
+    }
+}
