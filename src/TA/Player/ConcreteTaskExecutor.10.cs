@@ -188,7 +188,7 @@ namespace TA.Player
 
             foreach (KeyValuePair<string, string> pair in commandLineVariables)
             {
-                SetVariableValue(Constants.StartVariableChar + pair.Key + Constants.EndVariableChar, pair.Value);
+                SetVariableValue(Constants.StartVariableChar + pair.Key + Constants.StartVariableChar, pair.Value);
             }
             if (passedVariables != null)
             {

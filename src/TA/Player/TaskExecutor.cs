@@ -19,11 +19,6 @@ namespace TA.Player
     public delegate void Response(object sender);
 
     /// <summary>
-    /// Unregisters the stop and pause hotkeys on the thread that registered them.
-    /// </summary>
-    public delegate void ResetHotkeyHandler();
-
-    /// <summary>
     /// The state of one task run shared by the executor partials: what is played, how it is
     /// repeated, the flow-control flags and the results.
     /// </summary>

@@ -19,7 +19,7 @@ namespace TA.Player
         /// </summary>
         public bool ValidateVariable(string text)
         {
-            return text.Length > 2 && text.StartsWith(Constants.StartVariableChar.ToString()) && text.EndsWith(Constants.EndVariableChar.ToString());
+            return text.Length > 2 && text.StartsWith(Constants.StartVariableChar) && text.EndsWith(Constants.StartVariableChar);
         }
     }
 }

@@ -40,8 +40,8 @@ namespace TA.Player
         }
 
         /// <summary>
-        /// Shows (1), hides (0) or marks inactive (3) the run-time window of the web steps; this
-        /// player keeps no such window, so only the state is kept.
+        /// Sets the state of the web steps' run-time window; this player keeps no such window,
+        /// so only the state is kept.
         /// </summary>
         public void ShowHideRunTimeForm(int state)
         {
