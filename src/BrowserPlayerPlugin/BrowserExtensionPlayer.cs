@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using Automation.ObjectAccessibility;
 using Automation.ObjectModel;
 using AvatarRuns;
-using SHDocVw;
 using TA.EditorX.UI.WebAutomation.CommonFiles;
 using TA.Player;
 using TA.Player.PlayerUtilities;

@@ -34,7 +34,7 @@ namespace SystemInfoCommands
                 {
                     // The process name is resolved through the variable store and trimmed before
                     // the checks below.
-                    this.prName = TA.Player.CmdTask.FindVariableValue(Convert.ToString(cmd.GetParameter(Payload.Core.PayloadLoader.LoadConfigString(143004)))).Trim();
+                    this.prName = CmdTask.FindVariableValue(Convert.ToString(cmd.GetParameter(Payload.Core.PayloadLoader.LoadConfigString(143004)))).Trim();
 
                     if (!this.prName.ToLower().Contains(Payload.Core.PayloadLoader.LoadConfigString(143032)))
                     {
@@ -136,7 +136,7 @@ namespace SystemInfoCommands
                     // should be called between the two function calls
                     System.Threading.Thread.Sleep(250);
                     // The counter value is divided by 1024 and rounded to a whole number.
-                    TA.Player.CmdTask.SetVariableValue(varName, Math.Round((pc.NextValue() / 1024), 0).ToString());
+                    CmdTask.SetVariableValue(varName, Math.Round((pc.NextValue() / 1024), 0).ToString());
                 }
                 else
                 {
@@ -148,7 +148,7 @@ namespace SystemInfoCommands
                     if (pSV.IsErrorFoundInSystemVar)
                         strErrorText = pSV.ErrorTextInSystemVar;                        
                     else
-                    TA.Player.CmdTask.SetVariableValue(varName, Convert.ToString(strVal));
+                    CmdTask.SetVariableValue(varName, Convert.ToString(strVal));
                 }
             }
             catch (Exception exp)
@@ -171,7 +171,7 @@ namespace SystemInfoCommands
                 // to GetGuiResources.
                 IntPtr process = TA.Player.NativeMethods.OpenProcess(ProcessAllAccess, false, prId);
                 int iQueryResult = TA.Player.NativeMethods.GetGuiResources(process, 0);
-                TA.Player.CmdTask.SetVariableValue(varName, iQueryResult.ToString());
+                CmdTask.SetVariableValue(varName, iQueryResult.ToString());
             }
             catch (Exception exp)
             {
@@ -197,7 +197,7 @@ namespace SystemInfoCommands
                     // To generate correct value, Pecidtromce.NextValue() must be called twice, and Thread.Sleep(250)
                     // should be called between the two function calls
                     System.Threading.Thread.Sleep(250);
-                    TA.Player.CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
+                    CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
                 }
                 else
                 {
@@ -207,7 +207,7 @@ namespace SystemInfoCommands
                     // To generate correct value, Pecidtromce.NextValue() must be called twice, and Thread.Sleep(250)
                     // should be called between the two function calls
                     System.Threading.Thread.Sleep(250);
-                    TA.Player.CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
+                    CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
                 }
 
             }
@@ -238,7 +238,7 @@ namespace SystemInfoCommands
 
                 foreach (ManagementObject obj in processList)
                 {
-                    TA.Player.CmdTask.SetVariableValue(varName, obj[Payload.Core.PayloadLoader.LoadConfigString(144256)].ToString());                    
+                    CmdTask.SetVariableValue(varName, obj[Payload.Core.PayloadLoader.LoadConfigString(144256)].ToString());                    
                 }
             }
             catch (Exception exp)

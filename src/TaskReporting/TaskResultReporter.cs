@@ -1,13 +1,15 @@
+using Automation.Core.TaskModel.CommandModel;
 using TA.Player;
+using TA.Player.Properties;
 
 namespace TaskReporting
 {
     /// <summary>
-    /// Puts the text a capture step read into the task's variables.
+    /// Puts the text a capture step read into the task's variables. The task result step itself
+    /// is not available in this player.
     /// </summary>
-    public class TaskResultReporter
+    public class TaskResultReporter : PlayCommand
     {
-        private ConcreteTaskExecutor task;
         private string capturedText;
         private string titleVariable;
         private string textVariable;
@@ -23,7 +25,6 @@ namespace TaskReporting
         private string xSize;
         private string variableName;
 
-        public void SetTask(ConcreteTaskExecutor task) { this.task = task; }
         public void SetCapturedText(string text) { capturedText = text; }
         public void SetTitleVariable(string name) { titleVariable = name; }
         public void SetTextVariable(string name) { textVariable = name; }
@@ -39,6 +40,11 @@ namespace TaskReporting
         public void SetXSize(string text) { xSize = text; }
         public void SetVariableName(string name) { variableName = name; }
 
+        public override string ReadAndPlayCommand(ICommand command)
+        {
+            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
+        }
+
         /// <summary>
         /// Sets the text and output variables to the captured text, trimmed when asked.
         /// </summary>
@@ -47,11 +53,11 @@ namespace TaskReporting
             string value = trimResult ? capturedText.Trim() : capturedText;
             if (!string.IsNullOrEmpty(textVariable))
             {
-                task.SetVariableValue(textVariable, value);
+                CmdTask.SetVariableValue(textVariable, value);
             }
             if (!string.IsNullOrEmpty(outputVariable))
             {
-                task.SetVariableValue(outputVariable, value);
+                CmdTask.SetVariableValue(outputVariable, value);
             }
         }
 
@@ -61,8 +67,8 @@ namespace TaskReporting
         /// </summary>
         public string Execute()
         {
-            string value = notation ? task.FindVariableValue(variableName) + url : url;
-            task.SetVariableValue(variableName, value);
+            string value = notation ? CmdTask.FindVariableValue(variableName) + url : url;
+            CmdTask.SetVariableValue(variableName, value);
             return string.Empty;
         }
     }

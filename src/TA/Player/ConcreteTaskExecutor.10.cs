@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Automation.Common;
+using Automation.Core.Shared.Enums;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.CommandModel;
 using Automation.Core.TaskModel.VariableModel;
@@ -72,11 +73,17 @@ namespace TA.Player
         }
 
         /// <summary>
-        /// A command can be played when the product's certificate covers the command's product type.
+        /// A command can be played when it names no product type, or one the product's
+        /// certificate covers.
         /// </summary>
-        private bool IsCommandAvailable(CertificateTypes productType)
+        private bool IsCommandAvailable(string productType)
         {
-            return CheckCertType(productType);
+            CertificateTypes certificateType;
+            if (string.IsNullOrEmpty(productType))
+            {
+                return true;
+            }
+            return Enum.TryParse(productType, true, out certificateType) && CheckCertType(certificateType);
         }
 
         /// <summary>

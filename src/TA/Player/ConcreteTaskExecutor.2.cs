@@ -9,11 +9,9 @@ using Automation.Common.Configuration;
 using Automation.Core.Shared.Enums;
 using Automation.Core.TaskModel;
 using Automation.PlayerCommon;
-using TA.Main;
 using TA.Player;
 using Automation.Common.SystemLog;
 using FileCommands;
-using AAAvatarAccessibilityBridge;
 
 namespace TA.Player
 {

@@ -5,17 +5,12 @@ namespace TA.Player
     using Automation.Common;
     using Automation.Core;
     using Automation.PlayerCommon;
-    using MindFusion.Diagramming;
     using System;
     using System.Collections.Generic;
     using System.Data.SqlClient;
     using System.Drawing;
     using System.Threading;
     using System.Windows.Forms;
-    using TA.Player.AA;
-    using TA.Player.DataAccess;
-    using TA.Player.Forms;
-    using MainServiceReference;
 
     /// <summary>
     /// Responsible for executing the given test case.

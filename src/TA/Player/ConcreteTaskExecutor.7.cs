@@ -1,17 +1,11 @@
 using Automation.Common;
 using Automation.Common.ROI;
 using Automation.Core.TaskModel.CommandModel;
-using Automation.Core.TaskModel.Controls;
-using Automation.Core.Utility;
-using Automation.Attended.Model;
 using System;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using MindFusion.Diagramming;
-using TA.AttendedModeBlock.Utill;
 using Cybele.TNBridge;
-using TA.AttendedModeBlock;
 using PlayerCommands;
 using MouseWheel;
 using LogToFile;

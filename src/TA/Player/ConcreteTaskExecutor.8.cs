@@ -1,20 +1,12 @@
 using System.Collections.Generic;
 using Automation.Common;
 using Automation.Common.Configuration;
-using ekwldyDoaQjrg7gSUPk;
-using MindFusion;
-using MindFusion.Diagramming;
-using MindFusion.Diagramming.WinForms;
 
 using System;
 using System.Data;
 using System.Windows.Forms;
 using TA.Player.Properties;
-using TA.PlayerControls;
-using Automation.Common.Configuration.AppFramework;
 using System.IO;
-using ADODB;
-using AddressBarMatch;
 using Microsoft.Win32;
 
 namespace TA.Player

@@ -1,15 +1,9 @@
 using Automation.Common;
 using Automation.Core;
 using Automation.Core.TaskModel.CommandModel;
-using Automation.Core.TaskModel.TaskExecutionModel;
-using Automation.Core.MessageReader;
-using Automation.ObjectAccessibility.IAccessible2;
 using Automation.PlayerCommon;
-using Automation.PlayerCommon.LearnModel;
-using Automation.PlayerCommon.Updater;
 using Cybele.TNBridge;
 using Microsoft.Win32;
-using MindFusion.Diagramming;
 using System;
 using System.Collections.Generic;
 using System.IO.Compression;
@@ -19,9 +13,7 @@ using System.Web;
 using System.Windows.Forms;
 using TA.AATMSIntegration;
 using TA.Player.Properties;
-using TA.PlayerControls;
 using TA.Player.Workflow;
-using TA.Player.Controls.ExtendedTAToolBar;
 using PlayModel;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Xml.Serialization;
@@ -157,7 +149,7 @@ namespace TA.Player
         {
             // The enum name with underscores replaced gives "Command Stopped". The numeric code is
             // the enum value itself.
-            string status = ((SystemLog.RunStatus)(SystemLog.RunStatus.Command_Stopped)).ToString().Replace('_', ' ');
+            string status = ((Automation.Common.SystemLog.RunStatus)(Automation.Common.SystemLog.RunStatus.Command_Stopped)).ToString().Replace('_', ' ');
             SetValuesToWriteSysLog(MyTask.FilePath, string.Empty, status, Convert.ToInt32(Automation.Common.SystemLog.RunStatus.Command_Stopped));
         }
 

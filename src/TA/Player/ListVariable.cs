@@ -4,9 +4,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Automation.Common;
-using TA.PlayerControls;
 using Automation.ObjectModel;
-using epDuBAqHv8R83caEc2;
 
 namespace TA.Player
 {

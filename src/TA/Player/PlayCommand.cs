@@ -3,14 +3,12 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Windows.Forms;
 using Automation.Core.TaskModel.CommandModel;
-using Automation.Core.AbstractClasses;
 using Automation.PlayerCommon;
 using System.Text;
 using System.Drawing;
 using Automation.ObjectModel;
 using Automation.Core.TaskModel.WindowModel;
 using BrowserType = Automation.Common.Routines.BrowserType;
-using TA.PlayerControls;
 using System.Runtime.InteropServices;
 
 namespace TA.Player

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Management;
+using Automation.Common;
 
 namespace TA.Player
 {
@@ -57,6 +59,40 @@ namespace TA.Player
         public int GetTotalColsFromDataTable(PlayVariable variable)
         {
             return variable.VarDataTable.VariableValue == null ? 0 : variable.VarDataTable.VariableValue.Columns.Count;
+        }
+
+        /// <summary>
+        /// The machine's used memory in MB; on a failure IsErrorFoundInSystemVar is set with the
+        /// reason.
+        /// </summary>
+        public string GetUsedRam()
+        {
+            try
+            {
+                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT TotalVisibleMemorySize, FreePhysicalMemory FROM Win32_OperatingSystem"))
+                {
+                    foreach (ManagementObject system in searcher.Get())
+                    {
+                        ulong used = Convert.ToUInt64(system["TotalVisibleMemorySize"]) - Convert.ToUInt64(system["FreePhysicalMemory"]);
+                        return (used / 1024).ToString();
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                IsErrorFoundInSystemVar = true;
+                ErrorTextInSystemVar = ex.Message;
+            }
+            return string.Empty;
+        }
+
+        /// <summary>
+        /// The operating system's name and version.
+        /// </summary>
+        public void GetOSInfo(out string osName, out string version)
+        {
+            osName = Automation.PlayerCommon.GetOSInfo.GetOSName();
+            version = Environment.OSVersion.Version.ToString();
         }
 
         /// <summary>

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Automation.Common;
+using Automation.Core.Shared.Enums;
 using Automation.Core.TaskModel;
 using Automation.Core.TaskModel.WindowModel;
 
@@ -159,7 +160,7 @@ namespace TA.Player
 
         #region Licence
 
-        public CertificateTypes CurrentCertType;
+        public CertificateTypes CurrentCertType = Routines.GetCertificateType();
         public bool IsTrialVersion;
 
         #endregion Licence

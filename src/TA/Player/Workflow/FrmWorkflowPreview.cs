@@ -1,3 +1,5 @@
+using Automation.Core.TaskModel.CommandModel;
+
 namespace TA.Player.Workflow
 {
     /// <summary>
@@ -13,7 +15,7 @@ namespace TA.Player.Workflow
         /// <summary>
         /// The diagram as a command of the workflow task.
         /// </summary>
-        public object SetDiagram()
+        public ICommand SetDiagram()
         {
             return null;
         }
