@@ -10,6 +10,7 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Automation.Common;
 using Automation.Common.Configuration;
+using Automation.Core.TaskModel.WindowModel;
 
 namespace TA.Player
 {
@@ -546,7 +547,18 @@ namespace TA.Player
         }
 
         /// <summary>
-        /// Makes the windows of a stealth play visible again and forgets them.
+        /// Makes the windows found during a stealth play visible again.
+        /// </summary>
+        public static void SetVisibleTransparentWindow(ref Dictionary<string, WindowStructure> windows)
+        {
+            foreach (WindowStructure window in windows.Values)
+            {
+                SetTransparentWindow(window.Handle, false);
+            }
+        }
+
+        /// <summary>
+        /// Makes the windows of a stealth play visible again.
         /// </summary>
         public static void SetVisibleTransparentWindow(ref List<IntPtr> handles)
         {
@@ -554,7 +566,6 @@ namespace TA.Player
             {
                 SetTransparentWindow(hWnd, false);
             }
-            handles.Clear();
         }
         #endregion
     }
