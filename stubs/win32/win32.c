@@ -30,6 +30,7 @@ BOOL IsZoomed(HANDLE hwnd) { return 0; }
 BOOL BringWindowToTop(HANDLE hwnd) { return 0; }
 BOOL ShowWindow(HANDLE hwnd, int cmd) { return 0; }
 BOOL MoveWindow(HANDLE hwnd, int x, int y, int w, int h, BOOL repaint) { return 0; }
+BOOL SetWindowPlacement(HANDLE hwnd, const void *placement) { return 0; }
 BOOL EnableWindow(HANDLE hwnd, BOOL enable) { return 0; }
 BOOL GetWindowRect(HANDLE hwnd, RECT *rect) { return 0; }
 BOOL PostMessage(HANDLE hwnd, unsigned msg, intptr_t wparam, intptr_t lparam) { return 0; }

@@ -118,6 +118,9 @@ namespace TA.Player
         public static extern bool SetWindowPosP(IntPtr hWnd, int X, int Y, int nWidth, int nHeight, bool bRepaint);
 
         [DllImport("user32.dll")]
+        public static extern bool SetWindowPlacement(IntPtr hWnd, ref CommonMethods.WindowWPlacement lpwndpl);
+
+        [DllImport("user32.dll")]
         public static extern bool GetWindowRect(IntPtr hWnd, out RECT lpRect);
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
