@@ -1,4 +1,7 @@
+using System.Diagnostics;
+using System.IO;
 using System.Windows.Forms;
+using Automation.Core.TaskModel;
 using TA.PlayerControls;
 using Xunit;
 
@@ -18,6 +21,76 @@ namespace TA.Player.Tests.Screens
             {
                 Button dontStop = (Button)form.Controls.Find("m_CmdNotNow", true)[0];
                 Assert.Equal(DialogResult.Abort, ScreenRunner.Show(form, dontStop.PerformClick));
+            }
+        }
+
+        [Fact]
+        public void LoginBoxOpensAProtectedTaskWithItsPasswordAndHandsBackTheRefusalOfAnother()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "ta-screens-login");
+            Directory.CreateDirectory(folder);
+            string path = Path.Combine(folder, "locked.tsk");
+            File.WriteAllText(path, "<Task><Password>secret</Password></Task>");
+            File.WriteAllText(Path.ChangeExtension(path, ".td"), "<Properties />");
+            Task locked = new Task(path, string.Empty, TaskTypes.Process, TaskOpenModes.AllForRun);
+            Assert.True(locked.IsPasswordRequired(PasswordOptions.Objects));
+
+            // The retry on a wrong password compares with a hidden string, so under the stand-in
+            // the box closes with OK and the caller sees the refusal in LastErrorMessage.
+            foreach (string password in new[] { "secret", "guess" })
+            {
+                using (frmLoginBox box = new frmLoginBox(locked) { FilePath = path })
+                {
+                    ScreenRunner.Find<AATextBox>(box).Text = password;
+                    Assert.Equal(DialogResult.OK, ScreenRunner.Show(box, box.AcceptButton.PerformClick));
+                    Assert.Equal(password == "guess", box.Task.LastErrorMessage.Length > 0);
+                }
+            }
+
+            // An empty password is refused with a message and the box stays open for Cancel.
+            using (frmLoginBox box = new frmLoginBox(locked) { FilePath = path })
+            {
+                bool stayedOpen = false;
+                DialogResult result = ScreenRunner.Show(box, () =>
+                {
+                    ScreenRunner.CloseOthersSoon(box);
+                    box.AcceptButton.PerformClick();
+                    stayedOpen = box.Visible;
+                    box.CancelButton.PerformClick();
+                });
+                Assert.True(stayedOpen);
+                Assert.Equal(DialogResult.Cancel, result);
+                Assert.Same(locked, box.Task);
+            }
+        }
+
+        [Fact]
+        public void YesNoReturnsTheCheckedCaptionOnOkAndTheDefaultWhenClosed()
+        {
+            using (frmYesNo form = new frmYesNo("Question", "Go on?", false))
+            {
+                ScreenRunner.Show(form, () =>
+                {
+                    ((RadioButton)ScreenRunner.Find<AARadioButton>(form).Controls[0]).PerformClick();
+                    ScreenRunner.Find<AACommandButton>(form).PerformClick();
+                });
+                Assert.Equal("14694", form.ReturnChoice);
+            }
+            using (frmYesNo form = new frmYesNo("Question", "Go on?", false))
+            {
+                ScreenRunner.Show(form, form.Close);
+                Assert.Equal("14686", form.ReturnChoice);
+            }
+        }
+
+        [Fact]
+        public void MessageBoxClosesItselfWhenItsDurationEnds()
+        {
+            using (MessageCommand box = new MessageCommand("Title", "Message", 1, false, false, false, string.Empty, 0))
+            {
+                Stopwatch watch = Stopwatch.StartNew();
+                ScreenRunner.Show(box, () => { });
+                Assert.InRange(watch.ElapsedMilliseconds, 900, 5000);
             }
         }
     }

@@ -31,6 +31,12 @@ namespace TA.Player
         /// </summary>
         private const int SRCCOPY = 0x00CC0020;
 
+        /// <summary>
+        /// Lines of message the box shows before it scrolls (_noOfLinesHelpShouldHave), the limit
+        /// the sizing comments below work with.
+        /// </summary>
+        private const int MESSAGELINES = 5;
+
         private readonly string _content;
         private readonly bool _fromDialogCapture;
         private System.ComponentModel.IContainer components;
@@ -91,6 +97,38 @@ namespace TA.Player
             _content = string.Empty;
             _contentTitle = string.Empty;
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The box of a message step or a timed prompt: the message under the title, sized to the
+        /// text. With a duration (seconds) the timer ends the box when it runs out, taking the
+        /// playback window's picture into ReturnImg as it closes; with captureImage set, a box
+        /// closed otherwise takes the runtime window's picture. This box has no cancel button,
+        /// skip, caption or priority, so those arguments go unused.
+        /// </summary>
+        public MessageCommand(string title, string message, int duration, bool captureImage, bool showCancel, bool isSkipRequested, string caption, int priority)
+        {
+            _contentTitle = title;
+            _content = message;
+            _noOfLinesHelpShouldHave = MESSAGELINES;
+            _fromDialogCapture = duration > 0;
+            _captureRunTimeImage = captureImage;
+            InitializeComponent();
+            if (_fromDialogCapture)
+            {
+                timer1.Interval = duration * 1000;
+                timer1.Start();
+            }
+            showMessage();
+        }
+
+        /// <summary>
+        /// A prompt under the product title that stays until it is closed, then takes the runtime
+        /// window's picture into ReturnImg for the caller.
+        /// </summary>
+        public MessageCommand(string message, bool isSkipRequested)
+            : this(CommonMethods.ProductTitle, message, 0, true, false, isSkipRequested, string.Empty, 0)
+        {
         }
 
         #endregion
@@ -346,7 +384,9 @@ namespace TA.Player
         {
             if (_fromDialogCapture)
             {
-                ReturnImg = captureSnapImage(NativeMethods.GetPlaybackWindowHandle());// Output saved
+                // SnapImage, as frmYesNo uses it: Mono makes no Image from a GDI bitmap, which
+                // captureSnapImage relies on.
+                ReturnImg = new SnapImage().CaptureWindow(NativeMethods.GetPlaybackWindowHandle());// Output saved
                 clickMessageOk();
             }
         }
