@@ -226,6 +226,14 @@ namespace TA.Player
         private static readonly string[] BrowserNames = { string.Empty, "Internet Explorer", "Mozilla Firefox", "Google Chrome" };
         #endregion
 
+        /// <summary>
+        /// Shows a message to the user in the product's message box (ThrowError).
+        /// </summary>
+        public static void ShowMessage(string message)
+        {
+            new ThrowError().ShowMessage(message);
+        }
+
         #region Settings
         /// <summary>
         /// Reads a setting of a component; a missing file or key gives the default.

@@ -153,7 +153,8 @@ namespace TA.Player
             foreach (IVariable variable in MyTask.Variables)
             {
                 PlayVariable playVariable = new PlayVariable();
-                playVariable.VariableName = variable.Name;
+                // The task file writes the name with its delimiters, $name$.
+                playVariable.VariableName = variable.Name.Substring(1, variable.Name.Length - 2);
                 playVariable.VariableType = variable.Type.ToString();
                 string option = variable.ValueType.ToString();
                 string value = Convert.ToString(variable.Value);
@@ -263,7 +264,8 @@ namespace TA.Player
         private void IfConditionHolderStack()
         {
             int depth = 0;
-            for (int i = CmdLineNo + 1; i < FindErrorHandlingEnd(CmdLineNo); i++)
+            int end = FindErrorHandlingEnd(CmdLineNo);
+            for (int i = CmdLineNo + 1; i < end; i++)
             {
                 string group = MyTask.Commands[i].Group.ToLower();
                 if (MyTask.Commands[i].IsDisabled)

@@ -16,7 +16,8 @@ namespace TA.Player
         private const int port = 8061;
 
         /// <summary>
-        /// Listens on 127.0.0.1 at the configured port. Program.ServerStarted becomes 1 once
+        /// Listens at the address and configured port AsynchronousClient connects to: the host
+        /// name's first address (127.0.0.1 where the host name maps to it). Program.ServerStarted becomes 1 once
         /// listening, or 2 when another instance already listens there. Each request's text goes
         /// to Program._arrivalTask and is echoed back; an empty request (the client's probe) is
         /// only closed.
@@ -27,7 +28,8 @@ namespace TA.Player
             try
             {
                 string portNumber = CommonMethods.ReadConfigurationSettings(Automation.Common.Configuration.ProductComponents.SAAA, "Configuration/Port/Default", "Number", port.ToString());
-                listener = new TcpListener(IPAddress.Loopback, string.IsNullOrEmpty(portNumber) ? port : Convert.ToInt32(portNumber));
+                IPAddress ipAddress = Dns.Resolve(Dns.GetHostName()).AddressList[0];
+                listener = new TcpListener(ipAddress, string.IsNullOrEmpty(portNumber) ? port : Convert.ToInt32(portNumber));
                 listener.Start();
             }
             catch (Exception ex)
