@@ -155,9 +155,9 @@ namespace TA.Player
                 PlayVariable playVariable = new PlayVariable();
                 // The task file writes the name with its delimiters, $name$.
                 playVariable.VariableName = variable.Name.Substring(1, variable.Name.Length - 2);
-                playVariable.VariableType = variable.Type.ToString();
-                string option = variable.ValueType.ToString();
-                string value = Convert.ToString(variable.Value);
+                playVariable.VariableType = variable.Type;
+                string option = variable.ValueType;
+                string value = variable.Value ?? string.Empty;
                 switch (playVariable.VariableType.ToLower())
                 {
                     case Constants.StringVarTypeValue:
@@ -178,6 +178,10 @@ namespace TA.Player
                         {
                             string error;
                             playVariable.VarList.VariableValue = GetDynamicValueofListVariable(variable.Name, out error);
+                            if (!string.IsNullOrEmpty(error))
+                            {
+                                Log.Write(Log.Modules.PlayerExecutor, Log.LogTypes.Error, error, variable.Value);
+                            }
                         }
                         break;
                     case Constants.RandomVarTypeValue:
