@@ -1011,7 +1011,7 @@ namespace PdfPageTools
                                     // Before an error is returned, the partial result is still
                                     // saved without the starter page, so the file holds whatever
                                     // was merged so far.
-                                    d0816Lib.ExtractPages(2, d0816Lib.PageCount());
+                                    d0816Lib.ExtractPages(2, d0816Lib.PageCount() - 1);
                                     d0816Lib.SaveToFile(outputPath);
                                     return PayloadLoader.LoadConfigString(248564) + PageRange() + PayloadLoader.LoadConfigString(248606);
                                 }
@@ -1019,7 +1019,7 @@ namespace PdfPageTools
                                 if (!string.IsNullOrEmpty(sERROR))
                                 {
                                     d0816Lib.SelectDocument(targetDocument);
-                                    d0816Lib.ExtractPages(2, d0816Lib.PageCount());
+                                    d0816Lib.ExtractPages(2, d0816Lib.PageCount() - 1);
                                     d0816Lib.SaveToFile(outputPath);
                                     return sERROR;
                                 }
@@ -1033,14 +1033,14 @@ namespace PdfPageTools
                         else
                         {
                             d0816Lib.SelectDocument(targetDocument);
-                            d0816Lib.ExtractPages(2, d0816Lib.PageCount());
+                            d0816Lib.ExtractPages(2, d0816Lib.PageCount() - 1);
                             d0816Lib.SaveToFile(outputPath);
                             return PayloadLoader.LoadConfigString(248612);
                         }
                     }
                     // Final trim of the starter page after every source file has been merged.
                     d0816Lib.SelectDocument(targetDocument);
-                    d0816Lib.ExtractPages(2, d0816Lib.PageCount());
+                    d0816Lib.ExtractPages(2, d0816Lib.PageCount() - 1);
                     d0816Lib.SaveToFile(outputPath);
                 }
                 catch (Exception ex)
@@ -1680,7 +1680,7 @@ namespace PdfPageTools
                         pageNumber = Convert.ToInt16(Arrayvalue().GetValue(index, 9));
                         // The first form field whose title and page both match is used. If none
                         // matches, the variable is set to an empty string.
-                        for (int fieldCount = d0816Lib.FormFieldCount(), fieldIndex = 0; fieldIndex < fieldCount; fieldIndex++)
+                        for (int fieldCount = d0816Lib.FormFieldCount(), fieldIndex = 1; fieldIndex <= fieldCount; fieldIndex++)
                         {
                             if (d0816Lib.GetFormFieldPage(fieldIndex) == pageNumber && fieldName == d0816Lib.GetFormFieldTitle(fieldIndex))
                             {
