@@ -38,6 +38,8 @@ namespace TA.Player.Tests.Pdf
 
         public void Dispose()
         {
+            // Closes what export text leaves open, as the step does after it.
+            typeof(PdfPageCommand).GetMethod("CloseFile", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, null);
             Directory.Delete(dir, true);
         }
 
