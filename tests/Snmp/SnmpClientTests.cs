@@ -13,7 +13,7 @@ namespace TA.Player.Tests.Snmp
 {
     /// <summary>
     /// SnmpClient against Debian's snmpd on 127.0.0.1:16161 (communities public and private,
-    /// sysName ta-player-test) and snmptrapd on 127.0.0.1:16162 logging to TrapLog; .ci/run starts both.
+    /// sysName ta-player-test) and snmptrapd on 127.0.0.1:16162 logging to TrapLog; tests/run starts both.
     /// </summary>
     public class SnmpClientTests
     {
