@@ -1,7 +1,9 @@
 using System.Diagnostics;
 using System.IO;
 using System.Windows.Forms;
+using Automation.Common;
 using Automation.Core.TaskModel;
+using SystemCommands;
 using TA.PlayerControls;
 using Xunit;
 
@@ -91,6 +93,42 @@ namespace TA.Player.Tests.Screens
                 Stopwatch watch = Stopwatch.StartNew();
                 ScreenRunner.Show(box, () => { });
                 Assert.InRange(watch.ElapsedMilliseconds, 900, 5000);
+            }
+        }
+
+        [Fact]
+        public void SystemCommandRunsItsActionAtZeroAndNothingOnCancel()
+        {
+            // Lock, whose Windows tool this machine lacks: the countdown ends, the action fails
+            // and says why in the log.
+            using (FrmSystemCommand form = new FrmSystemCommand(FrmSystemCommand.LockName, 1))
+            {
+                Assert.Equal(DialogResult.OK, ScreenRunner.Show(form, () => { }));
+                Assert.Contains("the system command lock failed", File.ReadAllText(Log.LogFilePath));
+            }
+            using (FrmSystemCommand form = new FrmSystemCommand(FrmSystemCommand.ShutDownName, 30))
+            {
+                Assert.Equal(DialogResult.Cancel, ScreenRunner.Show(form, form.CancelButton.PerformClick));
+            }
+        }
+
+        [Fact]
+        public void BrowseFolderGivesNoPathOnCancel()
+        {
+            using (frmBrowseFolder form = new frmBrowseFolder())
+            {
+                bool stayedOpen = false;
+                DialogResult result = ScreenRunner.Show(form, () =>
+                {
+                    ScreenRunner.Find<AABrowseControl>(form).SelectedPath = Path.GetTempPath();
+                    // OK is checked behind a hidden stage, which the stand-in never validates.
+                    ((Button)form.Controls.Find("135518", true)[0]).PerformClick();
+                    stayedOpen = form.Visible;
+                    ((Button)form.Controls.Find("135362", true)[0]).PerformClick();
+                });
+                Assert.True(stayedOpen);
+                Assert.Equal(DialogResult.Cancel, result);
+                Assert.Null(form.ReturnFolderPath);
             }
         }
     }
