@@ -17,8 +17,8 @@ namespace Automation.Core.TaskModel
         /// <summary>The repeat count, or the time to repeat for.</summary>
         public string RepeatTimes { get; set; }
 
-        /// <summary>The pause between repeats, "minutes:seconds".</summary>
-        public string RepeatInterval { get; set; }
+        /// <summary>The pause between repeats, "minutes:seconds"; empty (no pause) when the file names none.</summary>
+        public string RepeatInterval { get; set; } = string.Empty;
 
         public bool IsRepeatOnError { get; set; }
 
@@ -27,8 +27,11 @@ namespace Automation.Core.TaskModel
         /// <summary>Whether the task plays in several browsers.</summary>
         public bool PlayBrowsers { get; set; }
 
-        /// <summary>The browsers to play in, as numbers joined by ':'.</summary>
-        public string RepeatBrowsers { get; set; }
+        /// <summary>
+        /// The browsers to play in, as numbers joined by ':'; "0" (no browser) when the file names
+        /// none, since the player plays once for each number.
+        /// </summary>
+        public string RepeatBrowsers { get; set; } = "0";
 
         public bool IsRunWithSimilerWindows { get; set; }
 

@@ -1,0 +1,73 @@
+using System.Diagnostics;
+using System.IO;
+using Automation.Common;
+using Xunit;
+
+namespace TA.Player.Tests.Rules
+{
+    /// <summary>
+    /// The repeat modes a task's properties ask for, the time between repeats, repeat on error,
+    /// the status text of the runs and the exit code.
+    /// </summary>
+    [Collection("Engine")]
+    public class RepeatTests : RuleTasks
+    {
+        private string Log
+        {
+            get { return Path.Combine(Folder, "run.log"); }
+        }
+
+        [Fact]
+        public void ACountedRepeatPlaysTheTimesAskedWithTheTimeBetweenRepeats()
+        {
+            string task = WriteTask("counted", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><RepeatInterval>0:1</RepeatInterval>", LogStep(Log, "run"));
+            Stopwatch watch = Stopwatch.StartNew();
+            ConcreteTaskExecutor executor = Play(task);
+
+            Assert.Equal(3, Lines(Log));
+            Assert.InRange(watch.ElapsedMilliseconds, 2000, 20000);
+            Assert.Equal("3" + Strings.GetTASucceeded() + "0" + Strings.GetTAFailed(), executor.TaskStatus.ToString());
+            Assert.Equal(executor.TaskStatus.ToString(), PropertiesOf(task).Status);
+            Assert.Equal(0, Program.ExitCode);
+        }
+    
+        [Fact]
+        public void ARepeatUntilATimePlaysAgainUntilTheTimeIsUp()
+        {
+            string task = WriteTask("timed", "<RepeatType>3</RepeatType><RepeatTimes>0:0:1</RepeatTimes>", LogStep(Log, "run"));
+            Stopwatch watch = Stopwatch.StartNew();
+            ConcreteTaskExecutor executor = Play(task);
+
+            Assert.InRange(watch.ElapsedMilliseconds, 1000, 20000);
+            Assert.True(executor.TaskComplete > 1);
+            Assert.Equal(executor.TaskComplete, Lines(Log));
+            Assert.Equal(executor.TaskComplete + Strings.GetTASucceeded() + "0" + Strings.GetTAFailed(), PropertiesOf(task).Status);
+        }
+
+        [Fact]
+        public void ARepeatForeverPlaysUntilTheStopRequest()
+        {
+            WrapObject task = Wrap(WriteTask("forever", "<RepeatType>2</RepeatType>", LogStep(Log, "run")));
+            task.TaskThread.Start();
+            Assert.True(WaitFor(() => Lines(Log) > 2));
+
+            task.TaskObject.FireRequestEvent(CommonMethods.TaskAction.Aborting.ToString());
+
+            Assert.True(task.TaskThread.Join(20000));
+            Assert.Equal(CommonMethods.TaskStatus.Completed.ToString(), task.TaskObject.MyStatus);
+            Assert.Equal(task.TaskObject.TaskComplete + task.TaskObject.TaskFail, Lines(Log));
+        }
+
+        [Fact]
+        public void AFailedRunEndsTheRepeatsUnlessTheTaskRepeatsOnError()
+        {
+            string step = Step(Constants.SE_FileSystem);
+            ConcreteTaskExecutor onError = Play(WriteTask("onerror", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><IsRepeatOnError>true</IsRepeatOnError>", step));
+            Assert.Equal("0" + Strings.GetTASucceeded() + "3" + Strings.GetTAFailed(), onError.TaskStatus.ToString());
+
+            ConcreteTaskExecutor stopping = Play(WriteTask("stopping", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes>", step));
+            Assert.Equal("0" + Strings.GetTASucceeded() + "1" + Strings.GetTAFailed(), stopping.TaskStatus.ToString());
+            Assert.Equal(1, Program.ExitCode);
+        }
+    }
+}
