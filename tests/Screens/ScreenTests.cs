@@ -88,9 +88,9 @@ namespace TA.Player.Tests.Screens
         [Fact]
         public void MessageBoxClosesItselfWhenItsDurationEnds()
         {
+            Stopwatch watch = Stopwatch.StartNew();
             using (MessageCommand box = new MessageCommand("Title", "Message", 1, false, false, false, string.Empty, 0))
             {
-                Stopwatch watch = Stopwatch.StartNew();
                 ScreenRunner.Show(box, () => { });
                 Assert.InRange(watch.ElapsedMilliseconds, 900, 5000);
             }
