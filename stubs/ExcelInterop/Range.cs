@@ -12,9 +12,18 @@ namespace Microsoft.Office.Interop.Excel
         private readonly Workbook workbook;
         private readonly ClosedXML.Excel.IXLWorksheet sheet;
         private readonly int lastRow, lastColumn;
+        private readonly Counted counted;
+
+        private enum Counted { Cells, Rows, Columns }
 
         internal Range(Workbook workbook, ClosedXML.Excel.IXLWorksheet sheet, int row, int column, int lastRow, int lastColumn)
+            : this(workbook, sheet, row, column, lastRow, lastColumn, Counted.Cells)
         {
+        }
+
+        private Range(Workbook workbook, ClosedXML.Excel.IXLWorksheet sheet, int row, int column, int lastRow, int lastColumn, Counted counted)
+        {
+            this.counted = counted;
             this.workbook = workbook;
             this.sheet = sheet;
             Row = row;
@@ -28,6 +37,28 @@ namespace Microsoft.Office.Interop.Excel
 
         /// <summary>Sheet column of the first cell (1-based).</summary>
         public int Column { get; private set; }
+
+        /// <summary>The same cells, counted by rows.</summary>
+        public Range Rows
+        {
+            get { return new Range(workbook, sheet, Row, Column, lastRow, lastColumn, Counted.Rows); }
+        }
+
+        /// <summary>The same cells, counted by columns.</summary>
+        public Range Columns
+        {
+            get { return new Range(workbook, sheet, Row, Column, lastRow, lastColumn, Counted.Columns); }
+        }
+
+        /// <summary>The number of cells, or of rows or columns when taken through Rows or Columns.</summary>
+        public int Count
+        {
+            get
+            {
+                int rows = lastRow - Row + 1, columns = lastColumn - Column + 1;
+                return counted == Counted.Rows ? rows : counted == Counted.Columns ? columns : rows * columns;
+            }
+        }
 
         /// <summary>
         /// The first cell's text as shown: its value under its number format. Calls are taken one

@@ -1,4 +1,6 @@
 // Replacement for Microsoft.Office.Interop.Excel.Workbook (see Application.cs).
+using System.Linq;
+
 namespace Microsoft.Office.Interop.Excel
 {
     /// <summary>
@@ -15,5 +17,14 @@ namespace Microsoft.Office.Interop.Excel
         }
 
         public Application Application { get; private set; }
+
+        /// <summary>
+        /// The sheet shown when the file was saved (a Worksheet), the first sheet when none is
+        /// marked.
+        /// </summary>
+        public object ActiveSheet
+        {
+            get { return new Worksheet(this, Book.Worksheets.FirstOrDefault(s => s.TabActive) ?? Book.Worksheet(1)); }
+        }
     }
 }

@@ -165,6 +165,10 @@ namespace TA.Player
                         playVariable.VarString = new StringVariable();
                         playVariable.VarString.VariableOption = option;
                         playVariable.VarString.VariableValue = value;
+                        playVariable.VarString.FileName = value;
+                        playVariable.VarString.ColumnName = variable.ColumnName;
+                        playVariable.VarString.ConnectionString = variable.ConnectionString;
+                        playVariable.VarString.QueryString = value;
                         break;
                     case Constants.ListVarTypeValue:
                         playVariable.IsValueType = option.ToLower().Equals(Constants.CustomValue);
@@ -173,6 +177,11 @@ namespace TA.Player
                         if (playVariable.IsValueType)
                         {
                             playVariable.VarList.VariableValue = new List<string>(value.Split(','));
+                        }
+                        else if (option.ToLower().Equals(Constants.ExcelDataTable) || option.ToLower().Equals(Constants.DatabaseDataTable))
+                        {
+                            // Loaded on first use (GetVariableValue).
+                            playVariable.VarList.DataTableVariable = NewDataTableVariable(option, value, variable.ConnectionString);
                         }
                         else
                         {
@@ -190,9 +199,7 @@ namespace TA.Player
                         break;
                     case Constants.DataTableVarTypeValue:
                         playVariable.IsValueType = true;
-                        playVariable.VarDataTable = new DataTableVariable();
-                        playVariable.VarDataTable.VariableOption = option;
-                        playVariable.VarDataTable.FilePath = value;
+                        playVariable.VarDataTable = NewDataTableVariable(option, value, variable.ConnectionString);
                         break;
                 }
                 GlobalVars.Add(playVariable);
@@ -209,6 +216,20 @@ namespace TA.Player
                     SetVariableValue(passedVariables[i], passedVariables[i + 1]);
                 }
             }
+        }
+
+        /// <summary>
+        /// The source of a table or list variable: the file in the value, or the query in the
+        /// value with its connection string.
+        /// </summary>
+        private static DataTableVariable NewDataTableVariable(string option, string value, string connectionString)
+        {
+            DataTableVariable table = new DataTableVariable();
+            table.VariableOption = option;
+            table.FilePath = value;
+            table.SqlQuery = value;
+            table.ConnString = connectionString;
+            return table;
         }
 
         /// <summary>

@@ -1,6 +1,9 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Reflection;
+using ExcelRangeExport;
+using Microsoft.Office.Interop.Excel;
 using Automation.Common;
 using Automation.Core.TaskModel.CommandModel;
 using TA.Player.Properties;
@@ -9,8 +12,10 @@ namespace TA.Player
 {
     /// <summary>
     /// Reads an Excel or CSV file into a table for the variables that take their values from
-    /// one. CSV files are read with CsvReader; Excel workbooks and the Excel step itself are not
-    /// available in this player.
+    /// one. CSV files are read with CsvReader, their first row giving the column names; Excel
+    /// workbooks are opened through Excel and the used range of the active sheet is copied with
+    /// SheetExporter, columns named by their letters. The Excel step itself is not available in
+    /// this player.
     /// </summary>
     public class ExcelCsvReader : PlayCommand
     {
@@ -25,23 +30,32 @@ namespace TA.Player
         }
 
         /// <summary>
-        /// The file's rows, its first row giving the column names; null with GetLastError set
-        /// when it cannot be read.
+        /// The file's rows; null with GetLastError set when it cannot be read.
         /// </summary>
         public DataTable GetDataTableForExcelCsv(DataTableVariable source)
         {
             lastError = string.Empty;
-            if (!Path.GetExtension(source.FilePath).Equals(".csv", StringComparison.OrdinalIgnoreCase))
-            {
-                lastError = string.Format(GlobalResources.CmdNotAvailableInCurrProduct, Path.GetExtension(source.FilePath), string.Empty);
-                return null;
-            }
             try
             {
-                using (StreamReader reader = new StreamReader(source.FilePath))
+                if (Path.GetExtension(source.FilePath).Equals(".csv", StringComparison.OrdinalIgnoreCase))
                 {
-                    return CsvReader.Parse(reader, true, ',', VariableName);
+                    using (StreamReader reader = new StreamReader(source.FilePath))
+                    {
+                        return CsvReader.Parse(reader, true, ',', VariableName);
+                    }
                 }
+                Workbook workbook = new Application().Workbooks.Open(source.FilePath);
+                Range used = ((Worksheet)workbook.ActiveSheet).UsedRange;
+                string[] address = used.get_Address(Missing.Value, Missing.Value, XlReferenceStyle.xlA1, Missing.Value, Missing.Value).Split('$');
+                SheetExporter exporter = new SheetExporter();
+                exporter.RowCount = used.Rows.Count;
+                exporter.ColumnCount = used.Columns.Count;
+                exporter.StartRow = used.Row;
+                exporter.StartColumn = used.Column;
+                exporter.FirstColumn = address[1];
+                exporter.LastColumn = address[address.Length - 2];
+                exporter.TableName = VariableName;
+                return exporter.ExportWorkbook(workbook);
             }
             catch (Exception ex)
             {

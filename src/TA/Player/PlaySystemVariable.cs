@@ -29,7 +29,8 @@ namespace TA.Player
 
         /// <summary>
         /// True with the value when name is a system variable. A name asking for a data table's
-        /// row or column count gives that property's name as the value.
+        /// row or column count gives that property's name as the value. Any other name gives false
+        /// and null, which a caller reading a number takes as 0 (the row number outside a loop).
         /// </summary>
         public bool IfSystemVariableGetValue(string name, out string value)
         {
@@ -47,7 +48,7 @@ namespace TA.Player
                 value = Constants.ColumnProperty;
                 return true;
             }
-            value = string.Empty;
+            value = null;
             return false;
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using Automation.Common;
+using TA.Player.Properties;
 
 namespace TA.Player.PlayerUtilities
 {
@@ -19,7 +20,8 @@ namespace TA.Player.PlayerUtilities
         public string QueryString;
 
         /// <summary>
-        /// The first row's value in the named column of an Excel or CSV file.
+        /// The first row's value in the named column of an Excel or CSV file; a column the file
+        /// lacks gives an error text.
         /// </summary>
         public string ReadFromExcelCsvFileForValueType(string path, string column, out string errorText, string variableName)
         {
@@ -32,6 +34,11 @@ namespace TA.Player.PlayerUtilities
             errorText = reader.GetLastError();
             if (!string.IsNullOrEmpty(errorText) || table == null || table.Rows.Count == 0)
             {
+                return string.Empty;
+            }
+            if (!table.Columns.Contains(column))
+            {
+                errorText = string.Format(GlobalResources.ArrayInvalidColumn, column, variableName);
                 return string.Empty;
             }
             return Convert.ToString(table.Rows[0][column]);

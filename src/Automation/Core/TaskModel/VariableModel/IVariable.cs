@@ -13,7 +13,16 @@ namespace Automation.Core.TaskModel.VariableModel
         /// <summary>Where the value comes from, e.g. "dynamic" for a list read from a file.</summary>
         string ValueType { get; }
 
-        /// <summary>The value; for a dynamic list, the path of the file that holds it.</summary>
+        /// <summary>
+        /// The value; for a value read from a file (a dynamic list, an Excel or CSV file), the
+        /// file's path; for values read from a database, the query.
+        /// </summary>
         string Value { get; }
+
+        /// <summary>For a value read from an Excel or CSV file, the column it is read from.</summary>
+        string ColumnName { get; }
+
+        /// <summary>For values read from a database, the connection string the query runs on.</summary>
+        string ConnectionString { get; }
     }
 }

@@ -18,5 +18,11 @@ namespace Automation.Core.TaskModel.VariableModel
 
         [XmlText]
         public string Value { get; set; }
+
+        [XmlAttribute]
+        public string ColumnName { get; set; }
+
+        [XmlAttribute]
+        public string ConnectionString { get; set; }
     }
 }
