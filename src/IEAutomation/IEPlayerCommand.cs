@@ -13,8 +13,8 @@ namespace IEAutomation
         //constructor that initializes various variables
         public IEPlayerCommand(TA.Player.WebPlayerEventWatcher eventWatcher)
         {
-            //create the object of TA.Player.IEPlayer
-            Player = new TA.Player.IEPlayer();
+            //create the object of the IE player, BrowserPlayerPlugin.BrowserExtensionPlayer
+            Player = new BrowserPlayerPlugin.BrowserExtensionPlayer();
             //intialize the object
             Player.ArrBrowserPlayer.Clear();
             //intialize the object

@@ -1,0 +1,104 @@
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Xml.Serialization;
+using Automation.Common;
+using TA.Player.Properties;
+using TA.Recorder.Standard;
+using Xunit;
+
+namespace TA.Player.Tests.HostSteps
+{
+    /// <summary>
+    /// The window and mouse-wheel steps played in a task on this machine's Win32 stand-in, which
+    /// has no windows.
+    /// </summary>
+    [Collection("Engine")]
+    public class WindowAndMouseStepTests : TaskFiles
+    {
+        private const string NotepadNotFound = Constants.ERR_WIN_NOT_FOUND + "Untitled - Notepad" + Constants.ERR_WINDOW_NOT_FOUND;
+
+        // Puts "hello" in $Msg$.
+        private static readonly string HelloStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
+
+        private static string Resize(string x, string y, string height, string width)
+        {
+            return Step(Constants.SE_Window, CommonConstants.RESIZEWINDOW, CommonConstants.WINDOW_IDENTIFIER, "1",
+                CommonConstants.X_COORDINATE, x, CommonConstants.Y_COORDINATE, y, CommonConstants.WINDOW_HEIGHT, height, CommonConstants.WINDOW_WIDTH, width);
+        }
+
+        private static string Scroll(string macro, string delay, string iterations)
+        {
+            return Step(Constants.SE_FlowControl, MousewheelXml.MouseScroll.ToString(), MousewheelXml.MouseWheels.ToString(), macro,
+                MousewheelXml.Delay.ToString(), delay, MousewheelXml.Scroll.ToString(), "1", MousewheelXml.Iterations.ToString(), iterations);
+        }
+
+        [Fact]
+        public void AWindowStepReportsItsWindowNotFound()
+        {
+            ConcreteTaskExecutor executor = PlayTask(null, Step(Constants.SE_Window, CommonConstants.MINIMIZEWINDOW, CommonConstants.WINDOW_IDENTIFIER, "1"));
+
+            Assert.Equal(NotepadNotFound, executor.TaskErrorText);
+            Assert.Equal(1, Program.ExitCode);
+        }
+
+        [Theory]
+        [InlineData("12345", "0", "600", "800")]
+        [InlineData("100", "", "600", "800")]
+        [InlineData("100", "50", "60.5", "800")]
+        [InlineData("100", "50", "600", "+-800")]
+        public void ResizingWithACoordinateOutOfFormIsRefusedBeforeAnyWindowIsSought(string x, string y, string height, string width)
+        {
+            Assert.Equal(GlobalResources.InvalidCoordinate, PlayTask(null, Resize(x, y, height, width)).TaskErrorText);
+        }
+
+        [Fact]
+        public void ResizingWithSignedOrPaddedCoordinatesGoesOnToSeekTheWindow()
+        {
+            Assert.Equal(NotepadNotFound, PlayTask(null, Resize("+120", "-5", "0042", "9999")).TaskErrorText);
+        }
+
+        [Fact]
+        public void AMouseWheelStepScrollsAndReportsNoError()
+        {
+            // The wheel's host takes the input and gives no answer.
+            ConcreteTaskExecutor executor = PlayTask(null, Scroll("", "10", "2"));
+
+            Assert.Equal(string.Empty, executor.TaskErrorText);
+            Assert.Equal(0, Program.ExitCode);
+        }
+
+        [Theory]
+        [InlineData("-100", "2", "Delay value is not valid")]
+        [InlineData("$Msg$", "2", "Delay value is not valid")]
+        [InlineData("100", "2a", "Number of iterations is not valid")]
+        public void MouseWheelDelayAndIterationsMustBeWholeNumbersAfterVariablesAreResolved(string delay, string iterations, string error)
+        {
+            Assert.Equal(error, PlayTask(null, HelloStep, Scroll("", delay, iterations)).TaskErrorText);
+        }
+
+        [Theory]
+        [InlineData("0", 800, 4000)]
+        [InlineData("2", 0, 700)]
+        public void AMacroReplaysItsEventsAfterTheirRecordedWaitsUnlessPlayedFastest(string speed, int atLeast, int below)
+        {
+            // Two wheel turns recorded 400 ms apart each; the step's own delay (5 s) is not used.
+            List<MouseEvent> macro = new List<MouseEvent>();
+            for (int i = 0; i < 2; i++)
+            {
+                MouseEvent wheel = new MouseEvent { MacroEventType = MacroEventType.MouseWheel, TimeSinceLastEvent = 400 };
+                wheel.MouseData.Delta = 120;
+                macro.Add(wheel);
+            }
+            StringWriter xml = new StringWriter();
+            new XmlSerializer(typeof(List<MouseEvent>)).Serialize(xml, macro);
+
+            Stopwatch watch = Stopwatch.StartNew();
+            ConcreteTaskExecutor executor = PlayTask("<RepeatBrowsers>0</RepeatBrowsers><ReplaySpeedType>" + speed + "</ReplaySpeedType>", Scroll(xml.ToString(), "5000", "1"));
+            watch.Stop();
+
+            Assert.Equal(string.Empty, executor.TaskErrorText);
+            Assert.InRange(watch.ElapsedMilliseconds, atLeast, below);
+        }
+    }
+}
