@@ -23,7 +23,7 @@ namespace TA.Player.Tests.Services
         [Fact]
         public void AMissingFileOrKeyGivesTheDefault()
         {
-            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SAAA.ini"));
+            File.Delete(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "saaa.ini"));
             Assert.Equal("8061", CommonMethods.ReadConfigurationSettings(ProductComponents.SAAA, "Configuration/Port/Default", "Number", "8061"));
 
             CommonMethods.WriteUserConfigurationSettings(ProductComponents.User, Section, "Present", "1");

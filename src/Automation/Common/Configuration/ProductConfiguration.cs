@@ -13,16 +13,16 @@ namespace Automation.Common.Configuration
         Framework,
         MTE,
         Player,
-        PLAYER = Player,
+        PLAYER,
         RuntimeConfigFile,
         SAAA,
         User
     }
 
     /// <summary>
-    /// Settings of the program: one plain text file per component beside the program
-    /// (<c>Player.ini</c>, <c>User.ini</c>, ...), made of <c>[section]</c> lines followed by
-    /// <c>key=value</c> lines. A file is created on its first write; a missing file, section or
+    /// Settings of the program: one plain text file per component beside the program, named
+    /// after it in lower case (<c>player.ini</c>, <c>user.ini</c>, ...; Player and PLAYER share
+    /// one), made of <c>[section]</c> lines followed by <c>key=value</c> lines. A file is created on its first write; a missing file, section or
     /// key gives the default the caller passes.
     /// </summary>
     public static class ProductConfiguration
@@ -70,7 +70,7 @@ namespace Automation.Common.Configuration
 
         private static string GetFilePath(ProductComponents component)
         {
-            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, component.ToString() + ".ini");
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, component.ToString().ToLowerInvariant() + ".ini");
         }
 
         private static List<string> ReadLines(ProductComponents component)
