@@ -29,6 +29,14 @@ namespace TA.Player.Tests
         }
 
         /// <summary>
+        /// A file in the task folder.
+        /// </summary>
+        protected string PathOf(string file)
+        {
+            return Path.Combine(folder, file);
+        }
+
+        /// <summary>
         /// One step: its group, name and parameters (name, value, name, value...).
         /// </summary>
         protected static string Step(string group, string name, params string[] parameters)
@@ -54,10 +62,41 @@ namespace TA.Player.Tests
                 "<Windows><Window Id=\"1\" Title=\"Untitled - Notepad\" ApplicationPath=\"C:\\Windows\\notepad.exe\" /></Windows></Task>");
             File.WriteAllText(Path.Combine(folder, "task.td"), "<Properties>" + (properties ?? "<RepeatBrowsers>0</RepeatBrowsers>") + "</Properties>");
 
+            return Play(path);
+        }
+
+        /// <summary>
+        /// A string variable of text value, named without its delimiters.
+        /// </summary>
+        protected static string Variable(string name, string value)
+        {
+            return "<Variable Name=\"$" + name + "$\" Type=\"string\" ValueType=\"text\">" + System.Security.SecurityElement.Escape(value) + "</Variable>";
+        }
+
+        /// <summary>
+        /// Writes name.tsk with the steps and variables and an empty name.td; gives its path.
+        /// </summary>
+        protected string WriteTask(string name, string variables, params string[] steps)
+        {
+            string path = Path.Combine(folder, name + ".tsk");
+            File.WriteAllText(path, "<Task><Commands>" + string.Join("", steps) + "</Commands><Variables>" + variables + "</Variables></Task>");
+            File.WriteAllText(Path.Combine(folder, name + ".td"), "<Properties />");
+            return path;
+        }
+
+        /// <summary>
+        /// Plays a task file; prepare sets on the executor what a command line would.
+        /// </summary>
+        protected static ConcreteTaskExecutor Play(string path, Action<ConcreteTaskExecutor> prepare = null)
+        {
             ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
             executor.SetCommandLinePropertyToTask(new CommandLineProperty { FilePath = path });
             Assert.Equal(string.Empty, executor.FindTaskPriority());
             executor.SetTaskSoruce();
+            if (prepare != null)
+            {
+                prepare(executor);
+            }
             WrapObject task = new WrapObject(executor);
             task.TaskThread.Start();
             task.TaskThread.Join();

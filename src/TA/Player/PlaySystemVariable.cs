@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Management;
 using Automation.Common;
 
 namespace TA.Player
@@ -70,14 +69,8 @@ namespace TA.Player
         {
             try
             {
-                using (ManagementObjectSearcher searcher = new ManagementObjectSearcher("SELECT TotalVisibleMemorySize, FreePhysicalMemory FROM Win32_OperatingSystem"))
-                {
-                    foreach (ManagementObject system in searcher.Get())
-                    {
-                        ulong used = Convert.ToUInt64(system["TotalVisibleMemorySize"]) - Convert.ToUInt64(system["FreePhysicalMemory"]);
-                        return (used / 1024).ToString();
-                    }
-                }
+                Microsoft.VisualBasic.Devices.ComputerInfo computer = new Microsoft.VisualBasic.Devices.ComputerInfo();
+                return ((computer.TotalPhysicalMemory - computer.AvailablePhysicalMemory) / (1024 * 1024)).ToString();
             }
             catch (Exception ex)
             {
