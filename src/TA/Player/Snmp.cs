@@ -9,10 +9,10 @@ using Lextm.SharpSnmpLib;
 namespace TA.Player
 {
     /// <summary>
-    /// The SNMP step: gets, gets the next, walks or sets an object of an agent through SnmpClient
-    /// and puts the values, one per line, into the step's variable. Its parameters are agent,
-    /// port, community, objectid, version (1 or 2), timeout, retries, action (get, getnext, walk,
-    /// set), value (for set) and variable.
+    /// The SNMP step: its name (get, getnext, walk, set, trap) picks the SnmpClient request sent
+    /// to the agent. The parameters agent, port, community, objectid, version (1 or 2) and timeout
+    /// fill SnmpParameters; value is the value a set writes and the code a trap sends; variable
+    /// names the task variable that takes the value read (a list variable for a walk).
     /// </summary>
     public class Snmp : PlayCommand
     {
@@ -21,34 +21,36 @@ namespace TA.Player
             try
             {
                 SnmpParameters parameters = new SnmpParameters();
-                parameters.Agent = CmdTask.FindVariableValue(Convert.ToString(command.GetParameter("agent")));
-                parameters.Port = Convert.ToInt32(command.GetParameter("port"));
-                parameters.Community = CmdTask.FindVariableValue(Convert.ToString(command.GetParameter("community")));
-                parameters.ObjectId = CmdTask.FindVariableValue(Convert.ToString(command.GetParameter("objectid")));
-                parameters.Version = Convert.ToString(command.GetParameter("version")) == "2" ? VersionCode.V2 : VersionCode.V1;
-                parameters.Timeout = Convert.ToInt32(command.GetParameter("timeout"));
-                parameters.Retries = Convert.ToInt32(command.GetParameter("retries"));
+                parameters.Agent = ReadParameter(command, "agent");
+                parameters.Port = Convert.ToInt32(ReadParameter(command, "port"));
+                parameters.Community = ReadParameter(command, "community");
+                parameters.ObjectId = ReadParameter(command, "objectid");
+                parameters.Version = ReadParameter(command, "version") == "2" ? VersionCode.V2 : VersionCode.V1;
+                parameters.Timeout = Convert.ToInt32(ReadParameter(command, "timeout"));
+                string variable = Convert.ToString(command.GetParameter("variable"));
                 string deviceIP;
-                IList<Variable> values;
                 using (SnmpClient client = new SnmpClient())
                 {
-                    switch (Convert.ToString(command.GetParameter("action")).ToLower())
+                    switch (command.Name.ToLower())
                     {
+                        case "get":
+                            CmdTask.SetVariableValue(variable, Convert.ToString(client.GetVariables(parameters, out deviceIP)[0].Data));
+                            break;
                         case "getnext":
-                            values = client.GetNextVariables(parameters, out deviceIP);
+                            CmdTask.SetVariableValue(variable, Convert.ToString(client.GetNextVariables(parameters, out deviceIP)[0].Data));
                             break;
                         case "walk":
-                            values = client.WalkTable(parameters, 0, out deviceIP);
+                            IList<Variable> values = client.WalkTable(parameters, 0, out deviceIP);
+                            CmdTask.SetVariableValue(variable, values.Select(v => Convert.ToString(v.Data)).ToList());
                             break;
                         case "set":
-                            values = client.SetVariables(parameters, CmdTask.FindVariableValue(Convert.ToString(command.GetParameter("value"))), out deviceIP);
+                            CmdTask.SetVariableValue(variable, Convert.ToString(client.SetVariables(parameters, ReadParameter(command, "value"), out deviceIP)[0].Data));
                             break;
-                        default:
-                            values = client.GetVariables(parameters, out deviceIP);
+                        case "trap":
+                            client.SendTrapMessage(parameters, GenericCode.EnterpriseSpecific, Convert.ToInt32(ReadParameter(command, "value")), out deviceIP);
                             break;
                     }
                 }
-                CmdTask.SetVariableValue(Convert.ToString(command.GetParameter("variable")), string.Join(Environment.NewLine, values.Select(v => Convert.ToString(v.Data))));
                 return string.Empty;
             }
             catch (Exception ex)
@@ -56,6 +58,14 @@ namespace TA.Player
                 Log.Write(Log.Modules.PlayCommand, Log.LogTypes.Error, "Error in SNMP step", ex.Message, ex);
                 return ex.Message;
             }
+        }
+
+        /// <summary>
+        /// The parameter's text with its variable references resolved.
+        /// </summary>
+        private string ReadParameter(ICommand command, string name)
+        {
+            return CmdTask.FindVariableValue(Convert.ToString(command.GetParameter(name)));
         }
     }
 }
