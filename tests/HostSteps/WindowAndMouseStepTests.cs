@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
@@ -75,6 +76,13 @@ namespace TA.Player.Tests.HostSteps
         public void MouseWheelDelayAndIterationsMustBeWholeNumbersAfterVariablesAreResolved(string delay, string iterations, string error)
         {
             Assert.Equal(error, PlayTask(null, HelloStep, Scroll("", delay, iterations)).TaskErrorText);
+        }
+
+        [Fact]
+        public void ADelayOfDigitsAndSpacesThatIsNoNumberIsTheStepsError()
+        {
+            // "1 0" passes the digits-and-spaces check; reading it as a number fails.
+            Assert.Equal(Assert.Throws<FormatException>(() => Convert.ToInt32("1 0")).Message, PlayTask(null, Scroll("", "1 0", "2")).TaskErrorText);
         }
 
         [Theory]
