@@ -22,8 +22,9 @@ namespace Automation.Common.Configuration
     /// <summary>
     /// Settings of the program: one plain text file per component beside the program, named
     /// after it in lower case (<c>player.ini</c>, <c>user.ini</c>, ...; Player and PLAYER share
-    /// one), made of <c>[section]</c> lines followed by <c>key=value</c> lines. A file is created on its first write; a missing file, section or
-    /// key gives the default the caller passes.
+    /// one), made of <c>[section]</c> lines followed by <c>key=value</c> lines. A file is
+    /// created on its first write; a missing file, section or key gives the default the caller
+    /// passes.
     /// </summary>
     public static class ProductConfiguration
     {
