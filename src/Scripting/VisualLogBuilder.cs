@@ -57,14 +57,14 @@ namespace Scripting
                 if (_pathSegments == null)
                 {
                     path = Routines.ConvertToRelativePath(path);
-                    _pathSegments = System.Text.RegularExpressions.Regex.Split(path, System.Text.RegularExpressions.Regex.Escape(@"\"));
+                    _pathSegments = System.Text.RegularExpressions.Regex.Split(path, System.Text.RegularExpressions.Regex.Escape(Path.DirectorySeparatorChar.ToString()));
                 }
                 //Create SnapshotSession Directory
                 if (string.IsNullOrEmpty(_RelativeTestCasePath))
                 {
                     // The trailing separator plus the one appended below gives a doubled
-                    // backslash, which Windows path APIs accept.
-                    _RelativeTestCasePath = notificationAccessbilityLogPath + @"\";
+                    // separator, which path APIs accept.
+                    _RelativeTestCasePath = notificationAccessbilityLogPath + Path.DirectorySeparatorChar;
                 }
                 if (!Directory.Exists(_RelativeTestCasePath))
                 {
@@ -72,12 +72,12 @@ namespace Scripting
                 }
                 if (_folderPathBuilder.Length == 0)
                 {
-                    _folderPathBuilder.Append(_RelativeTestCasePath + @"\");
+                    _folderPathBuilder.Append(_RelativeTestCasePath + Path.DirectorySeparatorChar);
                     // Every segment except the last is appended, since the last segment is added
                     // separately as the recording folder name.
                     for (int count = 0; count <= _pathSegments.Length - 2; count++)
                     {
-                        _folderPathBuilder.Append(_pathSegments[count] + @"\");
+                        _folderPathBuilder.Append(_pathSegments[count] + Path.DirectorySeparatorChar);
                     }
                 }
 
@@ -87,18 +87,18 @@ namespace Scripting
                 {
                     OutputFolder = _folderPathBuilder.Append(eRecFolderName).ToString();
                     Directory.CreateDirectory(OutputFolder);
-                    OutputFolder = OutputFolder + @"\" + fileName;
+                    OutputFolder = OutputFolder + Path.DirectorySeparatorChar + fileName;
                     Directory.CreateDirectory(OutputFolder);
                     this._sessionGuid = eSessionGUID;
-                    OutputFolder = OutputFolder + @"\" + eSessionGUID;
+                    OutputFolder = OutputFolder + Path.DirectorySeparatorChar + eSessionGUID;
                     Directory.CreateDirectory(OutputFolder);
                 }
                 //Save the images for Snapshot if initialization is successful
                 System.Drawing.Image eImage = screenCapImage;
                 // Files are named from actionCount + 1, so action 0 becomes "1.jpg"; a repeated
                 // count overwrites the earlier image.
-                eImage.Save(OutputFolder + @"\" + (actionCount + 1) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
-                eSnapshotPath = OutputFolder + @"\" + (actionCount + 1) + ".jpg";
+                eImage.Save(OutputFolder + Path.DirectorySeparatorChar + (actionCount + 1) + ".jpg", System.Drawing.Imaging.ImageFormat.Jpeg);
+                eSnapshotPath = OutputFolder + Path.DirectorySeparatorChar + (actionCount + 1) + ".jpg";
                 // The caller's image is disposed here, so it must not be used after this call.
                 eImage.Dispose();
 
