@@ -334,8 +334,8 @@ namespace OcrCommands
         }
 
         /// <summary>
-        /// Exceptions here are logged but do not set the error, so a failure after the download
-        /// succeeds returns an empty message.
+        /// Exceptions here are logged and their message returned, as for a file, so content that
+        /// is not an image fails the step.
         /// </summary>
         private string ExtractUrlText(ICommand svCommand)
         {
@@ -376,6 +376,7 @@ namespace OcrCommands
             }
             catch (Exception ex)
             {
+                error = ex.Message;
                 Log.Write(Log.Modules.Player, Log.LogTypes.Error, Local.getLocalRes("eakI"), ex.Message, ex);   //"eakI"
             }
             finally
