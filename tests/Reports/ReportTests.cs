@@ -5,9 +5,12 @@ using System.IO;
 using System.IO.Packaging;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
 using System.Xml.Linq;
 using Automation.Common;
 using Automation.Common.Configuration;
+using Automation.Common.SystemLog;
 using Automation.Core.CommonFiles.RunSuiteLog;
 using Payload.Core;
 using TA.Player.Properties;
@@ -20,48 +23,26 @@ namespace TA.Player.Tests.Reports
     /// that played it and the system log.
     /// </summary>
     [Collection("Engine")]
-    public class ReportTests : IDisposable
+    public class ReportTests : TaskFiles
     {
-        private const string VariableStep =
-@"<Command Group=""variable"" Name=""223202"" Disabled=""false"" AllowSnap=""false"" ProductType="""">
-      <Parameter Name=""223260"">$Msg$</Parameter>
-      <Parameter Name=""223280"">hello</Parameter>
-    </Command>";
+        private static readonly string VariableStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
 
         // An OCR step reading an image file; with no OCR engine here it fails after its snapshot,
         // so it stands in an error-handling block and play goes on.
-        private const string OcrStep =
-@"<Command Group=""errorhandlingstart"" Name=""step"" Disabled=""false"" AllowSnap=""false"" ProductType="""" />
-    <Command Group=""ocr"" Name=""ocr file"" Disabled=""false"" AllowSnap=""true"" ProductType="""">
-      <Parameter Name=""e7Bg"">{0}</Parameter>
-      <Parameter Name=""eBee"">False</Parameter>
-      <Parameter Name=""eBe8"">$Msg$</Parameter>
-    </Command>
-    <Command Group=""errorhandlingend"" Name=""step"" Disabled=""false"" AllowSnap=""false"" ProductType="""" />";
-
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-
-        public ReportTests()
+        private static string OcrStep(string image)
         {
-            Directory.CreateDirectory(folder);
-            Routines.CustomApplicationPath = folder;
-            Routines.PlayerType = Routines.PlayerTypes.TaskAgent;
-            Program.ExitCode = 0;
+            return Step(Constants.SE_ErrorHandlingStart, "step") +
+                Step(Constants.SE_Ocr, "ocr file", "e7Bg", image, "eBee", "False", "eBe8", "$Msg$").Replace("AllowSnap=\"false\"", "AllowSnap=\"true\"") +
+                Step(Constants.SE_ErrorHandlingEnd, "step");
         }
 
-        public void Dispose()
+        /// <summary>
+        /// Writes name.runsuite, whose steps name the tests to play, with its name.td.
+        /// </summary>
+        private string WriteSuite(string name, params string[] tests)
         {
-            ProductConfiguration.SetValue(ProductComponents.Player, GlobalResources.RuntimeSectionName, CommonMethods.CongfigurationSettings.CaptureScreenShotPlay.ToString(), string.Empty);
-            Routines.CustomApplicationPath = null;
-            Routines.PlayerType = Routines.PlayerTypes.TAPlayer;
-            Directory.Delete(folder, true);
-        }
-
-        private string WriteTask(string name, params string[] steps)
-        {
-            string path = Path.Combine(folder, name);
-            File.WriteAllText(path, "<Task><Commands>" + string.Join("", steps) +
-                "</Commands><Variables><Variable Name=\"$Msg$\" Type=\"string\" ValueType=\"text\"></Variable></Variables></Task>");
+            string path = PathOf(name + ".runsuite");
+            File.WriteAllText(path, "<Task><Commands>" + string.Join("", tests) + "</Commands></Task>");
             File.WriteAllText(Path.ChangeExtension(path, ".td"), "<Properties><RepeatBrowsers>0</RepeatBrowsers></Properties>");
             return path;
         }
@@ -69,21 +50,6 @@ namespace TA.Player.Tests.Reports
         private static string Test(string path, bool disabled)
         {
             return "<Command Group=\"\" Name=\"test\" Disabled=\"" + disabled.ToString().ToLower() + "\" AllowSnap=\"false\" ProductType=\"\"><EventData>" + path + "</EventData></Command>";
-        }
-
-        /// <summary>
-        /// What the task manager does for one task (as in the engine tests).
-        /// </summary>
-        private static ConcreteTaskExecutor Play(string taskPath)
-        {
-            ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
-            executor.SetCommandLinePropertyToTask(new CommandLineProperty { FilePath = taskPath });
-            Assert.Equal(string.Empty, executor.FindTaskPriority());
-            executor.SetTaskSoruce();
-            WrapObject task = new WrapObject(executor);
-            task.TaskThread.Start();
-            task.TaskThread.Join();
-            return executor;
         }
 
         private static RunSuiteLogFile ReadReport(string path)
@@ -97,7 +63,7 @@ namespace TA.Player.Tests.Reports
         [Fact]
         public void APlayedTaskLeavesItsTestLogWithARowPerStep()
         {
-            Play(WriteTask("task.tsk", VariableStep, VariableStep));
+            Play(WriteTask("task", Variable("Msg", ""), VariableStep, VariableStep));
 
             string[] logs = Directory.GetFiles(Path.Combine(folder, "TestLogs", "task"), "*.xml", SearchOption.AllDirectories);
             DataSet log = new DataSet();
@@ -116,7 +82,7 @@ namespace TA.Player.Tests.Reports
         [Fact]
         public void SnapshotsOfAPlayedTaskLandInItsSessionFolderAndBundleIntoAVisualLog()
         {
-            string image = Path.Combine(folder, "page.png");
+            string image = PathOf("page.png");
             using (Bitmap bitmap = new Bitmap(40, 20))
             {
                 bitmap.Save(image);
@@ -129,7 +95,15 @@ namespace TA.Player.Tests.Reports
             string applicationPath = Path.Combine(folder, "app");
             Routines.CustomApplicationPath = applicationPath;
             ProductConfiguration.SetValue(ProductComponents.Player, GlobalResources.RuntimeSectionName, CommonMethods.CongfigurationSettings.CaptureScreenShotPlay.ToString(), PayloadLoader.LoadConfigString(38448));
-            ConcreteTaskExecutor executor = Play(WriteTask("task.tsk", string.Format(OcrStep, image), VariableStep, string.Format(OcrStep, image)));
+            ConcreteTaskExecutor executor;
+            try
+            {
+                executor = Play(WriteTask("task", Variable("Msg", ""), OcrStep(image), VariableStep, OcrStep(image)));
+            }
+            finally
+            {
+                ProductConfiguration.SetValue(ProductComponents.Player, GlobalResources.RuntimeSectionName, CommonMethods.CongfigurationSettings.CaptureScreenShotPlay.ToString(), string.Empty);
+            }
 
             string session = Assert.Single(Directory.GetDirectories(applicationPath + folder, "*", SearchOption.AllDirectories), d => Directory.GetFiles(d).Length > 0);
             Assert.Equal(new[] { "2.jpg", "6.jpg" }, Directory.GetFiles(session).Select(Path.GetFileName).OrderBy(n => n));
@@ -153,9 +127,9 @@ namespace TA.Player.Tests.Reports
         [Fact]
         public void ARunSuitePlaysItsTestsAndReportsEachInItsReport()
         {
-            string first = WriteTask("first.tsk", VariableStep);
-            string second = WriteTask("second.tsk", VariableStep, VariableStep);
-            ConcreteTaskExecutor suite = Play(WriteTask("suite.runsuite", Test(first, false), Test(second, true), Test(second, false)));
+            string first = WriteTask("first", Variable("Msg", ""), VariableStep);
+            string second = WriteTask("second", Variable("Msg", ""), VariableStep, VariableStep);
+            ConcreteTaskExecutor suite = Play(WriteSuite("suite", Test(first, false), Test(second, true), Test(second, false)));
 
             RunSuiteLogFile report = ReadReport(Assert.Single(Directory.GetFiles(Path.Combine(folder, "RunReports", "suite.runsuite"))));
             Assert.Equal(new[] { "first.tsk", "second.tsk" }, report.Logs.Select(l => l.Path));
@@ -166,6 +140,42 @@ namespace TA.Player.Tests.Reports
             // status texts never are: both played tests count as failed.
             Assert.Equal(new[] { "1", "0", "0", "2", "3" }, new[] { report.Properties.Disabled, report.Properties.NotRun, report.Properties.Passed, report.Properties.Failed, report.Properties.Total });
             Assert.Equal(1, suite.TaskComplete);
+        }
+
+        [Fact]
+        public void TheStopKeyInATestAsksWhetherToStopTheSuiteAndStoppingLeavesTheRestNotRun()
+        {
+            // The first test shows a message for three seconds, long enough to press the stop key.
+            string first = WriteTask("first", null, Step(Constants.SE_MessageDialog, "step", "260912", "message", "260930", "title", "260948", "3"));
+            string second = WriteTask("second", Variable("Msg", ""), VariableStep);
+            ConcreteTaskExecutor suite = null;
+            Thread player = new Thread(() => Play(WriteSuite("suite", Test(first, false), Test(second, false)), e => suite = e));
+            player.Start();
+
+            WaitFor<MessageCommand>();
+            suite.MyChild.HotkeyFired();
+            FrmStopRunSuite ask = WaitFor<FrmStopRunSuite>();
+            ask.Invoke((Action)((Button)ask.Controls.Find("m_CmdYes", true)[0]).PerformClick);
+            Assert.True(player.Join(30000));
+
+            RunSuiteLogFile report = ReadReport(Assert.Single(Directory.GetFiles(Path.Combine(folder, "RunReports", "suite.runsuite"))));
+            Assert.Equal("first.tsk", Assert.Single(report.Logs).Path);
+            Assert.Equal("1", report.Properties.NotRun);
+            Assert.Equal(1, suite.TaskFail);
+        }
+
+        private static T WaitFor<T>() where T : Form
+        {
+            for (int i = 0; i < 200; i++)
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                if (form != null && form.IsHandleCreated)
+                {
+                    return form;
+                }
+                Thread.Sleep(100);
+            }
+            throw new TimeoutException(typeof(T).Name + " was not shown.");
         }
 
         [Fact]
@@ -186,15 +196,24 @@ namespace TA.Player.Tests.Reports
         }
 
         [Fact]
-        public void APlayedScriptWritesItsEntryToTheSystemLog()
+        public void APlayedScriptAndAWorkflowPlayedFromASuiteWriteTheirEntriesToTheSystemLog()
         {
-            string script = Path.Combine(folder, "script.tst");
+            string script = PathOf("script.tst");
             File.WriteAllText(script, string.Empty);
             Play(script);
+            // With no diagram preview here, the workflow's run fails; played from a suite, its
+            // entry names the suite.
+            string workflow = PathOf("flow.workflow");
+            File.WriteAllText(workflow, "<Task />");
+            File.WriteAllText(PathOf("flow.td"), "<Properties />");
+            Play(WriteSuite("suite", Test(workflow, false)));
 
-            XElement entry = XElement.Parse(Assert.Single(File.ReadAllLines(Path.Combine(folder, "SystemLog.xml"))));
-            Assert.Equal("8", (string)entry.Attribute("Status"));
-            Assert.Equal("Script run, Pass, script.tst", (string)entry.Attribute("Description"));
+            XElement[] entries = File.ReadAllLines(PathOf("SystemLog.xml")).Select(XElement.Parse).ToArray();
+            Assert.Equal(2, entries.Length);
+            Assert.Equal(new[] { "0", ((int)RunStatus.Pass).ToString(), "", "Script run, Pass, script.tst" },
+                new[] { "SubCategory", "Status", "Suite", "Description" }.Select(a => (string)entries[0].Attribute(a)));
+            Assert.Equal(new[] { "1", ((int)RunStatus.Failure).ToString(), "suite.runsuite", "Workflow run, Failure, run suite .runsuite" },
+                new[] { "SubCategory", "Status", "Suite", "Description" }.Select(a => (string)entries[1].Attribute(a)));
         }
     }
 }
