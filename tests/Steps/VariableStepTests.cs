@@ -32,5 +32,24 @@ namespace TA.Player.Tests.Steps
             Assert.Equal(string.Empty, executor.TaskErrorText);
             Assert.Equal("hello|from other|42|", executor.FindVariableValue("$Msg$|$Copy$|$Sys$|$Cleared$"));
         }
+
+        [Fact]
+        public void TextAroundReferencesResolvesAndOnlyASourceHoldingAHiddenTokenIsEvaluated()
+        {
+            ConcreteTaskExecutor executor = Play(WriteTask("task",
+                Variable("Other", "O") + Variable("Around", "") + Variable("Unknown", "") + Variable("Empty", "x") +
+                Variable("Plain", "") + Variable("Token", "") + Variable("Offset", ""),
+                Set("$Around$", "a $Other$ b"),
+                Set("$Unknown$", "$nosuch$"),
+                Set("$Empty$", string.Empty),
+                Set("$Plain$", "7/2"),
+                // 223804 to 223828 are the hidden tokens that let arithmetic and date offsets be
+                // worked out (through the JScript replacement); a number of theirs is one here.
+                Set("$Token$", "223804+1"),
+                Set("$Offset$", "$Date$+1")));
+
+            Assert.Equal(string.Empty, executor.TaskErrorText);
+            Assert.Equal("a O b|$nosuch$||7/2|223805|+1", executor.FindVariableValue("$Around$|$Unknown$|$Empty$|$Plain$|$Token$|$Offset$"));
+        }
     }
 }
