@@ -2,9 +2,11 @@
  * Stand-in for the Windows libraries the program imports (user32, kernel32, gdi32, iphlpapi and
  * GetWord.dll). Mapped to them with <dllmap> entries in src/App.config. It answers as a desktop
  * with no Windows windows would: no window is found, handles are zero, keys are up, input is not
- * blocked, no text is captured and every other call fails. GetTickCount and Sleep are real.
+ * blocked, no text is captured and every other call fails. GetTickCount, Sleep and
+ * GlobalMemoryStatusEx (from /proc/meminfo) are real.
  */
 #include <stdint.h>
+#include <stdio.h>
 #include <time.h>
 
 typedef int BOOL;
@@ -67,6 +69,31 @@ void Sleep(unsigned ms)
 {
     struct timespec ts = { ms / 1000, (long)(ms % 1000) * 1000000L };
     while (nanosleep(&ts, &ts) != 0) { }
+}
+
+/* The machine's physical memory, total and available, as /proc/meminfo gives it (in kB). */
+typedef struct {
+    uint32_t dwLength, dwMemoryLoad;
+    uint64_t ullTotalPhys, ullAvailPhys, ullTotalPageFile, ullAvailPageFile, ullTotalVirtual, ullAvailVirtual, ullAvailExtendedVirtual;
+} MEMORYSTATUSEX;
+
+BOOL GlobalMemoryStatusEx(MEMORYSTATUSEX *status)
+{
+    unsigned long long total = 0, avail = 0;
+    char line[256];
+    FILE *meminfo = fopen("/proc/meminfo", "r");
+    if (!meminfo) return 0;
+    while (fgets(line, sizeof line, meminfo))
+    {
+        sscanf(line, "MemTotal: %llu", &total);
+        sscanf(line, "MemAvailable: %llu", &avail);
+    }
+    fclose(meminfo);
+    if (total == 0) return 0;
+    status->ullTotalPhys = total * 1024;
+    status->ullAvailPhys = avail * 1024;
+    status->dwMemoryLoad = (uint32_t)(100 - avail * 100 / total);
+    return 1;
 }
 
 HANDLE LoadLibrary(const char *name) { return 0; }

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
+using System.Runtime.InteropServices;
 using Automation.Common;
 
 namespace TA.Player
@@ -69,8 +71,13 @@ namespace TA.Player
         {
             try
             {
-                Microsoft.VisualBasic.Devices.ComputerInfo computer = new Microsoft.VisualBasic.Devices.ComputerInfo();
-                return ((computer.TotalPhysicalMemory - computer.AvailablePhysicalMemory) / (1024 * 1024)).ToString();
+                NativeMethods.MEMORYSTATUSEX status = new NativeMethods.MEMORYSTATUSEX();
+                status.dwLength = (uint)Marshal.SizeOf(status);
+                if (!NativeMethods.GlobalMemoryStatusEx(ref status))
+                {
+                    throw new Win32Exception();
+                }
+                return ((status.ullTotalPhys - status.ullAvailPhys) / (1024 * 1024)).ToString();
             }
             catch (Exception ex)
             {
