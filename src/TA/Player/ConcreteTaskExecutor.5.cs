@@ -427,7 +427,8 @@ namespace TA.Player
 
         /// <summary>
         /// Carries a child's response up the chain. The top task, which has no parent but does have
-        /// a child, copies the child's status and marks itself suspended and at a command boundary.
+        /// a child, copies the child's status and suspended state and marks itself at a command
+        /// boundary, so it stays suspended only while the child is.
         /// Any other task passes the response to its parent. A task with neither parent nor child
         /// would hit a null MyParent here, and that exception is logged.
         /// </summary>
@@ -441,7 +442,7 @@ namespace TA.Player
                     ConcreteTaskExecutor c2 = (ConcreteTaskExecutor)sender;
                     if (c2.MyParent == null && c2.MyChild != null)
                     {
-                        c2.IsThreadSuspended = true;
+                        c2.IsThreadSuspended = c2.MyChild.IsThreadSuspended;
                         c2.MyStatus = c2.MyChild.MyStatus;
                         c2.IsNextCmdOccur = true;
                     }
