@@ -29,10 +29,17 @@ namespace TA.Player.Tests.Steps
         {
             for (int i = 0; i < 200; i++)
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(open => open != other && open.IsHandleCreated);
-                if (form != null)
+                try
                 {
-                    return form;
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(open => open != other && open.IsHandleCreated);
+                    if (form != null)
+                    {
+                        return form;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The task's thread opened or closed a window while the list was read.
                 }
                 Thread.Sleep(50);
             }
