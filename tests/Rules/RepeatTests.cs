@@ -1,6 +1,9 @@
 using System.Diagnostics;
 using System.IO;
 using Automation.Common;
+using Automation.Common.Configuration;
+using Automation.Core.TaskModel;
+using TA.Player.Properties;
 using Xunit;
 
 namespace TA.Player.Tests.Rules
@@ -18,7 +21,7 @@ namespace TA.Player.Tests.Rules
         }
 
         [Fact]
-        public void ACountedRepeatPlaysTheTimesAskedWithTheTimeBetweenRepeats()
+        public void ACountedRepeatPlaysTheTimesAskedWithTheTimeBetweenRepeatsAndRecordsTheRun()
         {
             string task = WriteTask("counted", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><RepeatInterval>0:1</RepeatInterval>", LogStep(Log, "run"));
             Stopwatch watch = Stopwatch.StartNew();
@@ -27,7 +30,11 @@ namespace TA.Player.Tests.Rules
             Assert.Equal(3, Lines(Log));
             Assert.InRange(watch.ElapsedMilliseconds, 2000, 20000);
             Assert.Equal("3" + Strings.GetTASucceeded() + "0" + Strings.GetTAFailed(), executor.TaskStatus.ToString());
-            Assert.Equal(executor.TaskStatus.ToString(), PropertiesOf(task).Status);
+            TaskProperties properties = PropertiesOf(task);
+            Assert.Equal(executor.TaskStatus.ToString(), properties.Status);
+            Assert.Equal(CommonMethods.FormateDateTime(executor.LastRunTime, '/', ':'), properties.LastRunTime);
+            Assert.True(System.TimeSpan.Parse(properties.RunDuration) >= System.TimeSpan.FromSeconds(2));
+            Assert.Equal("counted.tsk", ProductConfiguration.GetValue(ProductComponents.MTE, GlobalResources.MRUSectionName, "1", null));
             Assert.Equal(0, Program.ExitCode);
         }
     

@@ -1,0 +1,34 @@
+using System.IO;
+using Automation.Common;
+using TA.Player.Properties;
+using Xunit;
+
+namespace TA.Player.Tests.Rules
+{
+    /// <summary>
+    /// A step error inside an error-handling block and outside one.
+    /// </summary>
+    [Collection("Engine")]
+    public class ErrorTests : RuleTasks
+    {
+        [Fact]
+        public void AnErrorInABlockSkipsToItsEndAndAnErrorOutsideStopsTheTaskAsFailedAtItsLine()
+        {
+            string log = Path.Combine(Folder, "run.log");
+            string failing = Step(Constants.SE_FileSystem);
+            string task = WriteTask("errors", string.Empty, Step(Constants.SE_ErrorHandlingStart), LogStep(log, "a"), failing, LogStep(log, "skipped"),
+                Step(Constants.SE_ErrorHandlingEnd), LogStep(log, "b"), failing, LogStep(log, "never"));
+
+            ConcreteTaskExecutor executor = Play(task);
+
+            string line;
+            Assert.True(executor.GlobalSysVars.IfSystemVariableGetValue("ErrorLineNoDesc", out line));
+            Assert.Equal("3", line);
+            Assert.Equal(new[] { "a", "b" }, File.ReadAllLines(log));
+            Assert.Equal(string.Format(GlobalResources.CmdNotAvailableInCurrProduct, executor.ActionName, executor.CurrentCertType), executor.TaskErrorText);
+            Assert.Equal(string.Format(CommonMethods.ErrorResult, "7", "errors.tsk"), executor.TaskResult);
+            Assert.Equal(Strings.GetTAFailed(), PropertiesOf(task).Status);
+            Assert.Equal(1, Program.ExitCode);
+        }
+    }
+}

@@ -1,0 +1,65 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using Automation.Common;
+using TaskSuspension;
+using Xunit;
+
+namespace TA.Player.Tests.Rules
+{
+    /// <summary>
+    /// The task manager's moves: a waiting task of higher priority, read from its .td, suspends
+    /// the running one (SuspendTaskState) and the suspended one goes on when it is done. The
+    /// manager's own queue takes tasks only from a command line, whose switches are hidden, so
+    /// the moves are made here as the manager makes them.
+    /// </summary>
+    [Collection("Engine")]
+    public class TaskManagerTests : RuleTasks
+    {
+        [Fact]
+        public void AHigherPriorityTaskSuspendsTheRunningOneUntilItIsDone()
+        {
+            string log = Path.Combine(Folder, "run.log");
+            WrapObject low = Wrap(WriteTask("low", "<PriorityType>1</PriorityType>", LogStep(log, "low 1"),
+                "<Command Group=\"" + Constants.SE_MessageDialog + "\" Name=\"message\" Disabled=\"false\" AllowSnap=\"false\" ProductType=\"\">" +
+                "<Parameter Name=\"260912\">Playing</Parameter><Parameter Name=\"260930\">Low</Parameter><Parameter Name=\"260948\">30</Parameter></Command>",
+                LogStep(log, "low 2")));
+            WrapObject high = Wrap(WriteTask("high", "<PriorityType>2</PriorityType>", LogStep(log, "high")));
+            Assert.Equal("Below Normal", low.TaskObject.TaskPriorityString);
+            Assert.Equal("Above Normal", high.TaskObject.TaskPriorityString);
+            low.ThreadPriority = (int)ThreadPriority.BelowNormal;
+            high.ThreadPriority = (int)ThreadPriority.AboveNormal;
+
+            List<WrapObject> running = new List<WrapObject> { low };
+            List<WrapObject> waiting = new List<WrapObject> { high };
+            List<WrapObject> suspended = new List<WrapObject>();
+            SuspendTaskState suspend = new SuspendTaskState(ref suspended);
+            low.TaskThread.Start();
+            MessageCommand message = null;
+            Assert.True(WaitFor(() => (message = Application.OpenForms.OfType<MessageCommand>().FirstOrDefault()) != null));
+
+            // Mid-step the task is only marked suspending; at the end of the step it moves.
+            Assert.False(suspend.Execute(ref running, ref waiting, 0));
+            Assert.Equal(CommonMethods.TaskAction.Suspending.ToString(), low.ProgressControl.TaskAction);
+            message.Invoke((Action)message.Close);
+            Assert.True(WaitFor(() => suspend.Execute(ref running, ref waiting, 0)));
+            Assert.Equal(new[] { high }, running);
+            Assert.Empty(waiting);
+            Assert.Equal(new[] { low }, suspended);
+            Assert.Equal(CommonMethods.TaskStatus.Suspended.ToString(), low.ProgressControl.TaskStatus);
+
+            high.TaskThread.Start();
+            Assert.True(high.TaskThread.Join(20000));
+            low.TaskObject.IsThreadSuspended = false;
+            low.TaskObject.PulseThread();
+            Assert.True(low.TaskThread.Join(20000));
+
+            Assert.Equal(new[] { "low 1", "high", "low 2" }, File.ReadAllLines(log));
+            Assert.Equal(CommonMethods.TaskStatus.Passed.ToString(), low.FindTaskStatus());
+            Assert.Equal(CommonMethods.TaskStatus.Passed.ToString(), high.FindTaskStatus());
+        }
+    }
+}
