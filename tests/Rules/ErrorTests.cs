@@ -30,5 +30,18 @@ namespace TA.Player.Tests.Rules
             Assert.Equal(Strings.GetTAFailed(), PropertiesOf(task).Status);
             Assert.Equal(1, Program.ExitCode);
         }
+    
+        [Fact]
+        public void AStepThatCannotBePlayedStopsTheTaskAsFailedAtItsLine()
+        {
+            string log = Path.Combine(Folder, "run.log");
+            ConcreteTaskExecutor executor = Play(WriteTask("unknown", string.Empty, LogStep(log, "a"), Step("no such group"), LogStep(log, "b")));
+
+            Assert.Equal(new[] { "a" }, File.ReadAllLines(log));
+            Assert.NotEqual(string.Empty, executor.TaskErrorText);
+            Assert.Equal(string.Format(CommonMethods.ErrorResult, "2", "unknown.tsk"), executor.TaskResult);
+            Assert.Equal(Strings.GetTAFailed(), executor.TaskStatus.ToString());
+            Assert.Equal(1, Program.ExitCode);
+        }
     }
 }

@@ -689,8 +689,11 @@ namespace TA.Player {
 									}
 								} catch (Exception ex) {
 									// Any exception while a step is handled stops play after this
-									// step. The exception is logged and not rethrown.
+									// step with the exception's message as the error at its line.
+									// The exception is logged and not rethrown.
 									base.IsStopPlay = true;
+									errorText = ex.Message;
+									this.ReportError(errorText, (commandIndex + 1).ToString());
 									Log.Write(global::Automation.Common.Log.Modules.Player, global::Automation.Common.Log.LogTypes.Exception, PayloadLoader.LoadConfigString(40268), ex.Message, ex);
 								}
 							}
