@@ -53,7 +53,7 @@ namespace TA.Player.Tests.Rules
         {
             new Thread(() =>
             {
-                Thread.Sleep(300);
+                Thread.Sleep(1000);
                 message.Invoke((Action)message.Close);
             }).Start();
         }
