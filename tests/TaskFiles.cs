@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
 using Automation.Common;
 using Xunit;
 
@@ -21,7 +24,7 @@ namespace TA.Player.Tests
             Program.ExitCode = 0;
         }
 
-        public void Dispose()
+        public virtual void Dispose()
         {
             Routines.CustomApplicationPath = null;
             Routines.PlayerType = Routines.PlayerTypes.TAPlayer;
@@ -47,6 +50,16 @@ namespace TA.Player.Tests
                 xml += "<Parameter Name=\"" + parameters[i] + "\">" + System.Security.SecurityElement.Escape(parameters[i + 1]) + "</Parameter>";
             }
             return xml + "</Command>";
+        }
+
+        /// <summary>
+        /// A log-to-file step (group string; file, text, append, timestamp and encoding index are
+        /// parameters 9624 to 9694).
+        /// </summary>
+        protected static string LogStep(string file, string text, bool append = true, bool timestamp = false, int encoding = 0)
+        {
+            return Step(Constants.SE_string, "Log to file", "9624", file, "9644", text, "9656", append.ToString(),
+                "9672", timestamp.ToString(), "9694", encoding.ToString());
         }
 
         /// <summary>
@@ -78,16 +91,26 @@ namespace TA.Player.Tests
         /// </summary>
         protected string WriteTask(string name, string variables, params string[] steps)
         {
+            return WriteTaskWithProperties(name, variables, string.Empty, steps);
+        }
+
+        /// <summary>
+        /// Writes name.tsk with the steps and variables and name.td with the properties given as
+        /// XML elements; gives its path.
+        /// </summary>
+        protected string WriteTaskWithProperties(string name, string variables, string properties, params string[] steps)
+        {
             string path = Path.Combine(folder, name + ".tsk");
             File.WriteAllText(path, "<Task><Commands>" + string.Join("", steps) + "</Commands><Variables>" + variables + "</Variables></Task>");
-            File.WriteAllText(Path.Combine(folder, name + ".td"), "<Properties />");
+            File.WriteAllText(Path.Combine(folder, name + ".td"), "<Properties>" + properties + "</Properties>");
             return path;
         }
 
         /// <summary>
-        /// Plays a task file; prepare sets on the executor what a command line would.
+        /// A task file wrapped as the task manager wraps it, its thread not started; prepare sets
+        /// on the executor what a command line would.
         /// </summary>
-        protected static ConcreteTaskExecutor Play(string path, Action<ConcreteTaskExecutor> prepare = null)
+        protected static WrapObject Wrap(string path, Action<ConcreteTaskExecutor> prepare = null)
         {
             ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
             executor.SetCommandLinePropertyToTask(new CommandLineProperty { FilePath = path });
@@ -97,10 +120,56 @@ namespace TA.Player.Tests
             {
                 prepare(executor);
             }
-            WrapObject task = new WrapObject(executor);
+            return new WrapObject(executor);
+        }
+
+        /// <summary>
+        /// Plays a task file; prepare sets on the executor what a command line would.
+        /// </summary>
+        protected static ConcreteTaskExecutor Play(string path, Action<ConcreteTaskExecutor> prepare = null)
+        {
+            WrapObject task = Wrap(path, prepare);
             task.TaskThread.Start();
             task.TaskThread.Join();
-            return executor;
+            return task.TaskObject;
+        }
+
+        /// <summary>
+        /// Waits up to 30 s for the condition. A window list changed by a task's thread while the
+        /// condition reads it is read again.
+        /// </summary>
+        protected static bool WaitFor(Func<bool> condition)
+        {
+            DateTime end = DateTime.Now.AddSeconds(30);
+            while (true)
+            {
+                try
+                {
+                    if (condition())
+                    {
+                        return true;
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                }
+                if (DateTime.Now > end)
+                {
+                    return false;
+                }
+                Thread.Sleep(20);
+            }
+        }
+
+        /// <summary>
+        /// Waits for an open window of the type, other than the one given, whose handle is made.
+        /// </summary>
+        protected static T WaitForWindow<T>(T other = null) where T : Form
+        {
+            T form = null;
+            Assert.True(WaitFor(() => (form = Application.OpenForms.OfType<T>().FirstOrDefault(open => open != other && open.IsHandleCreated)) != null),
+                typeof(T).Name + " was not shown.");
+            return form;
         }
     }
 }

@@ -14,27 +14,13 @@ namespace TA.Player.Tests.DataSources
     /// (SQLite through unixODBC), resolved while a task plays.
     /// </summary>
     [Collection("Engine")]
-    public class DataSourceTests : IDisposable
+    public class DataSourceTests : TaskFiles
     {
-        private const string LogStep =
-@"<Command Group=""string"" Name=""Log to file"" Disabled=""false"" AllowSnap=""false"" ProductType="""">
-      <Parameter Name=""9624"">{0}</Parameter>
-      <Parameter Name=""9644"">{1}</Parameter>
-      <Parameter Name=""9656"">False</Parameter>
-      <Parameter Name=""9672"">False</Parameter>
-      <Parameter Name=""9694"">0</Parameter>
-    </Command>";
-
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
         private readonly string logFile, csvFile, xlsxFile, connection;
         private readonly string savedLogPath = Log.LogFilePath;
 
         public DataSourceTests()
         {
-            Directory.CreateDirectory(folder);
-            Routines.CustomApplicationPath = folder;
-            Routines.PlayerType = Routines.PlayerTypes.TaskAgent;
-            Program.ExitCode = 0;
             Log.LogFilePath = Path.Combine(folder, "player.log");
             logFile = Path.Combine(folder, "run.log");
             csvFile = Path.Combine(folder, "people.csv");
@@ -58,12 +44,10 @@ namespace TA.Player.Tests.DataSources
             }
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             Log.LogFilePath = savedLogPath;
-            Routines.CustomApplicationPath = null;
-            Routines.PlayerType = Routines.PlayerTypes.TAPlayer;
-            Directory.Delete(folder, true);
+            base.Dispose();
         }
 
         private static string Variable(string name, string type, string valueType, string value, string attributes = "")
@@ -74,27 +58,16 @@ namespace TA.Player.Tests.DataSources
         /// <summary>
         /// Plays a task of one log-to-file step writing text, as the task manager does.
         /// </summary>
-        private ConcreteTaskExecutor Play(string text, params string[] variables)
+        private ConcreteTaskExecutor PlayLog(string text, params string[] variables)
         {
-            string path = Path.Combine(folder, "task.tsk");
-            File.WriteAllText(path, "<Task><Commands>" + string.Format(LogStep, logFile, text) + "</Commands><Variables>" +
-                string.Join("", variables) + "</Variables></Task>");
-            File.WriteAllText(Path.Combine(folder, "task.td"), "<Properties><RepeatBrowsers>0</RepeatBrowsers></Properties>");
-            ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
-            executor.SetCommandLinePropertyToTask(new CommandLineProperty { FilePath = path });
-            Assert.Equal(string.Empty, executor.FindTaskPriority());
-            executor.SetTaskSoruce();
-            WrapObject task = new WrapObject(executor);
-            task.TaskThread.Start();
-            task.TaskThread.Join();
-            return executor;
+            return Play(WriteTaskWithProperties("task", string.Join("", variables), "<RepeatBrowsers>0</RepeatBrowsers>", LogStep(logFile, text, false)));
         }
 
         [Fact]
         public void VariablesFromCsvExcelAndADatabaseResolveWhileTheTaskPlays()
         {
             string query = "SELECT name FROM people WHERE id = 2";
-            ConcreteTaskExecutor executor = Play("$City$|$People(2)(City)$|$People(1)(1)$|$Names$|$Who$|$Ids(2)(2)$|$Named$|$Book(3)(B)$",
+            ConcreteTaskExecutor executor = PlayLog("$City$|$People(2)(City)$|$People(1)(1)$|$Names$|$Who$|$Ids(2)(2)$|$Named$|$Book(3)(B)$",
                 Variable("City", "string", "excelcsv", csvFile, "ColumnName=\"City\""),
                 Variable("People", "datatable", "csv", csvFile),
                 Variable("Names", "list", "exceldatatable", csvFile),
@@ -125,7 +98,7 @@ namespace TA.Player.Tests.DataSources
         [InlineData("query", "list", "databasedatatable", "SELECT * FROM nowhere", "ConnectionString=\"{0}\"", "no such table: nowhere")]
         public void ASourceThatCannotBeReadStopsTheTaskWithItsError(string fault, string type, string valueType, string value, string attributes, string error)
         {
-            ConcreteTaskExecutor executor = Play(type == "datatable" ? "$Source(1)(1)$" : "$Source$",
+            ConcreteTaskExecutor executor = PlayLog(type == "datatable" ? "$Source(1)(1)$" : "$Source$",
                 Variable("Source", type, valueType, value.EndsWith(".csv") ? Path.Combine(folder, value) : value, string.Format(attributes, connection)));
 
             Assert.Contains(error, executor.TaskErrorText);

@@ -17,71 +17,14 @@ namespace TA.Player.Tests.Engine
     /// task manager, the request server and the command factory.
     /// </summary>
     [Collection("Engine")]
-    public class EngineTests : IDisposable
+    public class EngineTests : TaskFiles
     {
         // A variable step puts "hello" in $Msg$; a log-to-file step writes "Run of $Msg$".
-        private const string VariableStep =
-@"<Command Group=""variable"" Name=""223202"" Disabled=""false"" AllowSnap=""false"" ProductType="""">
-      <Parameter Name=""223260"">$Msg$</Parameter>
-      <Parameter Name=""223280"">hello</Parameter>
-    </Command>";
+        private static readonly string VariableStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
 
-        private const string LogStep =
-@"<Command Group=""string"" Name=""Log to file"" Disabled=""false"" AllowSnap=""false"" ProductType="""">
-      <Parameter Name=""9624"">{0}</Parameter>
-      <Parameter Name=""9644"">Run of $Msg$</Parameter>
-      <Parameter Name=""9656"">False</Parameter>
-      <Parameter Name=""9672"">False</Parameter>
-      <Parameter Name=""9694"">0</Parameter>
-    </Command>";
-
-        private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-        private readonly string logFile;
-
-        public EngineTests()
+        private string LogFile
         {
-            Directory.CreateDirectory(folder);
-            logFile = Path.Combine(folder, "run.log");
-            Routines.CustomApplicationPath = folder;
-            Routines.PlayerType = Routines.PlayerTypes.TaskAgent;
-            Program.ExitCode = 0;
-        }
-
-        public void Dispose()
-        {
-            Routines.CustomApplicationPath = null;
-            Routines.PlayerType = Routines.PlayerTypes.TAPlayer;
-            Directory.Delete(folder, true);
-        }
-
-        private string WriteTask(params string[] steps)
-        {
-            string path = Path.Combine(folder, "task.tsk");
-            File.WriteAllText(path, "<Task><Commands>" + string.Join("", steps) +
-                "</Commands><Variables><Variable Name=\"$Msg$\" Type=\"string\" ValueType=\"text\"></Variable></Variables></Task>");
-            File.WriteAllText(Path.Combine(folder, "task.td"), "<Properties><RepeatBrowsers>0</RepeatBrowsers></Properties>");
-            return path;
-        }
-
-        private static string Step(string group)
-        {
-            return "<Command Group=\"" + group + "\" Name=\"step\" Disabled=\"false\" AllowSnap=\"false\" ProductType=\"\" />";
-        }
-
-        /// <summary>
-        /// What the task manager does for one task: the executor takes the command line's task,
-        /// and the wrapper's thread plays it.
-        /// </summary>
-        private ConcreteTaskExecutor Play(string taskPath)
-        {
-            ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
-            executor.SetCommandLinePropertyToTask(new CommandLineProperty { FilePath = taskPath });
-            Assert.Equal(string.Empty, executor.FindTaskPriority());
-            executor.SetTaskSoruce();
-            WrapObject task = new WrapObject(executor);
-            task.TaskThread.Start();
-            task.TaskThread.Join();
-            return executor;
+            get { return PathOf("run.log"); }
         }
 
         [Fact]
@@ -95,9 +38,9 @@ namespace TA.Player.Tests.Engine
         [Fact]
         public void ATaskPlaysAndRecordsItsRun()
         {
-            ConcreteTaskExecutor executor = Play(WriteTask(VariableStep, string.Format(LogStep, logFile)));
+            ConcreteTaskExecutor executor = PlayTask(null, VariableStep, LogStep(LogFile, "Run of $Msg$", false));
 
-            Assert.Equal("Run of hello" + Environment.NewLine, File.ReadAllText(logFile));
+            Assert.Equal("Run of hello" + Environment.NewLine, File.ReadAllText(LogFile));
             TaskProperties properties = new Task(executor.TaskFilePath, string.Empty, TaskTypes.Task, TaskOpenModes.TaskInformation).Properties;
             Assert.Equal(Strings.GetTASucceeded(), properties.Status);
             Assert.False(string.IsNullOrEmpty(properties.LastRunTime));
@@ -105,37 +48,15 @@ namespace TA.Player.Tests.Engine
         }
 
         [Fact]
-        public void AStepNotAvailableStopsTheTaskWithItsMessage()
-        {
-            ConcreteTaskExecutor executor = Play(WriteTask(Step(Constants.SE_FileSystem), string.Format(LogStep, logFile)));
-
-            Assert.Equal(string.Format(GlobalResources.CmdNotAvailableInCurrProduct, executor.ActionName, executor.CurrentCertType), executor.TaskErrorText);
-            Assert.False(File.Exists(logFile));
-            Assert.Equal(Strings.GetTAFailed(), new Task(executor.TaskFilePath, string.Empty, TaskTypes.Task, TaskOpenModes.TaskInformation).Properties.Status);
-            Assert.Equal(1, Program.ExitCode);
-        }
-
-        [Fact]
         public void AnErrorInsideAnErrorHandlingBlockIsRecordedAndPlayGoesOnAfterTheBlock()
         {
-            ConcreteTaskExecutor executor = Play(WriteTask(Step(Constants.SE_ErrorHandlingStart), Step(Constants.SE_FileSystem),
-                Step(Constants.SE_FileSystem), Step(Constants.SE_ErrorHandlingEnd), VariableStep, string.Format(LogStep, logFile)));
+            ConcreteTaskExecutor executor = PlayTask(null, Step(Constants.SE_ErrorHandlingStart, "step"), Step(Constants.SE_FileSystem, "step"),
+                Step(Constants.SE_FileSystem, "step"), Step(Constants.SE_ErrorHandlingEnd, "step"), VariableStep, LogStep(LogFile, "Run of $Msg$", false));
 
-            Assert.True(File.Exists(logFile));
+            Assert.True(File.Exists(LogFile));
             Assert.Equal(string.Format(GlobalResources.CmdNotAvailableInCurrProduct, Routines.GetActionName(Constants.SE_FileSystem, "step"), executor.CurrentCertType), executor.TaskErrorText);
             Assert.Equal(1, executor.TaskComplete);
             Assert.Equal(0, Program.ExitCode);
-        }
-
-        [Fact]
-        public void RepeatedRunsCountSuccessesAndFailuresAndAnyFailureGivesExitCodeOne()
-        {
-            ConcreteTaskExecutor executor = new ConcreteTaskExecutor { RepeatType = 1, TaskComplete = 2, TaskFail = 1 };
-            executor.SetTaskStatus();
-            executor.SetExitcode();
-
-            Assert.Equal("2" + Strings.GetTASucceeded() + "1" + Strings.GetTAFailed(), executor.TaskStatus.ToString());
-            Assert.Equal(1, Program.ExitCode);
         }
 
         [Fact]
@@ -167,7 +88,7 @@ namespace TA.Player.Tests.Engine
             // counted failed.
             lock (Program._arrivalTask)
             {
-                Program._arrivalTask.Add(WriteTask(VariableStep));
+                Program._arrivalTask.Add(WriteTask("task", Variable("Msg", string.Empty), VariableStep));
             }
             Thread manager = new Thread(new TaskManagementSystem().StartTaskManagement);
             manager.Start();

@@ -86,15 +86,15 @@ namespace TA.Player.Tests.HostSteps
         }
 
         [Theory]
-        [InlineData("0", 800, 4000)]
-        [InlineData("2", 0, 700)]
+        [InlineData("0", 3000, 15000)]
+        [InlineData("2", 0, 2500)]
         public void AMacroReplaysItsEventsAfterTheirRecordedWaitsUnlessPlayedFastest(string speed, int atLeast, int below)
         {
-            // Two wheel turns recorded 400 ms apart each; the step's own delay (5 s) is not used.
+            // Two wheel turns recorded 1.5 s apart each; the step's own delay (20 s) is not used.
             List<MouseEvent> macro = new List<MouseEvent>();
             for (int i = 0; i < 2; i++)
             {
-                MouseEvent wheel = new MouseEvent { MacroEventType = MacroEventType.MouseWheel, TimeSinceLastEvent = 400 };
+                MouseEvent wheel = new MouseEvent { MacroEventType = MacroEventType.MouseWheel, TimeSinceLastEvent = 1500 };
                 wheel.MouseData.Delta = 120;
                 macro.Add(wheel);
             }
@@ -102,7 +102,7 @@ namespace TA.Player.Tests.HostSteps
             new XmlSerializer(typeof(List<MouseEvent>)).Serialize(xml, macro);
 
             Stopwatch watch = Stopwatch.StartNew();
-            ConcreteTaskExecutor executor = PlayTask("<RepeatBrowsers>0</RepeatBrowsers><ReplaySpeedType>" + speed + "</ReplaySpeedType>", Scroll(xml.ToString(), "5000", "1"));
+            ConcreteTaskExecutor executor = PlayTask("<RepeatBrowsers>0</RepeatBrowsers><ReplaySpeedType>" + speed + "</ReplaySpeedType>", Scroll(xml.ToString(), "20000", "1"));
             watch.Stop();
 
             Assert.Equal(string.Empty, executor.TaskErrorText);

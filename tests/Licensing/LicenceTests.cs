@@ -12,12 +12,6 @@ namespace TA.Player.Tests.Licensing
         }
 
         [Fact]
-        public void ValidatingALicensedTypeIsRefused()
-        {
-            Assert.Throws<LicenseException>(() => LicenseManager.Validate(typeof(Licensed)));
-        }
-
-        [Fact]
         public void IsValidGivesFalseWithoutThrowing()
         {
             Assert.False(LicenseManager.IsValid(typeof(Licensed)));

@@ -152,9 +152,9 @@ namespace TA.Player.Tests.Reports
             Thread player = new Thread(() => Play(WriteSuite("suite", Test(first, false), Test(second, false)), e => suite = e));
             player.Start();
 
-            WaitFor<MessageCommand>();
+            WaitForWindow<MessageCommand>();
             suite.MyChild.HotkeyFired();
-            FrmStopRunSuite ask = WaitFor<FrmStopRunSuite>();
+            FrmStopRunSuite ask = WaitForWindow<FrmStopRunSuite>();
             ask.Invoke((Action)((Button)ask.Controls.Find("m_CmdYes", true)[0]).PerformClick);
             Assert.True(player.Join(30000));
 
@@ -162,20 +162,6 @@ namespace TA.Player.Tests.Reports
             Assert.Equal("first.tsk", Assert.Single(report.Logs).Path);
             Assert.Equal("1", report.Properties.NotRun);
             Assert.Equal(1, suite.TaskFail);
-        }
-
-        private static T WaitFor<T>() where T : Form
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault();
-                if (form != null && form.IsHandleCreated)
-                {
-                    return form;
-                }
-                Thread.Sleep(100);
-            }
-            throw new TimeoutException(typeof(T).Name + " was not shown.");
         }
 
         [Fact]

@@ -14,10 +14,10 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void AnErrorInABlockSkipsToItsEndAndAnErrorOutsideStopsTheTaskAsFailedAtItsLine()
         {
-            string log = Path.Combine(Folder, "run.log");
-            string failing = Step(Constants.SE_FileSystem);
-            string task = WriteTask("errors", string.Empty, Step(Constants.SE_ErrorHandlingStart), LogStep(log, "a"), failing, LogStep(log, "skipped"),
-                Step(Constants.SE_ErrorHandlingEnd), LogStep(log, "b"), failing, LogStep(log, "never"));
+            string log = PathOf("run.log");
+            string failing = Step(Constants.SE_FileSystem, "step");
+            string task = WriteTask("errors", string.Empty, Step(Constants.SE_ErrorHandlingStart, "step"), LogStep(log, "a"), failing, LogStep(log, "skipped"),
+                Step(Constants.SE_ErrorHandlingEnd, "step"), LogStep(log, "b"), failing, LogStep(log, "never"));
 
             ConcreteTaskExecutor executor = Play(task);
 
@@ -34,8 +34,8 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void AStepThatCannotBePlayedStopsTheTaskAsFailedAtItsLine()
         {
-            string log = Path.Combine(Folder, "run.log");
-            ConcreteTaskExecutor executor = Play(WriteTask("unknown", string.Empty, LogStep(log, "a"), Step("no such group"), LogStep(log, "b")));
+            string log = PathOf("run.log");
+            ConcreteTaskExecutor executor = Play(WriteTask("unknown", string.Empty, LogStep(log, "a"), Step("no such group", "step"), LogStep(log, "b")));
 
             Assert.Equal(new[] { "a" }, File.ReadAllLines(log));
             Assert.NotEqual(string.Empty, executor.TaskErrorText);

@@ -20,7 +20,7 @@ namespace TA.Player.Tests.Rules
 
         public LoginTests()
         {
-            log = Path.Combine(Folder, "run.log");
+            log = PathOf("run.log");
             task = WriteTask("locked", string.Empty, LogStep(log, "played"));
             File.WriteAllText(task, File.ReadAllText(task).Replace("<Task>", "<Task><Password>secret</Password>"));
         }
@@ -32,8 +32,7 @@ namespace TA.Player.Tests.Rules
         {
             WrapObject wrapped = Wrap(task);
             wrapped.TaskThread.Start();
-            frmLoginBox box = null;
-            Assert.True(WaitFor(() => (box = Application.OpenForms.OfType<frmLoginBox>().FirstOrDefault()) != null && box.IsHandleCreated));
+            frmLoginBox box = WaitForWindow<frmLoginBox>();
             box.Invoke((Action)(() =>
             {
                 ScreenRunner.Find<AATextBox>(box).Text = password;

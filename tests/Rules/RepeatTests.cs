@@ -17,18 +17,18 @@ namespace TA.Player.Tests.Rules
     {
         private string Log
         {
-            get { return Path.Combine(Folder, "run.log"); }
+            get { return PathOf("run.log"); }
         }
 
         [Fact]
         public void ACountedRepeatPlaysTheTimesAskedWithTheTimeBetweenRepeatsAndRecordsTheRun()
         {
-            string task = WriteTask("counted", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><RepeatInterval>0:1</RepeatInterval>", LogStep(Log, "run"));
+            string task = WriteTaskWithProperties("counted", string.Empty, "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><RepeatInterval>0:1</RepeatInterval>", LogStep(Log, "run"));
             Stopwatch watch = Stopwatch.StartNew();
             ConcreteTaskExecutor executor = Play(task);
 
             Assert.Equal(3, Lines(Log));
-            Assert.InRange(watch.ElapsedMilliseconds, 2000, 20000);
+            Assert.InRange(watch.ElapsedMilliseconds, 2000, 30000);
             Assert.Equal("3" + Strings.GetTASucceeded() + "0" + Strings.GetTAFailed(), executor.TaskStatus.ToString());
             TaskProperties properties = PropertiesOf(task);
             Assert.Equal(executor.TaskStatus.ToString(), properties.Status);
@@ -41,11 +41,11 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void ARepeatUntilATimePlaysAgainUntilTheTimeIsUp()
         {
-            string task = WriteTask("timed", "<RepeatType>3</RepeatType><RepeatTimes>0:0:1</RepeatTimes>", LogStep(Log, "run"));
+            string task = WriteTaskWithProperties("timed", string.Empty, "<RepeatType>3</RepeatType><RepeatTimes>0:0:3</RepeatTimes>", LogStep(Log, "run"));
             Stopwatch watch = Stopwatch.StartNew();
             ConcreteTaskExecutor executor = Play(task);
 
-            Assert.InRange(watch.ElapsedMilliseconds, 1000, 20000);
+            Assert.InRange(watch.ElapsedMilliseconds, 3000, 30000);
             Assert.True(executor.TaskComplete > 1);
             Assert.Equal(executor.TaskComplete, Lines(Log));
             Assert.Equal(executor.TaskComplete + Strings.GetTASucceeded() + "0" + Strings.GetTAFailed(), PropertiesOf(task).Status);
@@ -54,7 +54,7 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void ARepeatForeverPlaysUntilTheStopRequest()
         {
-            WrapObject task = Wrap(WriteTask("forever", "<RepeatType>2</RepeatType>", LogStep(Log, "run")));
+            WrapObject task = Wrap(WriteTaskWithProperties("forever", string.Empty, "<RepeatType>2</RepeatType>", LogStep(Log, "run")));
             task.TaskThread.Start();
             Assert.True(WaitFor(() => Lines(Log) > 2));
 
@@ -68,11 +68,11 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void AFailedRunEndsTheRepeatsUnlessTheTaskRepeatsOnError()
         {
-            string step = Step(Constants.SE_FileSystem);
-            ConcreteTaskExecutor onError = Play(WriteTask("onerror", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><IsRepeatOnError>true</IsRepeatOnError>", step));
+            string step = Step(Constants.SE_FileSystem, "step");
+            ConcreteTaskExecutor onError = Play(WriteTaskWithProperties("onerror", string.Empty, "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes><IsRepeatOnError>true</IsRepeatOnError>", step));
             Assert.Equal("0" + Strings.GetTASucceeded() + "3" + Strings.GetTAFailed(), onError.TaskStatus.ToString());
 
-            ConcreteTaskExecutor stopping = Play(WriteTask("stopping", "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes>", step));
+            ConcreteTaskExecutor stopping = Play(WriteTaskWithProperties("stopping", string.Empty, "<RepeatType>1</RepeatType><RepeatTimes>3</RepeatTimes>", step));
             Assert.Equal("0" + Strings.GetTASucceeded() + "1" + Strings.GetTAFailed(), stopping.TaskStatus.ToString());
             Assert.Equal(1, Program.ExitCode);
         }

@@ -17,7 +17,7 @@ namespace TA.Player.Tests.Rules
     {
         private string Log
         {
-            get { return Path.Combine(Folder, "run.log"); }
+            get { return PathOf("run.log"); }
         }
 
         /// <summary>
@@ -30,18 +30,14 @@ namespace TA.Player.Tests.Rules
         {
             Routines.PlayerType = Routines.PlayerTypes.NormalPlayer;
             WriteTask("child", string.Empty, LogStep(Log, "child 1"),
-                "<Command Group=\"" + Constants.SE_MessageDialog + "\" Name=\"message\" Disabled=\"false\" AllowSnap=\"false\" ProductType=\"\">" +
-                "<Parameter Name=\"260912\">Playing</Parameter><Parameter Name=\"260930\">Child</Parameter><Parameter Name=\"260948\">30</Parameter></Command>",
+                Step(Constants.SE_MessageDialog, "message", "260912", "Playing", "260930", "Child", "260948", "30"),
                 LogStep(Log, "child 2"));
             string parent = WriteTask("parent", string.Empty,
-                "<Command Group=\"" + Constants.SE_TaskControl + "\" Name=\"" + Constants.CN_PlayTask + "\" Disabled=\"false\" AllowSnap=\"false\" ProductType=\"\">" +
-                "<Parameter Name=\"89836\">" + Path.Combine("tasks", CommonMethods.BaseTaskFolder, "child.tsk") + "</Parameter></Command>",
+                Step(Constants.SE_TaskControl, Constants.CN_PlayTask, "89836", Path.Combine("tasks", CommonMethods.BaseTaskFolder, "child.tsk")),
                 LogStep(Log, "parent"));
             WrapObject task = Wrap(parent);
             task.TaskThread.Start();
-            MessageCommand shown = null;
-            Assert.True(WaitFor(() => (shown = Application.OpenForms.OfType<MessageCommand>().FirstOrDefault()) != null));
-            message = shown;
+            message = WaitForWindow<MessageCommand>();
             return task;
         }
 
@@ -53,7 +49,7 @@ namespace TA.Player.Tests.Rules
         {
             new Thread(() =>
             {
-                Thread.Sleep(1000);
+                Thread.Sleep(3000);
                 message.Invoke((Action)message.Close);
             }).Start();
         }
@@ -103,7 +99,7 @@ namespace TA.Player.Tests.Rules
             task.TaskThread.Start();
 
             Form message = null;
-            Assert.True(WaitFor(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == CommonMethods.ProductTitle)) != null));
+            Assert.True(WaitFor(() => (message = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == CommonMethods.ProductTitle && f.IsHandleCreated)) != null));
             Thread.Sleep(300);
             Assert.Equal(1, Lines(Log));
             message.Invoke((Action)message.Close);
@@ -116,7 +112,7 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void TheStopHotKeyEndsATaskThatRepeatsForever()
         {
-            WrapObject task = Wrap(WriteTask("forever", "<RepeatType>2</RepeatType>", LogStep(Log, "run")));
+            WrapObject task = Wrap(WriteTaskWithProperties("forever", string.Empty, "<RepeatType>2</RepeatType>", LogStep(Log, "run")));
             task.TaskThread.Start();
             Assert.True(WaitFor(() => Lines(Log) > 1));
 

@@ -22,12 +22,11 @@ namespace TA.Player.Tests.Rules
         [Fact]
         public void AHigherPriorityTaskSuspendsTheRunningOneUntilItIsDone()
         {
-            string log = Path.Combine(Folder, "run.log");
-            WrapObject low = Wrap(WriteTask("low", "<PriorityType>1</PriorityType>", LogStep(log, "low 1"),
-                "<Command Group=\"" + Constants.SE_MessageDialog + "\" Name=\"message\" Disabled=\"false\" AllowSnap=\"false\" ProductType=\"\">" +
-                "<Parameter Name=\"260912\">Playing</Parameter><Parameter Name=\"260930\">Low</Parameter><Parameter Name=\"260948\">30</Parameter></Command>",
+            string log = PathOf("run.log");
+            WrapObject low = Wrap(WriteTaskWithProperties("low", string.Empty, "<PriorityType>1</PriorityType>", LogStep(log, "low 1"),
+                Step(Constants.SE_MessageDialog, "message", "260912", "Playing", "260930", "Low", "260948", "30"),
                 LogStep(log, "low 2")));
-            WrapObject high = Wrap(WriteTask("high", "<PriorityType>2</PriorityType>", LogStep(log, "high")));
+            WrapObject high = Wrap(WriteTaskWithProperties("high", string.Empty, "<PriorityType>2</PriorityType>", LogStep(log, "high")));
             Assert.Equal("Below Normal", low.TaskObject.TaskPriorityString);
             Assert.Equal("Above Normal", high.TaskObject.TaskPriorityString);
             low.ThreadPriority = (int)ThreadPriority.BelowNormal;
@@ -38,8 +37,7 @@ namespace TA.Player.Tests.Rules
             List<WrapObject> suspended = new List<WrapObject>();
             SuspendTaskState suspend = new SuspendTaskState(ref suspended);
             low.TaskThread.Start();
-            MessageCommand message = null;
-            Assert.True(WaitFor(() => (message = Application.OpenForms.OfType<MessageCommand>().FirstOrDefault()) != null));
+            MessageCommand message = WaitForWindow<MessageCommand>();
 
             // Mid-step the task is only marked suspending; at the end of the step it moves.
             Assert.False(suspend.Execute(ref running, ref waiting, 0));

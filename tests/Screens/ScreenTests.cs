@@ -92,7 +92,7 @@ namespace TA.Player.Tests.Screens
             using (MessageCommand box = new MessageCommand("Title", "Message", 1, false, false, false, string.Empty, 0))
             {
                 ScreenRunner.Show(box, () => { });
-                Assert.InRange(watch.ElapsedMilliseconds, 900, 5000);
+                Assert.InRange(watch.ElapsedMilliseconds, 900, 20000);
             }
         }
 

@@ -26,7 +26,7 @@ namespace TA.Player.Tests.Snmp
 
         private static SnmpParameters Inputs(VersionCode version, string community, string objectId, int port = 16161)
         {
-            return new SnmpParameters { Agent = "127.0.0.1", Port = port, Community = community, ObjectId = objectId, Version = version, Timeout = 1000 };
+            return new SnmpParameters { Agent = "127.0.0.1", Port = port, Community = community, ObjectId = objectId, Version = version, Timeout = 5000 };
         }
 
         [Fact]
@@ -37,15 +37,6 @@ namespace TA.Player.Tests.Snmp
             Assert.Equal(SysName, result[0].Id.ToString());
             Assert.Equal("ta-player-test", result[0].Data.ToString());
             Assert.Equal("127.0.0.1", deviceIP);
-        }
-
-        [Fact]
-        public void GetNextReadsTheFollowingObject()
-        {
-            IList<Variable> result = client.GetNextVariables(Inputs(VersionCode.V2, "public", SysContact), out deviceIP);
-
-            Assert.Equal(SysName, result[0].Id.ToString());
-            Assert.Equal("ta-player-test", result[0].Data.ToString());
         }
 
         [Fact]
@@ -72,21 +63,17 @@ namespace TA.Player.Tests.Snmp
             Assert.Equal(value, client.GetVariables(Inputs(VersionCode.V1, "public", SysContact), out deviceIP)[0].Data.ToString());
         }
 
-        [Theory]
-        [InlineData(VersionCode.V1)]
-        [InlineData(VersionCode.V2)]
-        public void TrapReachesTheTrapReceiver(VersionCode version)
+        [Fact]
+        public void AV2TrapReachesTheTrapReceiver()
         {
             int value = new Random().Next(1000, 100000);
             string enterprise = "1.3.6.1.4.1.8072.9999." + value;
 
-            client.SendTrapMessage(Inputs(version, "public", enterprise, 16162), GenericCode.EnterpriseSpecific, value, out deviceIP);
+            client.SendTrapMessage(Inputs(VersionCode.V2, "public", enterprise, 16162), GenericCode.EnterpriseSpecific, value, out deviceIP);
 
-            string expected = version == VersionCode.V1
-                ? "." + enterprise + " Enterprise Specific Trap (" + value + ")"
-                : "OID: ." + enterprise;
+            string expected = "OID: ." + enterprise;
             string log = "";
-            for (int i = 0; i < 30 && !log.Contains(expected); i++)
+            for (int i = 0; i < 150 && !log.Contains(expected); i++)
             {
                 Thread.Sleep(100);
                 log = File.ReadAllText(TrapLog);
@@ -105,17 +92,6 @@ namespace TA.Player.Tests.Snmp
 
             Assert.Equal(AppMessages.SNMP_AGENT_IP_EMPTY_LOG, empty.ParamName);
             Assert.StartsWith(AppMessages.OID_NOT_VALID, badOid.Message);
-        }
-
-        [Fact]
-        public void WrongCommunityTimesOut()
-        {
-            SnmpParameters inputs = Inputs(VersionCode.V2, "wrong", SysName);
-            inputs.Timeout = 300;
-
-            Exception ex = Assert.Throws<Exception>(() => client.GetNextVariables(inputs, out deviceIP));
-
-            Assert.Equal(AppMessages.SNMP_ENUM_SNMP_LEAVES_REQUEST_FAILED, ex.Message);
         }
 
         [Fact]

@@ -16,7 +16,7 @@ namespace TA.Player.Tests.Snmp
         private const string SysName = "1.3.6.1.2.1.1.5.0";
 
         private static string SnmpStep(string name, string objectId, string version = "1", string community = "public",
-            string agent = "$Agent$", string port = "16161", string timeout = "1000", string value = "")
+            string agent = "$Agent$", string port = "16161", string timeout = "5000", string value = "")
         {
             return Step(Constants.SE_SnmpCommand, name, "agent", agent, "port", port, "community", community,
                 "objectid", objectId, "version", version, "timeout", timeout, "value", value, "variable", "$Result$");
@@ -73,7 +73,7 @@ namespace TA.Player.Tests.Snmp
             Assert.Equal("", executor.TaskErrorText ?? "");
             string expected = "." + enterprise + " Enterprise Specific Trap (" + code + ")";
             string log = "";
-            for (int i = 0; i < 30 && !log.Contains(expected); i++)
+            for (int i = 0; i < 150 && !log.Contains(expected); i++)
             {
                 Thread.Sleep(100);
                 log = File.ReadAllText("/tmp/ta-player-snmp/snmptrapd.log");

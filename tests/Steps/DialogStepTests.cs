@@ -25,27 +25,6 @@ namespace TA.Player.Tests.Steps
             return play;
         }
 
-        private static T WaitFor<T>(T other = null) where T : Form
-        {
-            for (int i = 0; i < 200; i++)
-            {
-                try
-                {
-                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(open => open != other && open.IsHandleCreated);
-                    if (form != null)
-                    {
-                        return form;
-                    }
-                }
-                catch (InvalidOperationException)
-                {
-                    // The task's thread opened or closed a window while the list was read.
-                }
-                Thread.Sleep(50);
-            }
-            throw new TimeoutException(typeof(T).Name + " was not shown.");
-        }
-
         [Fact]
         public void TheMessageBoxShowsTitleAndMessageAndClosesAfterItsDuration()
         {
@@ -54,7 +33,7 @@ namespace TA.Player.Tests.Steps
                 Step(Constants.SE_MessageDialog, "message", "260912", "$Msg$ there", "260930", "Title", "260948", "2")),
                 executor => executor.HasSnap = true);
 
-            MessageCommand box = WaitFor<MessageCommand>();
+            MessageCommand box = WaitForWindow<MessageCommand>();
             string shown = (string)box.Invoke((Func<string>)(() => box.Text + "|" + box.Controls.Find("rtxtMessageContents", true)[0].Text));
 
             Assert.True(play.Join(15000));
@@ -74,11 +53,11 @@ namespace TA.Player.Tests.Steps
                 .Where(Directory.Exists).SelectMany(Directory.GetFiles), file => tools.Contains(Path.GetFileName(file).ToLower()));
             string log = PathOf("run.log");
             Thread play = Start(WriteTask("task", string.Empty, Step(Constants.SE_WS, " Shutdown "), Step(Constants.SE_WS, "LOCK"),
-                Step(Constants.SE_string, "Log to file", "9624", log, "9644", "after", "9656", "False", "9672", "False", "9694", "0")));
+                LogStep(log, "after", false)));
 
-            FrmSystemCommand shutdown = WaitFor<FrmSystemCommand>();
+            FrmSystemCommand shutdown = WaitForWindow<FrmSystemCommand>();
             shutdown.Invoke((Action)(() => shutdown.CancelButton.PerformClick()));
-            FrmSystemCommand lockNow = WaitFor(shutdown);
+            FrmSystemCommand lockNow = WaitForWindow(shutdown);
             lockNow.Invoke((Action)(() => ((IButtonControl)lockNow.Controls.Find("cmdOK", true)[0]).PerformClick()));
 
             Assert.True(play.Join(15000));

@@ -14,20 +14,14 @@ namespace TA.Player.Tests.Steps
     [Collection("Engine")]
     public class LogToFileStepTests : TaskFiles
     {
-        private static string Log(string file, string text, bool append, bool timestamp, int encoding)
-        {
-            return Step(Constants.SE_string, "Log to file", "9624", file, "9644", text, "9656", append.ToString(),
-                "9672", timestamp.ToString(), "9694", encoding.ToString());
-        }
-
         [Fact]
         public void WritesAppendsAndStampsOneLineEach()
         {
             string log = PathOf("run.log");
             string stamped = PathOf("stamped.log");
             ConcreteTaskExecutor executor = Play(WriteTask("task", Variable("Msg", "second"),
-                Log(log, "old", false, false, 0), Log(log, "first", false, false, 0), Log(log, "$Msg$", true, false, 0),
-                Log(log, "third", true, true, 0), Log(stamped, "old", false, false, 0), Log(stamped, "only", false, true, 0)));
+                LogStep(log, "old", false, false, 0), LogStep(log, "first", false, false, 0), LogStep(log, "$Msg$", true, false, 0),
+                LogStep(log, "third", true, true, 0), LogStep(stamped, "old", false, false, 0), LogStep(stamped, "only", false, true, 0)));
 
             Assert.Equal(string.Empty, executor.TaskErrorText);
             string[] lines = File.ReadAllLines(log);
@@ -43,9 +37,9 @@ namespace TA.Player.Tests.Steps
         public void EachEncodingIndexWritesItsEncodingAndAppendingInAnotherIsRefused()
         {
             ConcreteTaskExecutor executor = Play(WriteTask("task", string.Empty,
-                Log(PathOf("0.log"), "é", false, false, 0), Log(PathOf("1.log"), "é", false, false, 1),
-                Log(PathOf("2.log"), "é", false, false, 2), Log(PathOf("3.log"), "é", false, false, 3),
-                Log(PathOf("1.log"), "é", true, false, 1), Log(PathOf("2.log"), "é", true, false, 3)));
+                LogStep(PathOf("0.log"), "é", false, false, 0), LogStep(PathOf("1.log"), "é", false, false, 1),
+                LogStep(PathOf("2.log"), "é", false, false, 2), LogStep(PathOf("3.log"), "é", false, false, 3),
+                LogStep(PathOf("1.log"), "é", true, false, 1), LogStep(PathOf("2.log"), "é", true, false, 3)));
 
             // Index 0 is the system's default encoding (on Mono, UTF-8 with its mark).
             Assert.Equal(Encoding.Default.GetPreamble().Concat(Encoding.Default.GetBytes("é" + Environment.NewLine)), File.ReadAllBytes(PathOf("0.log")));
@@ -67,9 +61,9 @@ namespace TA.Player.Tests.Steps
         [Fact]
         public void ABlankPathAndAnUnwritablePathStopTheTaskWithTheirMessages()
         {
-            ConcreteTaskExecutor blank = Play(WriteTask("blank", string.Empty, Log(string.Empty, "x", false, false, 0)));
+            ConcreteTaskExecutor blank = Play(WriteTask("blank", string.Empty, LogStep(string.Empty, "x", false, false, 0)));
             ConcreteTaskExecutor unwritable = Play(WriteTask("unwritable", string.Empty,
-                Log(PathOf(Path.Combine("no such folder", "run.log")), "x", false, false, 0)));
+                LogStep(PathOf(Path.Combine("no such folder", "run.log")), "x", false, false, 0)));
 
             Assert.Equal(string.Format(GlobalResources.LogToFileBlankPath, string.Empty), blank.TaskErrorText);
             // The exception's type name is compared with hidden names, so every failure gets

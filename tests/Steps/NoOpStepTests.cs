@@ -17,7 +17,7 @@ namespace TA.Player.Tests.Steps
             ConcreteTaskExecutor executor = Play(WriteTask("task", Variable("Out", "unchanged"),
                 Step(Constants.SE_NoOp, "noop"),
                 Step(Constants.SE_ProcessOutput, "processoutput", "filepath", PathOf("script.vbs"), "outputvariable", "$Out$"),
-                Step(Constants.SE_string, "Log to file", "9624", log, "9644", "$Out$", "9656", "False", "9672", "False", "9694", "0")));
+                LogStep(log, "$Out$", false)));
 
             Assert.Equal(string.Empty, executor.TaskErrorText);
             Assert.Equal("unchanged", File.ReadAllText(log).Trim());

@@ -22,19 +22,14 @@ namespace TA.Player.Tests.Steps
             return Path.Combine(Path.GetTempPath(), CommonMethods.BaseTaskFolder, file);
         }
 
-        private static string Log(string file, string text)
-        {
-            return Step(Constants.SE_string, "Log to file", "9624", file, "9644", text, "9656", "True", "9672", "False", "9694", "0");
-        }
-
         [Fact]
         public void TheChildTaskPlaysWithItsOwnExecutorAndThenTheParentGoesOn()
         {
             Routines.PlayerType = Routines.PlayerTypes.NormalPlayer;
             string log = PathOf("run.log");
-            WriteTask("child", string.Empty, Log(log, "child"), Step(Constants.SE_FileSystem, "step"));
+            WriteTask("child", string.Empty, LogStep(log, "child"), Step(Constants.SE_FileSystem, "step"));
             ConcreteTaskExecutor parent = Play(WriteTask("parent", string.Empty,
-                Log(log, "parent"), RunTask(UnderProduct("child.tsk")), Log(log, "parent again")));
+                LogStep(log, "parent"), RunTask(UnderProduct("child.tsk")), LogStep(log, "parent again")));
 
             // The child's error (a step not available) stays with the child's executor.
             Assert.Equal(string.Empty, parent.TaskErrorText);
