@@ -27,11 +27,7 @@ namespace TA.Player.PlayerUtilities
         {
             DataTableVariable source = new DataTableVariable();
             source.FilePath = path;
-            ExcelCsvReader reader = new ExcelCsvReader();
-            reader.VariableName = variableName;
-            reader.IsUseForValueOrDataTableVariable = true;
-            DataTable table = reader.GetDataTableForExcelCsv(source);
-            errorText = reader.GetLastError();
+            DataTable table = source.GetDataFromExcel(out errorText);
             if (!string.IsNullOrEmpty(errorText) || table == null || table.Rows.Count == 0)
             {
                 return string.Empty;
@@ -49,23 +45,15 @@ namespace TA.Player.PlayerUtilities
         /// </summary>
         public string ReadFromDatabaseFileForValueType(string connectionString, string query, string variableName, out string errorText)
         {
-            DataBase database = new DataBase();
-            database.ConnectionString = connectionString;
-            database.CommandText = query;
-            database.SessionName = variableName;
-            database.IsUseForValueOrDataTableVariable = true;
-            database.PlayConnect();
-            if (string.IsNullOrEmpty(database.ErrorText))
-            {
-                database.ExecuteDbQuery();
-                database.ExecuteDisconnect();
-            }
-            errorText = database.ErrorText;
-            if (!string.IsNullOrEmpty(errorText) || database.Dt == null || database.Dt.Rows.Count == 0)
+            DataTableVariable source = new DataTableVariable();
+            source.ConnString = connectionString;
+            source.SqlQuery = query;
+            DataTable table = source.GetDataFromDatabase(out errorText);
+            if (!string.IsNullOrEmpty(errorText) || table == null || table.Rows.Count == 0)
             {
                 return string.Empty;
             }
-            return Convert.ToString(database.Dt.Rows[0][0]);
+            return Convert.ToString(table.Rows[0][0]);
         }
 
         /// <summary>
