@@ -13,8 +13,6 @@ namespace PlayModel
     {
         private int startLine = -1;
         private int currentIteration;
-        private int iterationTotal;
-        private int stepKind;
         private int skipCounter;
 
         public override string ReadAndPlayCommand(ICommand command)
@@ -27,15 +25,15 @@ namespace PlayModel
         /// </summary>
         public int GetStepKind()
         {
-            return stepKind;
+            return 0;
         }
 
         /// <summary>
-        /// The kind of step the loop runs, 11 for a task run inside the loop.
+        /// The kind of step the loop runs, 11 for a task run inside the loop; 0 for none.
         /// </summary>
         public int MyCommandExecutionType()
         {
-            return stepKind;
+            return 0;
         }
 
         public void StartAt(int line)
@@ -63,9 +61,12 @@ namespace PlayModel
             return currentIteration;
         }
 
+        /// <summary>
+        /// The loop has no iterations.
+        /// </summary>
         public int GetIterationTotal()
         {
-            return iterationTotal;
+            return 0;
         }
 
         /// <summary>
@@ -77,11 +78,12 @@ namespace PlayModel
         }
 
         /// <summary>
-        /// Iterations that may be taken before the loop is left.
+        /// Iterations that may be taken before the loop is left: of none, those skipped are
+        /// taken off.
         /// </summary>
         public int ReturnSkipCounter()
         {
-            return iterationTotal - skipCounter;
+            return -skipCounter;
         }
 
         /// <summary>
@@ -122,11 +124,11 @@ namespace PlayModel
         }
 
         /// <summary>
-        /// Ends the loop: no iterations remain.
+        /// Ends the loop: the count passes the total of none, so no iterations remain.
         /// </summary>
         public void Finish()
         {
-            currentIteration = iterationTotal + 1;
+            currentIteration = 1;
         }
 
         public void Close()

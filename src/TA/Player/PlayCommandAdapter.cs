@@ -9,19 +9,17 @@ namespace TA.Player
     /// </summary>
     public class PlayCommandAdapter : PlayCommand
     {
-        private bool isCheckPointPassed;
-
         public override string ReadAndPlayCommand(ICommand command)
         {
             return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
         }
 
         /// <summary>
-        /// True when the condition held.
+        /// True when the condition held; no condition is evaluated, so never.
         /// </summary>
         public bool IsCheckPointPassed()
         {
-            return isCheckPointPassed;
+            return false;
         }
     }
 }

@@ -9,22 +9,25 @@ namespace TA.Player
     /// </summary>
     public class ResultCommand : PlayCommand
     {
-        private bool isMatched;
-        private bool stopOnMismatch;
-
         public override string ReadAndPlayCommand(ICommand command)
         {
             return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
         }
 
+        /// <summary>
+        /// True when the condition held; no condition is evaluated, so never.
+        /// </summary>
         public bool IsMatched()
         {
-            return isMatched;
+            return false;
         }
 
+        /// <summary>
+        /// True when a mismatch stops the run; no step asks for that here.
+        /// </summary>
         public bool StopOnMismatch()
         {
-            return stopOnMismatch;
+            return false;
         }
     }
 }
