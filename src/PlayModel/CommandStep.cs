@@ -1,6 +1,4 @@
-using Automation.Core.TaskModel.CommandModel;
 using TA.Player;
-using TA.Player.Properties;
 
 namespace PlayModel
 {
@@ -9,16 +7,11 @@ namespace PlayModel
     /// back to the start line while iterations remain. This player runs no loops, so the step
     /// reports that it is not available and its loop has no iterations.
     /// </summary>
-    public class CommandStep : PlayCommand
+    public class CommandStep : NotAvailableCommand
     {
         private int startLine = -1;
         private int currentIteration;
         private int skipCounter;
-
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
 
         /// <summary>
         /// The kind of loop; 0 for none.

@@ -1,6 +1,4 @@
-using Automation.Core.TaskModel.CommandModel;
 using TA.Player;
-using TA.Player.Properties;
 
 namespace TaskReporting
 {
@@ -8,7 +6,7 @@ namespace TaskReporting
     /// Puts the text a capture step read into the task's variables. The task result step itself
     /// is not available in this player.
     /// </summary>
-    public class TaskResultReporter : PlayCommand
+    public class TaskResultReporter : NotAvailableCommand
     {
         private string capturedText;
         private string titleVariable;
@@ -39,11 +37,6 @@ namespace TaskReporting
         public void SetDomain(string text) { domain = text; }
         public void SetXSize(string text) { xSize = text; }
         public void SetVariableName(string name) { variableName = name; }
-
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
 
         /// <summary>
         /// Sets the text and output variables to the captured text, trimmed when asked.

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Automation.Core.TaskModel.CommandModel;
-using TA.Player.Properties;
 
 namespace TA.Player
 {
@@ -12,7 +10,7 @@ namespace TA.Player
     /// the rows can be narrowed to those whose identifier column holds a given value. The CSV
     /// step itself is not available in this player.
     /// </summary>
-    public class CsvDataTableLoader : PlayCommand
+    public class CsvDataTableLoader : NotAvailableCommand
     {
         private string rowCondition;
 
@@ -20,11 +18,6 @@ namespace TA.Player
         public char ColSeparator = ',';
         public int TitleRowNo = 1;
         public string RowIdentifierColumn;
-
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
 
         /// <summary>
         /// Keeps only the rows whose RowIdentifierColumn holds the value, when the file has that

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Odbc;
-using Automation.Core.TaskModel.CommandModel;
-using TA.Player.Properties;
 
 namespace TA.Player
 {
@@ -10,7 +8,7 @@ namespace TA.Player
     /// A database session through ODBC for the variables that take their values from a query.
     /// The database step itself is not available in this player.
     /// </summary>
-    public class DataBase : PlayCommand
+    public class DataBase : NotAvailableCommand
     {
         private OdbcConnection connection;
 
@@ -20,11 +18,6 @@ namespace TA.Player
         public bool IsUseForValueOrDataTableVariable;
         public string ErrorText = string.Empty;
         public DataTable Dt;
-
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
 
         /// <summary>
         /// Opens the connection; ErrorText tells why when it does not open.

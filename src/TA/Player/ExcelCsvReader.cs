@@ -5,8 +5,6 @@ using System.Reflection;
 using ExcelRangeExport;
 using Microsoft.Office.Interop.Excel;
 using Automation.Common;
-using Automation.Core.TaskModel.CommandModel;
-using TA.Player.Properties;
 
 namespace TA.Player
 {
@@ -17,17 +15,12 @@ namespace TA.Player
     /// SheetExporter, columns named by their letters. The Excel step itself is not available in
     /// this player.
     /// </summary>
-    public class ExcelCsvReader : PlayCommand
+    public class ExcelCsvReader : NotAvailableCommand
     {
         private string lastError = string.Empty;
 
         public string VariableName;
         public bool IsUseForValueOrDataTableVariable;
-
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
 
         /// <summary>
         /// The file's rows; null with GetLastError set when it cannot be read.

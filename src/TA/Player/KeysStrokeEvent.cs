@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using Automation.Core.TaskModel.CommandModel;
-using TA.Player.Properties;
 
 namespace TA.Player
 {
@@ -8,13 +6,8 @@ namespace TA.Player
     /// Keystrokes. This player types no keystrokes, so the step reports that it is not
     /// available; ReleaseKeys lets go of modifier keys left pressed.
     /// </summary>
-    public class KeysStrokeEvent : PlayCommand
+    public class KeysStrokeEvent : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
-
         /// <summary>
         /// Sends key-up for Shift, Control and Alt.
         /// </summary>

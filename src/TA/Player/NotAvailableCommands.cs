@@ -3,10 +3,12 @@ using TA.Player.Properties;
 
 namespace TA.Player
 {
-    // Steps this player does not carry: each reports "command not available" and the task stops
-    // there.
-
-    public class LoopCommand : PlayCommand
+    /// <summary>
+    /// A step this player does not carry: it reports "command not available" and the task stops
+    /// there. The steps below derive from it, as do the missing classes whose other members the
+    /// program calls.
+    /// </summary>
+    public abstract class NotAvailableCommand : PlayCommand
     {
         public override string ReadAndPlayCommand(ICommand command)
         {
@@ -14,196 +16,103 @@ namespace TA.Player
         }
     }
 
-    public class DelayCommand : PlayCommand
+    public class LoopCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class MouseClickCommand : PlayCommand
+    public class DelayCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ScreenCaptureCommand : PlayCommand
+    public class MouseClickCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class RegionSelectCommand : PlayCommand
+    public class ScreenCaptureCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-
-    public class ExitTaskCommand : PlayCommand
+    public class RegionSelectCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class LogMessageCommand : PlayCommand
+    public class ExitTaskCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ResetStateCommand : PlayCommand
+    public class LogMessageCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class SwitchCaseCommand : PlayCommand
+    public class ResetStateCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class PooledPlayer : PlayCommand
+    public class SwitchCaseCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class FileOperationCommand : PlayCommand
+    public class PooledPlayer : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ClickActionCommand : PlayCommand
+    public class FileOperationCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class DragCommand : PlayCommand
+    public class ClickActionCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ScrollCommand : PlayCommand
+    public class DragCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class Xmlcommand : PlayCommand
+    public class ScrollCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class TimerCommand : PlayCommand
+    public class Xmlcommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ProcessCommand : PlayCommand
+    public class TimerCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class HttpRequestCommand : PlayCommand
+    public class ProcessCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class MailCommand : PlayCommand
+    public class HttpRequestCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class DatabaseQueryCommand : PlayCommand
+    public class MailCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ExcelCommand : PlayCommand
+    public class DatabaseQueryCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class SapCommand : PlayCommand
+    public class ExcelCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class ImageRecognition : PlayCommand
+    public class SapCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class PoolItem : PlayCommand
+    public class ImageRecognition : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
     }
 
-    public class TerminalEmulator : PlayCommand
+    public class PoolItem : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
+    }
+
+    public class TerminalEmulator : NotAvailableCommand
+    {
     }
 }

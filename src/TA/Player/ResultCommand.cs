@@ -1,19 +1,11 @@
-using Automation.Core.TaskModel.CommandModel;
-using TA.Player.Properties;
-
 namespace TA.Player
 {
     /// <summary>
     /// A condition check whose result counts toward the run's match status. This player
     /// evaluates no conditions, so the step reports that it is not available.
     /// </summary>
-    public class ResultCommand : PlayCommand
+    public class ResultCommand : NotAvailableCommand
     {
-        public override string ReadAndPlayCommand(ICommand command)
-        {
-            return string.Format(GlobalResources.CmdNotAvailableInCurrProduct, CmdTask.ActionName, CmdTask.CurrentCertType);
-        }
-
         /// <summary>
         /// True when the condition held; no condition is evaluated, so never.
         /// </summary>
