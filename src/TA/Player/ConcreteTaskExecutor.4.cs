@@ -12,6 +12,7 @@ using Automation.Core.TaskModel.CommandModel;
 using System.Windows.Forms;
 using System.Text.RegularExpressions;
 using Cybele.TNBridge;
+using TA.PlayerControls;
 using Accessibility;
 using Microsoft.Win32;
 using System.Windows.Automation;

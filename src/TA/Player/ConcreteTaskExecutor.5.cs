@@ -12,6 +12,7 @@ using Cybele.TNBridge;
 using Microsoft.JScript;
 using MicrosoftHTML = mshtml;
 using TA.AATMSIntegration.AAHPQCIntegration;
+using TA.PlayerControls;
 using TA.Player.Properties;
 using TA.Player.Workflow;
 using BrowserType = Automation.Common.Routines.BrowserType;

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using Automation.Common;
 using Automation.Core.Shared.Enums;
 using Automation.PlayerCommon;
+using TA.PlayerControls;
 using System.Security;
 using Microsoft.JScript;
 using System.Web;

@@ -6,6 +6,7 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using TA.Player.Properties;
+using TA.PlayerControls;
 using System.IO;
 using Microsoft.Win32;
 

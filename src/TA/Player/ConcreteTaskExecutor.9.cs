@@ -13,6 +13,7 @@ using System.Web;
 using System.Windows.Forms;
 using TA.AATMSIntegration;
 using TA.Player.Properties;
+using TA.PlayerControls;
 using TA.Player.Workflow;
 using PlayModel;
 using Excel = Microsoft.Office.Interop.Excel;

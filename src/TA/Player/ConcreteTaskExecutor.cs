@@ -5,6 +5,7 @@ using System.IO;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Data;
+using TA.PlayerControls;
 using Automation.PlayerCommon;
 using Automation.Common;
 using System.Threading;

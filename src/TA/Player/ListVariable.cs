@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Windows.Forms;
 using Automation.Common;
+using TA.PlayerControls;
 using Automation.ObjectModel;
 
 namespace TA.Player

@@ -9,6 +9,7 @@ using System.Drawing;
 using Automation.ObjectModel;
 using Automation.Core.TaskModel.WindowModel;
 using BrowserType = Automation.Common.Routines.BrowserType;
+using TA.PlayerControls;
 using System.Runtime.InteropServices;
 
 namespace TA.Player
