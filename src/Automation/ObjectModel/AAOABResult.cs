@@ -12,8 +12,6 @@ namespace Automation.ObjectModel
         private AAOABErrorCode errorCode;
         private string value;
         private List<string> values;
-        private DataTable table;
-        private AAObject aaObject;
 
         /// <summary>
         /// A result that read nothing; a failed one has the Unknown error code.
@@ -46,14 +44,20 @@ namespace Automation.ObjectModel
             return values;
         }
 
+        /// <summary>
+        /// The table read; no result is given one, so none.
+        /// </summary>
         public DataTable GetTable()
         {
-            return table;
+            return null;
         }
 
+        /// <summary>
+        /// The object found; no result is given one, so none.
+        /// </summary>
         public AAObject GetAAObject()
         {
-            return aaObject;
+            return null;
         }
     }
 }
