@@ -14,7 +14,6 @@ namespace TA.Player
     public class WebPlayer : PlayCommand
     {
         private WebPlayerEventWatcher eventWatcher = new WebPlayerEventWatcher();
-        private int runTimeFormState;
 
         public override string ReadAndPlayCommand(ICommand command)
         {
@@ -41,11 +40,10 @@ namespace TA.Player
 
         /// <summary>
         /// Sets the state of the web steps' run-time window; this player keeps no such window,
-        /// so only the state is kept.
+        /// so there is nothing to show or hide.
         /// </summary>
         public void ShowHideRunTimeForm(int state)
         {
-            runTimeFormState = state;
         }
     }
 }

@@ -9,16 +9,12 @@ namespace TA.Player
     /// </summary>
     public class frmstopkey : Form
     {
-        private ConcreteTaskExecutor taskExecutor;
-
         public void RegisterStopAndPauseTaskHotKey(ConcreteTaskExecutor executor)
         {
-            taskExecutor = executor;
         }
 
         public void UnRegisterStopAndPauseTaskHotKey()
         {
-            taskExecutor = null;
         }
     }
 }
