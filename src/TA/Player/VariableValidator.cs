@@ -7,11 +7,8 @@ namespace TA.Player
     /// </summary>
     public class VariableValidator
     {
-        private Task task;
-
         public VariableValidator(Task task)
         {
-            this.task = task;
         }
 
         /// <summary>
