@@ -415,26 +415,19 @@ namespace TA.Player
         #region Debug client
 
         /// <summary>
-        /// Tells a connected debug client which line plays; -1 when play ends.
+        /// Tells the editor's debugger which line plays; -1 when play ends. No debugger connects
+        /// to this player, so there is no one to tell.
         /// </summary>
         private void UpdateDebugClient(int index, bool isFinished)
         {
-            if (DebugPlayClient.IsConnected)
-            {
-                DebugPlayClient.CurrentLine = isFinished ? -1 : index;
-            }
         }
 
         /// <summary>
-        /// With a debug client connected, play stops before the given line until it steps on.
+        /// With the editor's debugger connected, play stops before the given line until it steps
+        /// on. No debugger connects to this player, so play goes on.
         /// </summary>
         private void MakeCommandCallDecision(int index, bool isPause)
         {
-            if (DebugPlayClient.IsConnected)
-            {
-                DebugPlayClient.CurrentLine = index;
-                IsThreadSuspended = isPause;
-            }
         }
 
         #endregion Debug client

@@ -6,10 +6,5 @@ namespace TA.Player
     public class DebugPlayClient
     {
         public bool IsConnected;
-
-        /// <summary>
-        /// The line the debugger shows; -1 when play has ended.
-        /// </summary>
-        public int CurrentLine = -1;
     }
 }
