@@ -38,7 +38,9 @@ namespace QuickPDFDLL0816
         }
 
         private readonly SortedDictionary<int, Document> documents = new SortedDictionary<int, Document>();
-        private int lastId;
+        // Document IDs start above 1, so that a call's status (0 or 1), such as the one
+        // LoadFromFile returns, never names a document.
+        private int lastId = 1;
         private int selected;
         private double areaLeft, areaTop, areaWidth, areaHeight;
 

@@ -46,28 +46,42 @@ namespace TA.Player.Tests.Pdf
         [Fact]
         public void StepStopsAtTheLicenceCheck()
         {
-            Assert.Equal("247000", command.ReadAndPlayCommand(new Step()));
+            Assert.Equal("247000", command.ReadAndPlayCommand(new Command()));
         }
 
         [Fact]
-        public void ExportTextWritesTheTextOfEveryPage()
+        public void ExportTextWritesTheTextOfEveryPageAndPublishesTheDocumentInformation()
         {
+            string input = MakePdf("in.pdf", "alpha", "beta");
+            using (PdfDocument doc = PdfReader.Open(input, PdfDocumentOpenMode.Modify))
+            {
+                doc.Info.Title = "Report";
+                doc.Info.Author = "Ann";
+                doc.Info.Subject = "Sales";
+                doc.Save(input);
+            }
             string output = Path.Combine(dir, "out.txt");
-            Step step = new Step { { "247306", MakePdf("in.pdf", "alpha", "beta") }, { "247326", "" }, { "247354", "" },
-                { "247384", output }, { "247404", "1" }, { "247434", "1" }, { "247460", "" }, { "247474", "true" } };
+            Command step = Step("247306", input, "247326", "", "247354", "",
+                "247384", output, "247404", "1", "247434", "1", "247460", "", "247474", "true");
 
             Assert.Equal(string.Empty, Run("exportpdf", step));
             string text = File.ReadAllText(output);
             Assert.True(text.IndexOf("alpha") >= 0 && text.IndexOf("beta") > text.IndexOf("alpha"), text);
+            // Title, author and subject are system variables until the step ends.
+            string title, author, subject;
+            command.CmdTask.GlobalSysVars.IfSystemVariableGetValue("252338", out title);
+            command.CmdTask.GlobalSysVars.IfSystemVariableGetValue("252358", out author);
+            command.CmdTask.GlobalSysVars.IfSystemVariableGetValue("252380", out subject);
+            Assert.Equal(new[] { "Report", "Ann", "Sales" }, new[] { title, author, subject });
         }
 
         [Fact]
         public void ImageExportRendersThePageAt200DpiInTheAskedFormatAndColours()
         {
-            Step step = new Step { { "247750", MakePdf("in.pdf", "one", "two") }, { "247770", "" }, { "247798", "" },
-                { "247828", dir }, { "247852", "pg" }, { "247874", "PNG" }, { "247896", "90" }, { "247922", "150" },
-                { "247948", "150" }, { "247974", "3" }, { "247988", "1" }, { "248014", "None" }, { "248034", "0" },
-                { "248060", "2" }, { "248074", "true" } };
+            Command step = Step("247750", MakePdf("in.pdf", "one", "two"), "247770", "", "247798", "",
+                "247828", dir, "247852", "pg", "247874", "PNG", "247896", "90", "247922", "150",
+                "247948", "150", "247974", "3", "247988", "1", "248014", "None", "248034", "0",
+                "248060", "2", "248074", "true");
 
             Assert.Equal(string.Empty, Run("PDFImageExtract", step));
             // The file name is the prefix and two hidden pieces, without the page number.
@@ -84,20 +98,14 @@ namespace TA.Player.Tests.Pdf
         {
             string path = MakePdf("form.pdf", "Total 42", "Name:");
             AddTextField(path, 2, "Name", "Alice");
-            object[,] rows = new object[2, 10];
-            // Row 1: the hidden type that means a text area, the area (left, top, width, height) on page 1.
-            rows[0, 2] = "250286";
-            rows[0, 4] = "area";
-            rows[0, 5] = "60";
-            rows[0, 6] = "720";
-            rows[0, 7] = "200";
-            rows[0, 8] = "40";
-            rows[0, 9] = "1";
-            rows[1, 1] = "Name";
-            rows[1, 2] = "text";
-            rows[1, 4] = "name";
-            rows[1, 9] = "2";
-            Step step = new Step { { "250024", path }, { "250044", "" }, { "250072", "" }, { "250218", rows } };
+            // Row 1: the hidden type that means a text area, its variable, the area (left, top,
+            // width, height) on page 1. Row 2: a field's title and type, its variable, its page.
+            string[][] rows =
+            {
+                new[] { "", "", "250286", "", "area", "60", "720", "200", "40", "1" },
+                new[] { "", "Name", "text", "", "name", "", "", "", "", "2" },
+            };
+            Command step = Step("250024", path, "250044", "", "250072", "", "250218", rows);
             // The value goes to the name wrapped in two hidden delimiters, less their outer characters.
             PlayVariable area = AddVariable("51974area25198");
             PlayVariable name = AddVariable("51974name25198");
@@ -111,13 +119,13 @@ namespace TA.Player.Tests.Pdf
         public void MergeJoinsAllPagesOfOneFileAndTheChosenPageOfAnother()
         {
             string output = Path.Combine(dir, "merged.pdf");
-            object[,] files = new object[2, 6];
-            files[0, 1] = MakePdf("a.pdf", "a1", "a2", "a3");
-            files[0, 4] = "1";
-            files[1, 1] = MakePdf("b.pdf", "b1", "b2");
-            files[1, 4] = "0";
-            files[1, 5] = "2";
-            Step step = new Step { { "248460", output }, { "248480", files }, { "248504", "true" } };
+            // Per row: the file, its user and owner passwords, all pages (1) or the page range.
+            string[][] files =
+            {
+                new[] { "", MakePdf("a.pdf", "a1", "a2", "a3"), "", "", "1", "" },
+                new[] { "", MakePdf("b.pdf", "b1", "b2"), "", "", "0", "2" },
+            };
+            Command step = Step("248460", output, "248480", files, "248504", "true");
 
             Assert.Equal(string.Empty, Run("Merge", step));
             Assert.Equal(new[] { "a1", "a2", "a3", "b2" }, PageTexts(output, null));
@@ -126,8 +134,8 @@ namespace TA.Player.Tests.Pdf
         [Fact]
         public void SplitEveryPageWritesOneFilePerPage()
         {
-            Step step = new Step { { "248686", MakePdf("in.pdf", "s1", "s2", "s3") }, { "248706", "" }, { "248734", "" },
-                { "248764", Path.Combine(dir, "out") }, { "248788", "part" }, { "248924", "true" }, { "248946", "1" }, { "248986", "1" } };
+            Command step = Step("248686", MakePdf("in.pdf", "s1", "s2", "s3"), "248706", "", "248734", "",
+                "248764", Path.Combine(dir, "out"), "248788", "part", "248924", "true", "248946", "1", "248986", "1");
 
             Assert.Equal(string.Empty, Run("Splitpdf", step));
             // Hidden pieces make the names: folder + 249014 + name + 249020 + 249508 + index.
@@ -141,11 +149,11 @@ namespace TA.Player.Tests.Pdf
         public void EncryptedCopyOpensOnlyWithItsPassword()
         {
             string output = Path.Combine(dir, "locked.pdf");
-            Step step = new Step { { "250338", MakePdf("in.pdf", "secret") }, { "250358", "user" }, { "250386", "owner" },
-                { "250622", output }, { "250642", "true" }, { "250744", "1" } };
+            Command step = Step("250338", MakePdf("in.pdf", "secret"), "250358", "user", "250386", "owner",
+                "250622", output, "250642", "true", "250744", "1");
             foreach (string flag in new[] { "250778", "250792", "250804", "250820", "250844", "250864", "250894", "250930" })
             {
-                step.Add(flag, "1");
+                step.SetParameter(flag, "1");
             }
 
             Assert.Equal(string.Empty, Run("EncryptPdf", step));
@@ -164,13 +172,13 @@ namespace TA.Player.Tests.Pdf
                 doc.Save(locked);
             }
             string output = Path.Combine(dir, "open.pdf");
-            Step step = new Step { { "250988", locked }, { "251008", "owner" }, { "251154", output }, { "251174", "true" } };
+            Command step = Step("250988", locked, "251008", "owner", "251154", output, "251174", "true");
 
             Assert.Equal(string.Empty, Run("Decrypt", step));
             Assert.Equal(new[] { "plain" }, PageTexts(output, null));
         }
 
-        private string Run(string subAction, Step step)
+        private string Run(string subAction, Command step)
         {
             return (string)typeof(PdfPageCommand).GetMethod(subAction, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(command, new object[] { step });
         }
@@ -232,45 +240,17 @@ namespace TA.Player.Tests.Pdf
         }
 
         /// <summary>
-        /// A step whose parameters can hold a grid, which merge and get-field read as an Array.
+        /// A step as the task file gives it: its parameters (name, value, ...) as text, a grid
+        /// (string[][]) as rows of cells.
         /// </summary>
-        private class Step : Dictionary<string, object>, ICommand
+        private static Command Step(params object[] parameters)
         {
-            public string Group { get { return string.Empty; } }
-            public string Name { get { return string.Empty; } }
-            public bool IsDisabled { get { return false; } }
-            public bool AllowSnap { get { return false; } }
-            public string UnderProductType { get { return string.Empty; } }
-            public string EventData { get { return string.Empty; } }
-            public ITask ParentTask { get { return null; } }
-
-            public object GetParameter(string name)
+            Command step = new Command();
+            for (int i = 0; i < parameters.Length; i += 2)
             {
-                object value;
-                TryGetValue(name, out value);
-                return value;
+                step.Parameters.Add(new Parameter { Name = (string)parameters[i], Value = parameters[i + 1] as string, Grid = parameters[i + 1] as string[][] });
             }
-
-            public object GetParameter(string name, bool isImage)
-            {
-                return GetParameter(name);
-            }
-
-            public string SetParameter(string name, object value)
-            {
-                this[name] = value;
-                return string.Empty;
-            }
-
-            public void InitializeParameters()
-            {
-                Clear();
-            }
-
-            public string Validate()
-            {
-                return string.Empty;
-            }
+            return step;
         }
     }
 }

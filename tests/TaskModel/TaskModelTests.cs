@@ -111,6 +111,21 @@ namespace TA.Player.Tests.TaskModel
         }
 
         [Fact]
+        public void AGridParameterComesBackAsATwoDimensionalArray()
+        {
+            string path = WriteTask("grid", TaskXml.Replace("<Parameter Name=\"9694\">0</Parameter>",
+@"<Parameter Name=""rows"">
+        <Grid>
+          <Row><Cell /><Cell>a.pdf</Cell></Row>
+          <Row><Cell /><Cell>b.pdf</Cell><Cell>2</Cell></Row>
+        </Grid>
+      </Parameter>"));
+
+            object grid = new Task(path, TaskTypes.Task).Commands[0].GetParameter("rows");
+            Assert.Equal(new[,] { { "", "a.pdf", null }, { "", "b.pdf", "2" } }, grid);
+        }
+
+        [Fact]
         public void SavePropertiesRewritesOnlyThePropertiesFile()
         {
             string path = WriteTask("example", TaskXml);

@@ -4,13 +4,14 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 
 namespace Automation.Core.TaskModel.CommandModel
 {
     /// <summary>
     /// A command as written in the task file. Parameter values are kept as text; an image is
-    /// kept as its PNG bytes in base 64.
+    /// kept as its PNG bytes in base 64, a grid as rows of cells.
     /// </summary>
     public class Command : ICommand
     {
@@ -49,7 +50,20 @@ namespace Automation.Core.TaskModel.CommandModel
         public object GetParameter(string name)
         {
             Parameter parameter = Parameters.Find(p => p.Name == name);
-            return parameter == null ? null : parameter.Value;
+            if (parameter == null || parameter.Grid == null)
+            {
+                return parameter == null ? null : parameter.Value;
+            }
+            // A grid comes back as a two-dimensional array, [row, column].
+            string[,] grid = new string[parameter.Grid.Length, parameter.Grid.Length == 0 ? 0 : parameter.Grid.Max(row => row.Length)];
+            for (int row = 0; row < parameter.Grid.Length; row++)
+            {
+                for (int column = 0; column < parameter.Grid[row].Length; column++)
+                {
+                    grid[row, column] = parameter.Grid[row][column];
+                }
+            }
+            return grid;
         }
 
         public object GetParameter(string name, bool isImage)

@@ -3,7 +3,8 @@ using System.Xml.Serialization;
 namespace Automation.Core.TaskModel.CommandModel
 {
     /// <summary>
-    /// A command parameter as written in the task file: a name and its value as text.
+    /// A command parameter as written in the task file: a name and its value as text, or a grid
+    /// of rows of cells.
     /// </summary>
     public class Parameter
     {
@@ -12,5 +13,10 @@ namespace Automation.Core.TaskModel.CommandModel
 
         [XmlText]
         public string Value { get; set; }
+
+        [XmlArray("Grid")]
+        [XmlArrayItem("Row")]
+        [XmlArrayItem("Cell", NestingLevel = 1)]
+        public string[][] Grid { get; set; }
     }
 }
