@@ -107,6 +107,14 @@ namespace TA.Player.Tests
         }
 
         /// <summary>
+        /// The step as the player reads it from a task file that holds only that step.
+        /// </summary>
+        protected Automation.Core.TaskModel.CommandModel.ICommand ReadStep(string step)
+        {
+            return new Automation.Core.TaskModel.Task(WriteTask("step", string.Empty, step), Automation.Core.TaskModel.TaskTypes.Task).Commands[0];
+        }
+
+        /// <summary>
         /// A task file wrapped as the task manager wraps it, its thread not started; prepare sets
         /// on the executor what a command line would.
         /// </summary>

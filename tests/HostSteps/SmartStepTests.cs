@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Reflection;
-using Automation.Core.TaskModel.CommandModel;
 using Automation.ObjectAccessibility;
 using Automation.ObjectModel;
 using Payload.Core;
@@ -54,12 +53,9 @@ namespace TA.Player.Tests.HostSteps
         /// </summary>
         private void Record(AAOABObjectAction action, AAOABObjectType type)
         {
-            Command command = new Command { Group = "SMARTActions" };
-            command.SetParameter("CmdOpt", "Window");
-            command.SetParameter("ObjInfo", string.Format(ObjInfo, action));
             smart.SetTask(new ConcreteTaskExecutor());
             recorded = (SMARTRecorderCommand)Field("playCommand");
-            recorded.MyCommand = command;
+            recorded.MyCommand = ReadStep(Step("SMARTActions", action.ToString(), "CmdOpt", "Window", "ObjInfo", string.Format(ObjInfo, action)));
             Assert.Equal(string.Empty, recorded.LoadCommand());
             typeof(SmartRecorderPlayCommand).GetField("selectedActionName", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(smart, action.ToString());
             typeof(SmartRecorderPlayCommand).GetField("objectType", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(smart, type.ToString());
@@ -90,10 +86,11 @@ namespace TA.Player.Tests.HostSteps
         }
 
         [Fact]
-        public void AStepPlayedInATaskReportsItsWindowNotFound()
+        public void AStepPlayedInATaskLoadsItsActionValuesAndReportsItsWindowNotFound()
         {
-            ConcreteTaskExecutor executor = PlayTask(null, Step(Constants.SE_AutomationStep, "Click", "CmdOpt", "Window", "WndInd", "1", "Wait", "1",
-                "ObjInfoOrg", string.Format(ObjInfo, AAOABObjectAction.Click)));
+            // The group as a task file writes it; the executor matches it lower-cased.
+            ConcreteTaskExecutor executor = PlayTask(null, Step("SMARTActions", "SendKeys", "CmdOpt", "Window", "WndInd", "1", "Wait", "1",
+                "ObjInfo", string.Format(ObjInfo, AAOABObjectAction.SendKeys), "Text", "hello", "Delay", "10"));
 
             Assert.Equal(Constants.ERR_WIN_NOT_FOUND + "Untitled - Notepad" + Constants.ERR_WINDOW_NOT_FOUND, executor.TaskErrorText);
             Assert.Equal(1, Program.ExitCode);

@@ -43,6 +43,24 @@ namespace TA.Player.Tests.HostSteps
             Assert.Equal(1, Program.ExitCode);
         }
 
+        [Fact]
+        public void AStepNamingAWindowTheTaskDoesNotHoldReportsItNotFound()
+        {
+            ConcreteTaskExecutor executor = PlayTask(null, Step(Constants.SE_Window, CommonConstants.MINIMIZEWINDOW, CommonConstants.WINDOW_IDENTIFIER, "7"));
+
+            Assert.Equal(Constants.ERR_WIN_NOT_FOUND + Constants.ERR_WINDOW_NOT_FOUND, executor.TaskErrorText);
+        }
+
+        [Fact]
+        public void TheAllWindowsActionGoesThroughTheRunningProcessesWindows()
+        {
+            // No process here has a window handle, so nothing is restored and the step passes.
+            ConcreteTaskExecutor executor = PlayTask(null, Step(Constants.SE_Window, CommonConstants.CALLEXCECUTABLE, CommonConstants.WINDOW_IDENTIFIER, GlobalResources.Host_Disk));
+
+            Assert.Equal(string.Empty, executor.TaskErrorText);
+            Assert.Equal(0, Program.ExitCode);
+        }
+
         [Theory]
         [InlineData("12345", "0", "600", "800")]
         [InlineData("100", "", "600", "800")]

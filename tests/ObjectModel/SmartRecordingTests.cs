@@ -1,14 +1,13 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Automation.Core.TaskModel.CommandModel;
 using Automation.ObjectModel;
 using TA.SMARTRecording;
 using Xunit;
 
 namespace TA.Player.Tests.ObjectModel
 {
-    public class SmartRecordingTests
+    public class SmartRecordingTests : TaskFiles
     {
         private const string ObjInfo =
 @"<SI>
@@ -31,13 +30,9 @@ namespace TA.Player.Tests.ObjectModel
   <SA>Click</SA>
 </SI>";
 
-        private static SMARTRecorderCommand Load()
+        private SMARTRecorderCommand Load()
         {
-            Command command = new Command { Group = "SMARTActions" };
-            command.SetParameter("CmdOpt", "Window");
-            command.SetParameter("Wait", "5");
-            command.SetParameter("ObjInfo", ObjInfo);
-            SMARTRecorderCommand recorder = new SMARTRecorderCommand { MyCommand = command };
+            SMARTRecorderCommand recorder = new SMARTRecorderCommand { MyCommand = ReadStep(Step("SMARTActions", "Click", "CmdOpt", "Window", "Wait", "5", "ObjInfo", ObjInfo)) };
             Assert.Equal(string.Empty, recorder.LoadCommand());
             return recorder;
         }

@@ -304,16 +304,23 @@ namespace TA.Player
         }
 
         /// <summary>
-        /// The names of all running processes.
+        /// The main window handle of each running process, as decimal text (0 for a process with
+        /// no window); a process that ends while it is listed is left out.
         /// </summary>
         public static IList<string> GetAllRunningProcess()
         {
-            List<string> names = new List<string>();
+            List<string> handles = new List<string>();
             foreach (Process process in Process.GetProcesses())
             {
-                names.Add(process.ProcessName);
+                try
+                {
+                    handles.Add(process.MainWindowHandle.ToString());
+                }
+                catch (InvalidOperationException)
+                {
+                }
             }
-            return names;
+            return handles;
         }
 
         public static string GetSystemDirectory()

@@ -18,7 +18,8 @@ namespace TA.Player
         }
 
         #region Step groups, task-control and parameter names
-        public const string SE_AutomationStep = "automationstep";
+        // The SMART step's group is the one SMARTRecorderCommand reads ("SMARTActions").
+        public const string SE_AutomationStep = "smartactions";
         public const string SE_CaptureText = "capturetext";
         public const string SE_ClickOnObjectSteps = "clickonobjectsteps";
         public const string SE_CommandStep = "commandstep";

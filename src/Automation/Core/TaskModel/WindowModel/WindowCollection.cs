@@ -18,7 +18,8 @@ namespace Automation.Core.TaskModel.WindowModel
         public List<WindowEntry> Entries { get; set; }
 
         /// <summary>
-        /// Gives the window with that indicator, or an empty structure when the task has none.
+        /// Gives the window with that indicator, or an empty structure (empty title and application
+        /// path) when the task has none.
         /// Each call gives a new structure, so changing it leaves the task's window as it is.
         /// </summary>
         public WindowStructure GetWindow(Indicator id)
@@ -26,7 +27,7 @@ namespace Automation.Core.TaskModel.WindowModel
             WindowEntry entry = Entries.Find(e => e.Id.ToString(CultureInfo.InvariantCulture) == id.ToString());
             if (entry == null)
             {
-                return new WindowStructure();
+                return new WindowStructure { Title = string.Empty, ApplicationPath = string.Empty };
             }
             return new WindowStructure { Title = entry.Title, ApplicationPath = entry.ApplicationPath };
         }
