@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Reflection;
 using Automation.Common;
 using TA.EditorX.UI.WebAutomation.CommonFiles;
 using Xunit;
@@ -51,6 +52,34 @@ namespace TA.Player.Tests.HostSteps
             Assert.Equal(1, Program.ExitCode);
             Assert.Empty(Process.GetProcessesByName("iexplore"));
             Assert.Empty(Process.GetProcessesByName("chrome"));
+            // The run's web player leaves the pool with the run.
+            Assert.False(executor.GObjPool.ContainsKey<WebPlayer>(Routines.ObjectName.PlayerObject.ToString()));
+        }
+
+        [Fact]
+        public void TheWebStepsOfARunShareOnePlayerSoACloseStepClosesTheBrowserAnEarlierStepTracked()
+        {
+            ConcreteTaskExecutor executor = new ConcreteTaskExecutor();
+            executor.MyTask = new Automation.Core.TaskModel.Task(WriteTask("web", string.Empty, WebStep(WebAutomationHTMLCommands.OpenBrowser),
+                WebStep(WebAutomationHTMLCommands.CloseBrowser)), Automation.Core.TaskModel.TaskTypes.Task);
+            MethodInfo resolve = typeof(ConcreteTaskExecutor).GetMethod("ResolveCommand", BindingFlags.NonPublic | BindingFlags.Instance);
+            Func<int, PlayCommand> play = index =>
+            {
+                // As the play loop resolves and plays a step.
+                object[] arguments = { null, executor.MyTask.Commands[index], null };
+                PlayCommand step = (PlayCommand)resolve.Invoke(executor, arguments);
+                step.SetTask(executor);
+                step.ReadAndPlayCommand(executor.MyTask.Commands[index]);
+                return step;
+            };
+
+            PlayCommand open = play(0);
+            BrowserPlayer player = ((IEAutomation.IEPlayerCommand)typeof(WebPlayer).GetField("browserCommand", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(open)).Player;
+            // No browser opens here: this entry stands for the window the open step tracks.
+            player.ArrBrowserPlayer.Add("4242-1", player);
+
+            Assert.Same(open, play(1));
+            Assert.Empty(player.ArrBrowserPlayer);
         }
 
         [Fact]

@@ -193,7 +193,12 @@ namespace TA.Player
                     if (GObjPool != null && GObjPool.ContainsKey<WebPlayer>(objNamePlayer))
                         o = GObjPool.GetItem<WebPlayer>(objNamePlayer);
                     else
+                    {
                         o = new WebPlayer();
+                        // The run's later web steps get this one, with the browsers it tracks.
+                        if (GObjPool != null)
+                            GObjPool.AddItem(objNamePlayer, o);
+                    }
 
                     elapsedMilliseconds = Convert.ToDouble(ROIConstant.WebPlayerProcessStartTime);
 

@@ -22,6 +22,14 @@ namespace TA.Player
         }
 
         /// <summary>
+        /// Pools the object under the name.
+        /// </summary>
+        public void AddItem(string name, object item)
+        {
+            items[name] = item;
+        }
+
+        /// <summary>
         /// The object of type T pooled under the name.
         /// </summary>
         public T GetItem<T>(string name)
