@@ -1,6 +1,8 @@
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
+using App.MessageDialogs;
 using Automation.Common;
 using Automation.Core.TaskModel;
 using SystemCommands;
@@ -93,6 +95,51 @@ namespace TA.Player.Tests.Screens
             {
                 ScreenRunner.Show(box, () => { });
                 Assert.InRange(watch.ElapsedMilliseconds, 900, 20000);
+            }
+        }
+
+        [Fact]
+        public void TheErrorBoxShowsTheTasksTipAndItsHelpLink()
+        {
+            // As the executor shows a failed step: the tip as caption, the help index as priority.
+            MessageDialogCommand error = new MessageDialogCommand("Step 1 failed", false);
+            error.SetCaption("Check the window's title.");
+            error.SetPriority(5571);
+            string seen = null;
+            using (Timer look = new Timer { Interval = 300 })
+            {
+                look.Tick += (s, e) =>
+                {
+                    MessageCommand box = Application.OpenForms.OfType<MessageCommand>().FirstOrDefault();
+                    if (box != null && box.Visible)
+                    {
+                        look.Stop();
+                        seen = box.Controls.Find("pnltips", true)[0].Visible + " " + box.Controls.Find("rtbsmarttip", true)[0].Text + " " + box.Controls.Find("lblHelp", true)[0].Visible;
+                        box.Close();
+                    }
+                };
+                look.Start();
+                error.ShowTimedMessage(false, false);
+            }
+
+            Assert.Equal("True Check the window's title. True", seen);
+        }
+
+        [Fact]
+        public void ATaskManagerLineShowsTheTasksNameBesideItsStatus()
+        {
+            using (frmTaskProgress form = new frmTaskProgress(false))
+            {
+                // As the task manager fills a queued task's line.
+                UserControlTaskProgress line = new UserControlTaskProgress { Text = "nightly", TaskStatus = "Running" };
+                form.Controls.Add(line);
+                string[] shown = null;
+                ScreenRunner.Show(form, () =>
+                {
+                    shown = ScreenRunner.All(line).OfType<Label>().Where(label => label.Visible && label.Width > 0).Select(label => label.Text).ToArray();
+                    form.Close();
+                });
+                Assert.Equal(new[] { "Running", "nightly" }, shown);
             }
         }
 

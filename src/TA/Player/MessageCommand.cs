@@ -103,8 +103,9 @@ namespace TA.Player
         /// The box of a message step or a timed prompt: the message under the title, sized to the
         /// text. With a duration (seconds) the timer ends the box when it runs out, taking the
         /// playback window's picture into ReturnImg as it closes; with captureImage set, a box
-        /// closed otherwise takes the runtime window's picture. This box has no cancel button,
-        /// skip, caption or priority, so those arguments go unused.
+        /// closed otherwise takes the runtime window's picture. The caption is the SMART tip the
+        /// tips panel shows and the priority the help index of the More Info link. This box has no
+        /// cancel button or skip, so those arguments go unused.
         /// </summary>
         public MessageCommand(string title, string message, int duration, bool captureImage, bool showCancel, bool isSkipRequested, string caption, int priority)
         {
@@ -113,6 +114,8 @@ namespace TA.Player
             _noOfLinesHelpShouldHave = MESSAGELINES;
             _fromDialogCapture = duration > 0;
             _captureRunTimeImage = captureImage;
+            _SMARTTips = caption;
+            _helpIndex = priority;
             InitializeComponent();
             if (_fromDialogCapture)
             {

@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace TA.Player
@@ -10,11 +11,15 @@ namespace TA.Player
     {
         public Button btnPauseResume;
         public Button btnStop;
+        private Label lblName;
         private Label lblStatus;
         private string taskAction;
 
         public UserControlTaskProgress()
         {
+            lblName = new Label();
+            lblName.AutoSize = true;
+            lblName.Dock = DockStyle.Left;
             lblStatus = new Label();
             lblStatus.Dock = DockStyle.Fill;
             btnPauseResume = new Button();
@@ -26,8 +31,18 @@ namespace TA.Player
             Controls.Add(lblStatus);
             Controls.Add(btnPauseResume);
             Controls.Add(btnStop);
+            Controls.Add(lblName);
             Dock = DockStyle.Top;
             Height = 30;
+        }
+
+        /// <summary>
+        /// The control's text is the task's name, shown before its status.
+        /// </summary>
+        protected override void OnTextChanged(EventArgs e)
+        {
+            base.OnTextChanged(e);
+            lblName.Text = Text;
         }
 
         /// <summary>
