@@ -50,12 +50,16 @@ namespace Automation.Core.TaskModel.CommandModel
         public object GetParameter(string name)
         {
             Parameter parameter = Parameters.Find(p => p.Name == name);
-            if (parameter == null || parameter.Grid == null)
+            if (parameter == null)
             {
-                return parameter == null ? null : parameter.Value;
+                return null;
+            }
+            if (parameter.Grid == null)
+            {
+                return parameter.Value;
             }
             // A grid comes back as a two-dimensional array, [row, column].
-            string[,] grid = new string[parameter.Grid.Length, parameter.Grid.Length == 0 ? 0 : parameter.Grid.Max(row => row.Length)];
+            string[,] grid = new string[parameter.Grid.Length, parameter.Grid.Select(row => row.Length).DefaultIfEmpty().Max()];
             for (int row = 0; row < parameter.Grid.Length; row++)
             {
                 for (int column = 0; column < parameter.Grid[row].Length; column++)
