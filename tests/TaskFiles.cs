@@ -53,6 +53,20 @@ namespace TA.Player.Tests
         }
 
         /// <summary>
+        /// A variable step that sets the variable to the value: a literal, another variable or a
+        /// system variable (group variable; result and source are parameters 223260 and 223280).
+        /// </summary>
+        protected static string SetStep(string result, string source)
+        {
+            return Step(Constants.SE_Variable, "223202", "223260", result, "223280", source);
+        }
+
+        /// <summary>
+        /// A variable step that puts "hello" in $Msg$.
+        /// </summary>
+        protected static readonly string VariableStep = SetStep("$Msg$", "hello");
+
+        /// <summary>
         /// A log-to-file step (group string; file, text, append, timestamp and encoding index are
         /// parameters 9624 to 9694).
         /// </summary>

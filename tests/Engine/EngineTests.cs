@@ -19,9 +19,6 @@ namespace TA.Player.Tests.Engine
     [Collection("Engine")]
     public class EngineTests : TaskFiles
     {
-        // A variable step puts "hello" in $Msg$; a log-to-file step writes "Run of $Msg$".
-        private static readonly string VariableStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
-
         private string LogFile
         {
             get { return PathOf("run.log"); }

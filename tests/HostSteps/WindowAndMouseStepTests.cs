@@ -19,9 +19,6 @@ namespace TA.Player.Tests.HostSteps
     {
         private const string NotepadNotFound = Constants.ERR_WIN_NOT_FOUND + "Untitled - Notepad" + Constants.ERR_WINDOW_NOT_FOUND;
 
-        // Puts "hello" in $Msg$.
-        private static readonly string HelloStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
-
         private static string Resize(string x, string y, string height, string width)
         {
             return Step(Constants.SE_Window, CommonConstants.RESIZEWINDOW, CommonConstants.WINDOW_IDENTIFIER, "1",
@@ -93,7 +90,7 @@ namespace TA.Player.Tests.HostSteps
         [InlineData("100", "2a", "Number of iterations is not valid")]
         public void MouseWheelDelayAndIterationsMustBeWholeNumbersAfterVariablesAreResolved(string delay, string iterations, string error)
         {
-            Assert.Equal(error, PlayTask(null, HelloStep, Scroll("", delay, iterations)).TaskErrorText);
+            Assert.Equal(error, PlayTask(null, VariableStep, Scroll("", delay, iterations)).TaskErrorText);
         }
 
         [Fact]

@@ -25,8 +25,6 @@ namespace TA.Player.Tests.Reports
     [Collection("Engine")]
     public class ReportTests : TaskFiles
     {
-        private static readonly string VariableStep = Step(Constants.SE_Variable, "223202", "223260", "$Msg$", "223280", "hello");
-
         // An OCR step reading an image file; with no OCR engine here it fails after its snapshot,
         // so it stands in an error-handling block and play goes on.
         private static string OcrStep(string image)
