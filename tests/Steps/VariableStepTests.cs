@@ -1,3 +1,4 @@
+using System;
 using Automation.Common;
 using Xunit;
 
@@ -29,7 +30,7 @@ namespace TA.Player.Tests.Steps
         }
 
         [Fact]
-        public void TextAroundReferencesResolvesAndOnlyASourceHoldingAHiddenTokenIsEvaluated()
+        public void TextAroundReferencesResolvesAndArithmeticAndDateOffsetsAreWorkedOut()
         {
             ConcreteTaskExecutor executor = Play(WriteTask("task",
                 Variable("Other", "O") + Variable("Around", "") + Variable("Unknown", "") + Variable("Empty", "x") +
@@ -38,13 +39,14 @@ namespace TA.Player.Tests.Steps
                 SetStep("$Unknown$", "$nosuch$"),
                 SetStep("$Empty$", string.Empty),
                 SetStep("$Plain$", "7/2"),
-                // 223804 to 223828 are the hidden tokens that let arithmetic and date offsets be
-                // worked out (through the JScript replacement); a number of theirs is one here.
+                // 223804 to 223828 are the hidden tokens; a source still holding one of theirs
+                // once resolved is stored as it is.
                 SetStep("$Token$", "223804+1"),
                 SetStep("$Offset$", "$Date$+1")));
 
             Assert.Equal(string.Empty, executor.TaskErrorText);
-            Assert.Equal("a O b|$nosuch$||7/2|223805|+1", executor.FindVariableValue("$Around$|$Unknown$|$Empty$|$Plain$|$Token$|$Offset$"));
+            Assert.Equal("a O b|$nosuch$||3.5|223804+1|" + DateTime.Now.AddDays(1).ToShortDateString(),
+                executor.FindVariableValue("$Around$|$Unknown$|$Empty$|$Plain$|$Token$|$Offset$"));
         }
     }
 }

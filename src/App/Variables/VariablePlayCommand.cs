@@ -312,7 +312,7 @@ namespace App.Variables
                 {
                     playResult = resolvedValue;
                 }
-                else if (ContainsDateOrSystemToken(resolvedValue))
+                else if (!ContainsDateOrSystemToken(resolvedValue))
                 {
                     if (HasArithmeticOperator(resolvedValue))
                     {
