@@ -63,6 +63,17 @@ namespace TA.Player.Tests.Snmp
         }
 
         [Fact]
+        public void SetWritesAnIntegerObjectAsAnInteger()
+        {
+            // snmpEnableAuthenTraps.0 is an INTEGER: enabled (1) or disabled (2).
+            ConcreteTaskExecutor executor = PlaySnmp("string", SnmpStep("set", "1.3.6.1.2.1.11.30.0", "2", "private", value: "1"),
+                SnmpStep("get", "1.3.6.1.2.1.11.30.0"));
+
+            Assert.Equal("", executor.TaskErrorText ?? "");
+            Assert.Equal("1", executor.FindVariableValue("$Result$"));
+        }
+
+        [Fact]
         public void TrapReachesTheTrapReceiver()
         {
             int code = new Random().Next(1000, 100000);

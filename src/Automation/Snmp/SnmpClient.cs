@@ -50,9 +50,7 @@ namespace Automation.Snmp
             //send the Get request to the device.
             try
             {
-                // Uses a fixed 5000 ms timeout, unlike the other requests, which take
-                // snmpInputs.Timeout.
-                result = Messenger.Get(snmpInputs.Version, endPoint, communityString, result, 5000);
+                result = Messenger.Get(snmpInputs.Version, endPoint, communityString, result, snmpInputs.Timeout);
             }
             catch (Exception ex)
             {
@@ -194,9 +192,15 @@ namespace Automation.Snmp
             }
             endpoint = new IPEndPoint(ipAddress, snmpInputs.Port);
 
-            // The value is always sent as an OctetString, so objects that expect an integer or
-            // another type receive a string.
-            iSnmpValue = new OctetString(setValue);  
+            // The value is sent in the type of the object's value as the agent gives it: an integer
+            // or an object identifier as such, anything else as an OctetString.
+            ISnmpData currentValue = this.GetVariables(snmpInputs, out deviceIP)[0].Data;
+            if (currentValue.TypeCode == SnmpType.Integer32)
+                iSnmpValue = new Integer32(Convert.ToInt32(setValue));
+            else if (currentValue.TypeCode == SnmpType.ObjectIdentifier)
+                iSnmpValue = new ObjectIdentifier(setValue);
+            else
+                iSnmpValue = new OctetString(setValue);
 
             //create a variable which stores the objectid and the object value to set.
 			Variable objVariable = new Variable(new ObjectIdentifier(snmpInputs.ObjectId),iSnmpValue);
