@@ -61,7 +61,8 @@ namespace SystemCommands
         /// <returns>returns error message</returns>
         public string ShutDownSystem()
         {
-            return Execute(@"SHUTDOWN.EXE", string.Empty);
+            // Shuts down with no delay; -F closes running applications without prompting.
+            return Execute(@"SHUTDOWN.EXE", "-S -F -T 00");
         }
 
         /// <summary>

@@ -68,5 +68,28 @@ namespace TA.Player.Tests.Steps
             Assert.Contains("the system command lock failed", playbackLog);
             Assert.DoesNotContain("the system command shutdown failed", playbackLog);
         }
+
+        [Fact]
+        public void ShutDownRunsTheShutdownToolToShutDown()
+        {
+            // A SHUTDOWN.EXE of the test's own, first on the search path, writes down its arguments.
+            File.WriteAllText(PathOf("SHUTDOWN.EXE"), "#!/bin/sh\necho \"$@\" >\"" + PathOf("arguments") + "\"\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + PathOf("SHUTDOWN.EXE")).WaitForExit();
+            string path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", folder + Path.PathSeparator + path);
+            try
+            {
+                Thread play = Start(WriteTask("task", string.Empty, Step(Constants.SE_WS, "shutdown")));
+                FrmSystemCommand shutdown = WaitForWindow<FrmSystemCommand>();
+                shutdown.Invoke((Action)(() => ((IButtonControl)shutdown.Controls.Find("cmdOK", true)[0]).PerformClick()));
+                Assert.True(play.Join(15000));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+
+            Assert.Equal("-S -F -T 00", File.ReadAllText(PathOf("arguments")).Trim());
+        }
     }
 }
