@@ -125,20 +125,25 @@ namespace FileCommands
 					StreamReader standardError = runningProcess.StandardError;
 					StreamReader standardOutput = runningProcess.StandardOutput;
 					string output = string.Empty;
+					// Both streams are read while the script runs, so a script that writes more
+					// than a pipe holds is not blocked before it can exit.
+					System.Threading.Tasks.Task<string> errorText = standardError.ReadToEndAsync();
+					output += standardOutput.ReadLine();
+					standardOutput.ReadToEnd();
 					do
 					{
 					}
 					while (!runningProcess.HasExited);
-					output += standardOutput.ReadLine();
-					this.ResultText += standardError.ReadToEnd();
+					this.ResultText += errorText.Result;
 					if (runningProcess.ExitCode != 0)
 					{
-						this.ResultText = "\x00015aa7" + "\x00013241" + "\x00008dda" + "\x000637c8" + "\x0005db0d" + "\x000631c1" + "\x0005dd9a" + "\x0004ae30" + "\x00011c43" + "\x00002f2d" + "\x00019ae5" + "\x00002f2d" + "\x0006a1e0" + "\x00024c53" + "\x0002aec6" + "\x000151be" + "\x0002aec6" + "\x00002f1b" + "\x00013205" + "\x00008dda" + "\x00066b6c" + "\x00052f94" + "\x000366de" + "\x00044a7c" + "\x000204a2" + "\x000050cf" + "\x0007bab7" + "\x000a8f9c" + "\x00068605" + "\x00022b57" + "\x000215ac" + "\x0000ce43" + "\x0006d0de" + "\x00030e8d" + "\x00002f00";
+						this.ResultText = (result = "\x00015aa7" + "\x00013241" + "\x00008dda" + "\x000637c8" + "\x0005db0d" + "\x000631c1" + "\x0005dd9a" + "\x0004ae30" + "\x00011c43" + "\x00002f2d" + "\x00019ae5" + "\x00002f2d" + "\x0006a1e0" + "\x00024c53" + "\x0002aec6" + "\x000151be" + "\x0002aec6" + "\x00002f1b" + "\x00013205" + "\x00008dda" + "\x00066b6c" + "\x00052f94" + "\x000366de" + "\x00044a7c" + "\x000204a2" + "\x000050cf" + "\x0007bab7" + "\x000a8f9c" + "\x00068605" + "\x00022b57" + "\x000215ac" + "\x0000ce43" + "\x0006d0de" + "\x00030e8d" + "\x00002f00");
 					}
 					if (this.SaveToVariable && !string.IsNullOrEmpty(output) && !string.IsNullOrEmpty(this.GetOutputVariableName()))
 					{
 						CmdTask.SetVariableValue(this.GetOutputVariableName(), output);
 					}
+					runningProcess.Close();
 				}
 				catch (System.Exception ex)
 				{
