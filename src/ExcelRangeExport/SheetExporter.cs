@@ -43,8 +43,10 @@ namespace ExcelRangeExport
                             // by GetColumnName.
                             string sCol = cell.get_Address(Missing.Value, Missing.Value, XlReferenceStyle.xlA1, Missing.Value, Missing.Value).Split('$')[1];
                             // Table rows are zero-based, so sheet row StartRow lands in table row
-                            // 0.
-                            table.Rows[cell.Row - StartRow][sCol] = cell.Text;
+                            // 0. A DataTable is not safe for writes from several threads, so the
+                            // blocks set their values one at a time.
+                            lock (table)
+                                table.Rows[cell.Row - StartRow][sCol] = cell.Text;
                         }
                     }
                     catch (Exception exp)
