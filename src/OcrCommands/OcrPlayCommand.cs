@@ -308,16 +308,18 @@ namespace OcrCommands
             int width = r.Width;
             int height = r.Height;
             Bitmap memoryImage;
+            Graphics windowGraphics = Graphics.FromHwnd(hWnd);
             // A 0×0 window rectangle would make the Bitmap constructor throw, so a 1×1 image is
             // used instead. Only the case where both sides are zero is handled.
             if (width == 0 && height == 0)
             {
-                memoryImage = new Bitmap(1, 1, Graphics.FromHwnd(hWnd));
+                memoryImage = new Bitmap(1, 1, windowGraphics);
             }
             else
             {
-                memoryImage = new Bitmap(r.Width, r.Height, Graphics.FromHwnd(hWnd));
+                memoryImage = new Bitmap(r.Width, r.Height, windowGraphics);
             }
+            windowGraphics.Dispose();
             Graphics memoryGraphics = Graphics.FromImage(memoryImage);
             IntPtr dc2 = memoryGraphics.GetHdc();
             try
@@ -329,6 +331,7 @@ namespace OcrCommands
             finally
             {
                 memoryGraphics.ReleaseHdc(dc2);
+                memoryGraphics.Dispose();
             }
             return memoryImage;
         }
@@ -347,8 +350,8 @@ namespace OcrCommands
 
                 if (string.IsNullOrEmpty(error))
                 {
-                    capturedImage = new Bitmap(s);
-                    s.Dispose();
+                    using (s)
+                        capturedImage = new Bitmap(s);
                     s = null;
 
                     //Save in Temporary File
@@ -415,7 +418,8 @@ namespace OcrCommands
                     // For other files tempImagePath is the user's source file, and the finally
                     // block deletes only when capturedImage is set, so the source file is never
                     // deleted.
-                    SaveSnapshot(svCommand, new Bitmap(tempImagePath));
+                    using (Bitmap snapshot = new Bitmap(tempImagePath))
+                        SaveSnapshot(svCommand, snapshot);
                     error = RecognizeText(svCommand);
                 }
             }
@@ -642,7 +646,7 @@ namespace OcrCommands
 
         /// <summary>
         /// Returns an error message, or an empty string with s set to the open response stream. The
-        /// caller owns the stream; the response object itself is never disposed here.
+        /// caller owns the stream; disposing it closes the response.
         /// </summary>
         private string DownloadImage(string url, out Stream s)
         {
