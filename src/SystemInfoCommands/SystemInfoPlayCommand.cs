@@ -137,6 +137,7 @@ namespace SystemInfoCommands
                     System.Threading.Thread.Sleep(250);
                     // The counter value is divided by 1024 and rounded to a whole number.
                     CmdTask.SetVariableValue(varName, Math.Round((pc.NextValue() / 1024), 0).ToString());
+                    pc.Dispose();
                 }
                 else
                 {
@@ -167,10 +168,13 @@ namespace SystemInfoCommands
                 strErrorText = this.FindProcess();
                 if (strErrorText != string.Empty) return strErrorText;
 
-                // Opens the process with the id set by FindProcess. The handle is passed straight
-                // to GetGuiResources.
+                // Opens the process with the id set by FindProcess. The handle is passed to
+                // GetGuiResources and closed after it; a process that cannot be opened (access
+                // denied) fails the step with the system's reason.
                 IntPtr process = TA.Player.NativeMethods.OpenProcess(ProcessAllAccess, false, prId);
+                if (process == IntPtr.Zero) throw new System.ComponentModel.Win32Exception();
                 int iQueryResult = TA.Player.NativeMethods.GetGuiResources(process, 0);
+                TA.Player.NativeMethods.CloseHandle(process);
                 CmdTask.SetVariableValue(varName, iQueryResult.ToString());
             }
             catch (Exception exp)
@@ -198,6 +202,7 @@ namespace SystemInfoCommands
                     // should be called between the two function calls
                     System.Threading.Thread.Sleep(250);
                     CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
+                    pc.Dispose();
                 }
                 else
                 {
@@ -208,6 +213,7 @@ namespace SystemInfoCommands
                     // should be called between the two function calls
                     System.Threading.Thread.Sleep(250);
                     CmdTask.SetVariableValue(varName, Math.Round(pc.NextValue(), 0).ToString());
+                    pc.Dispose();
                 }
 
             }
@@ -233,9 +239,8 @@ namespace SystemInfoCommands
                 // last one written wins.
                 string strQuery = Payload.Core.PayloadLoader.LoadConfigString(144054) + prId;
                 SelectQuery query = new SelectQuery(strQuery);
-                ManagementObjectSearcher search = new ManagementObjectSearcher(query);
-                ManagementObjectCollection processList = search.Get();               
-
+                using (ManagementObjectSearcher search = new ManagementObjectSearcher(query))
+                using (ManagementObjectCollection processList = search.Get())
                 foreach (ManagementObject obj in processList)
                 {
                     CmdTask.SetVariableValue(varName, obj[Payload.Core.PayloadLoader.LoadConfigString(144256)].ToString());                    
@@ -275,9 +280,8 @@ namespace SystemInfoCommands
                     cName = prcs.ProcessName;
 
                     string strQuery = Payload.Core.PayloadLoader.LoadConfigString(144404) + prcs.Id;
-                    ManagementObjectSearcher search = new ManagementObjectSearcher(strQuery);
-                    ManagementObjectCollection processList = search.Get();
-
+                    using (ManagementObjectSearcher search = new ManagementObjectSearcher(strQuery))
+                    using (ManagementObjectCollection processList = search.Get())
                     foreach (ManagementObject obj in processList)
                     {
                         if (obj[Payload.Core.PayloadLoader.LoadConfigString(144496)].ToString().Equals(prcs.Id.ToString()))
@@ -288,6 +292,7 @@ namespace SystemInfoCommands
 
                             modName = obj[Payload.Core.PayloadLoader.LoadConfigString(144572)].ToString();
 
+                            strError = string.Empty;
                             // The process matches when its window title equals or contains the
                             // name, or its module name equals the name, ignoring case.
                             if (windowTitle.ToLower() != prName.ToLower() && !windowTitle.ToLower().Contains(prName.ToLower())
@@ -295,8 +300,8 @@ namespace SystemInfoCommands
                             {
                                 strError = string.Format(Payload.Core.PayloadLoader.LoadConfigString(144584), prName);                                
                             }
-                            // Returns on the first match. Once an error has been set it is never
-                            // cleared, so later candidates cannot match and the error is returned.
+                            // Returns on the first match; when none matches, the last candidate's
+                            // error is returned.
                             if (string.IsNullOrEmpty(strError))
                                 return strError;
                         }                            
