@@ -163,7 +163,7 @@ namespace TA.Player.Tests.Reports
         }
 
         [Fact]
-        public void AReportIsNamedAfterTheSuiteAndItsStartOnATwelveHourClock()
+        public void AReportIsNamedAfterTheSuiteAndItsStartOnATwentyFourHourClock()
         {
             RunSuiteLogReport report = new RunSuiteLogReport();
             report.CreateRunSuiteLogFileObject();
@@ -173,7 +173,7 @@ namespace TA.Player.Tests.Reports
             report.TestFailedCP = 1;
             report.SaveRunSuiteReport();
 
-            RunSuiteLogFile saved = ReadReport(Path.Combine(folder, "RunReports", "suites", "nightly.runsuite", "nightly_20240101020509.xml"));
+            RunSuiteLogFile saved = ReadReport(Path.Combine(folder, "RunReports", "suites", "nightly.runsuite", "nightly_20240101140509.xml"));
             // Checkpoint failures are part of the failed tests, not added to the total again.
             Assert.Equal("2", saved.Properties.Total);
             Assert.Equal("Completed", saved.Properties.Status);

@@ -170,10 +170,10 @@ namespace TA.Player
                 // The unchanged suite name becomes a subfolder of RunReports. Only the file name
                 // below has its extension stripped.
                 string savePath = Path.Combine(appPath, this.RunsuiteName);
-                // The time part uses the 12-hour "hh" pattern with no AM/PM marker, so a start at
-                // 14:05:09 is written as 020509, the same as a start at 02:05:09.
+                // The time part uses the 24-hour "HH" pattern, so a start at 14:05:09 is written
+                // as 140509 and one at 02:05:09 as 020509.
                 string runsuitename = Path.GetFileNameWithoutExtension(this.RunsuiteName) + "_" +
-                    this.RunsuiteStartTime.ToString("yyyyMMddhhmmss") + ".xml";
+                    this.RunsuiteStartTime.ToString("yyyyMMddHHmmss") + ".xml";
                 string fileName = Path.Combine(savePath, runsuitename);
 
                 if (!Directory.Exists(savePath))
