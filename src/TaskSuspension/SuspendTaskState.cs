@@ -54,14 +54,18 @@ namespace TaskSuspension
                     lock (runningTasks)
                     {
                         runningTasks.RemoveAt(index);
-                        // The first waiting task takes the freed running slot. It is removed from
-                        // the waiting list only after it has been added here.
-                        runningTasks.Add(waitingTasks[0]);
-                        runningTasks[runningTasks.Count - 1].ProgressControl.btnPauseResume.Enabled = true;
+                        // The first waiting task, if any, takes the freed running slot. It is
+                        // removed from the waiting list only after it has been added here.
+                        if (waitingTasks.Count > 0)
+                        {
+                            runningTasks.Add(waitingTasks[0]);
+                            runningTasks[runningTasks.Count - 1].ProgressControl.btnPauseResume.Enabled = true;
+                        }
                     }
                     lock (waitingTasks)
                     {
-                        waitingTasks.RemoveAt(0);
+                        if (waitingTasks.Count > 0)
+                            waitingTasks.RemoveAt(0);
                     }
                     result = true;
                 }

@@ -59,5 +59,32 @@ namespace TA.Player.Tests.Rules
             Assert.Equal(CommonMethods.TaskStatus.Passed.ToString(), low.FindTaskStatus());
             Assert.Equal(CommonMethods.TaskStatus.Passed.ToString(), high.FindTaskStatus());
         }
+
+        [Fact]
+        public void ATaskSuspendedWhileNoneWaitsLeavesTheRunningListAndGoesOnWhenResumed()
+        {
+            string log = PathOf("run.log");
+            WrapObject task = Wrap(WriteTask("task", string.Empty, LogStep(log, "1"),
+                Step(Constants.SE_MessageDialog, "message", "260912", "Playing", "260930", "Task", "260948", "30"),
+                LogStep(log, "2")));
+            List<WrapObject> running = new List<WrapObject> { task };
+            List<WrapObject> waiting = new List<WrapObject>();
+            List<WrapObject> suspended = new List<WrapObject>();
+            SuspendTaskState suspend = new SuspendTaskState(ref suspended);
+            task.TaskThread.Start();
+            MessageCommand message = WaitForWindow<MessageCommand>();
+
+            Assert.False(suspend.Execute(ref running, ref waiting, 0));
+            message.Invoke((Action)message.Close);
+            Assert.True(WaitFor(() => task.TaskObject.IsNextCmdOccur));
+            Assert.True(suspend.Execute(ref running, ref waiting, 0));
+            Assert.Empty(running);
+            Assert.Equal(new[] { task }, suspended);
+
+            task.TaskObject.IsThreadSuspended = false;
+            task.TaskObject.PulseThread();
+            Assert.True(task.TaskThread.Join(20000));
+            Assert.Equal(new[] { "1", "2" }, File.ReadAllLines(log));
+        }
     }
 }
