@@ -24,9 +24,9 @@ namespace TA.Player
         static void Main(string[] a)
         {
             LicenseManager.Validate(typeof(Program));
-            // Launch through this branch needs at least four arguments, because a[3] is read
-            // below, even though the length check only guarantees three. a[1] must contain the
-            // marker text; the comparison is case-insensitive because of ToLower.
+            // Launch through this branch needs at least three arguments; a fourth, a[3], names
+            // the task exe's file and may be left out. a[1] must contain the marker text; the
+            // comparison is case-insensitive because of ToLower.
             if (a.Length >= 3 && a[1].ToLower().Contains(GlobalResources._MinusM))
             {
                 #region
@@ -36,7 +36,7 @@ namespace TA.Player
                     Automation.Core.Shared.Common.Initialize(Routines.GetProductName(false), Routines.ProductVersion, Routines.BuildNo, Routines.GetProductType(), Routines.GetCertificateType(), true);
 
                     #region Validate for MISM licences
-                    CommonMethods.ExeFilePath = a[3];
+                    CommonMethods.ExeFilePath = a.Length > 3 ? a[3] : string.Empty;
                     // The running executable's name must match the licensed player type, so a
                     // build licensed for one edition cannot be run under another edition's file
                     // name. Any other player type stops with the no-licence message.
