@@ -128,7 +128,12 @@ namespace TA.Player
                     _oThreadTask.Join();
 
                 }
-                catch { return; }
+                catch (System.Exception ex)
+                {
+                    Log.Write(Log.Modules.AT_SYSTEM, Log.LogTypes.Error, "Error in command-line play", string.Empty, ex);
+                    Environment.Exit(1);
+                    return;
+                }
                 #endregion
                 Environment.Exit(ExitCode);
                 return;
