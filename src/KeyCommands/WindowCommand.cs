@@ -15,9 +15,9 @@ namespace KeyCommands
     internal class WindowCommand : PlayCommand
     {
         /// <summary>
-        /// Sent as the message to windows by processStart and SOE_processStart.
+        /// The ShowWindow command processStart, SOE_processStart and Restore give windows.
         /// </summary>
-        private const uint SW_RESTORE = 0x0010;
+        private const int SW_RESTORE = 9;
         /// <summary>
         /// An optional sign and one to four digits, so values run from -9999 to 9999. "+120", "-5"
         /// and "0042" pass; "12345" and an empty string fail.
@@ -198,7 +198,7 @@ namespace KeyCommands
             string strFail = GetWindowFromId(windowId, true, out windowHandle,false);
             if (windowHandle.ToInt32() > 0)
             {
-                NativeMethods.ShowWindow(windowHandle, (int)NativeMethods.WINDOW_SWSTATES.MAXIMIZED);
+                NativeMethods.ShowWindow(windowHandle, SW_RESTORE);
             }
             return strFail;
         }
@@ -257,11 +257,11 @@ namespace KeyCommands
             string windowTitle = GetWindowFromId(windowId, true, out windowHandle, false);
             if (windowHandle != IntPtr.Zero)
             {
-                // The snapshot is taken before the window is sent the message, followed by a 333
+                // The snapshot is taken before the window is restored, followed by a 333
                 // ms pause.
                 CaptureSnapShot(windowHandle);
                 System.Threading.Thread.Sleep(333);
-                NativeMethods.SendMessage(windowHandle, SW_RESTORE, IntPtr.Zero, IntPtr.Zero);
+                NativeMethods.ShowWindow(windowHandle, SW_RESTORE);
             }
             return windowTitle;
         }
@@ -304,7 +304,7 @@ namespace KeyCommands
                 if(windowHandle2 != IntPtr.Zero)
                 {
                     System.Threading.Thread.Sleep(333);
-                    NativeMethods.SendMessage(windowHandle2, SW_RESTORE, IntPtr.Zero, IntPtr.Zero);
+                    NativeMethods.ShowWindow(windowHandle2, SW_RESTORE);
                     // DoEvents lets a stop or pause hotkey be seen between windows. Stop ends the
                     // loop with TaskStopped, and pause blocks in WaitThread.
                     System.Windows.Forms.Application.DoEvents();
