@@ -68,6 +68,12 @@ namespace TA.Player.Tests.Common
         }
 
         [Fact]
+        public void ARoleIdWithoutANameIsOther()
+        {
+            Assert.Equal("OTHER", MSAARoles.GetRoleText(13));
+        }
+
+        [Fact]
         public void WebPropertyBagKeepsEveryEntryAsText()
         {
             WebCommandProps bag = new WebCommandProps();

@@ -70,13 +70,12 @@ namespace TA.Primer.MWC
             Roles.Add("45", "System Out Line");
             Roles.Add("46", "System Options Button");
 
-            // "OTHER" is returned only for id 47 itself, not as a fallback for unknown ids.
+            // "OTHER" is returned for id 47 and as the fallback for ids with no entry.
             Roles.Add("47", "OTHER");
             // Keys are decimal strings, so the uint is formatted with ToString() to match. An id
             // with no entry, such as 13 or anything above 47, yields null from the Hashtable, and
-            // calling ToString() on it throws NullReferenceException rather than returning
-            // "OTHER".
-            return Roles[(roleId).ToString()].ToString();
+            // takes the "OTHER" entry of id 47.
+            return (Roles[(roleId).ToString()] ?? Roles["47"]).ToString();
         }
 
     }
