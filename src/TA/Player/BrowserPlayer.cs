@@ -369,7 +369,7 @@ namespace TA.Player
                 {
                     // UseShellExecute lets the shell resolve the path and verb. Start failures
                     // yield false instead of an exception.
-                    Process.Start(startInfo);
+                    Process.Start(startInfo)?.Dispose();
                     // Fixed three-second wait so the new window exists before the automation
                     // executor tries to attach to it; a slower start can still lose that race.
                     Thread.Sleep(3000);
@@ -394,7 +394,7 @@ namespace TA.Player
         /// <returns>URL with http://</returns>
         protected string GetFullyQualifiedUri(string url)
         {
-            if (url.Contains("http://") ||  url.Contains("https://"))
+            if (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) ||  url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
             {
                 return url;
             }
