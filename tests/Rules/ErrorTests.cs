@@ -43,5 +43,19 @@ namespace TA.Player.Tests.Rules
             Assert.Equal(Strings.GetTAFailed(), executor.TaskStatus.ToString());
             Assert.Equal(1, Program.ExitCode);
         }
+
+        [Fact]
+        public void AStepThatFailsWhilePlayingStopsTheTaskAsFailedAtItsLine()
+        {
+            string log = PathOf("run.log");
+            // A run-task step whose speed is given by name, not by its number, cannot read it.
+            string runTask = Step(Constants.SE_TaskControl, Constants.CN_PlayTask, "89836", PathOf("child.tsk"), "89860", "Normal");
+            ConcreteTaskExecutor executor = Play(WriteTask("speed", string.Empty, LogStep(log, "a"), runTask, LogStep(log, "b")));
+
+            Assert.Equal(new[] { "a" }, File.ReadAllLines(log));
+            Assert.Equal("Input string was not in a correct format.", executor.TaskErrorText);
+            Assert.Equal(string.Format(CommonMethods.ErrorResult, "2", "speed.tsk"), executor.TaskResult);
+            Assert.Equal(1, Program.ExitCode);
+        }
     }
 }

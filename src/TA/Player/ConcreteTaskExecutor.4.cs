@@ -609,6 +609,9 @@ namespace TA.Player {
 											try {
 												errorText = playCommand.ReadAndPlayCommand(base.MyTask.Commands[commandIndex]);
 											} catch (Exception e) {
+												// A step that throws fails with the exception's message, which
+												// goes to an error handler or stops play below.
+												errorText = e.Message;
 												Console.WriteLine(e.Message);
 											}
 											isExecuted = true;
