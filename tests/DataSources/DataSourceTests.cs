@@ -25,6 +25,7 @@ namespace TA.Player.Tests.DataSources
             logFile = Path.Combine(folder, "run.log");
             csvFile = Path.Combine(folder, "people.csv");
             File.WriteAllText(csvFile, "Name,City\nAnn,Oslo\nBob,\"Rome, Lazio\"\n");
+            File.WriteAllText(Path.Combine(folder, "empty.csv"), string.Empty);
             xlsxFile = Path.Combine(folder, "book.xlsx");
             using (XLWorkbook book = new XLWorkbook())
             {
@@ -93,6 +94,7 @@ namespace TA.Player.Tests.DataSources
         [Theory]
         [InlineData("missing", "string", "excelcsv", "missing.csv", "ColumnName=\"City\"", "Could not find file")]
         [InlineData("missing", "datatable", "csv", "missing.csv", "", "The CSV file")]
+        [InlineData("empty", "datatable", "csv", "empty.csv", "", "Object reference not set")]
         [InlineData("column", "string", "excelcsv", "people.csv", "ColumnName=\"Town\"", "Column Town is not valid in variable Source.")]
         [InlineData("query", "string", "database", "SELECT town FROM people", "ConnectionString=\"{0}\"", "no such column: town")]
         [InlineData("query", "list", "databasedatatable", "SELECT * FROM nowhere", "ConnectionString=\"{0}\"", "no such table: nowhere")]
@@ -104,6 +106,14 @@ namespace TA.Player.Tests.DataSources
             Assert.Contains(error, executor.TaskErrorText);
             Assert.False(File.Exists(logFile), fault);
             Assert.Equal(1, Program.ExitCode);
+        }
+
+        [Fact]
+        public void AReferenceToAColumnTheTableLacksIsNotResolved()
+        {
+            PlayLog("$People(1)(Town)$|$People(1)(City)$", Variable("People", "datatable", "csv", csvFile));
+
+            Assert.Equal("$People(1)(Town)$|Oslo" + Environment.NewLine, File.ReadAllText(logFile));
         }
     }
 }

@@ -481,10 +481,15 @@ namespace TA.Player
 											parser.AccessDataOnRowCondition(tempVar.VariableName);
 											DataTable dataTableFromCsv;
 											loadErrorText = parser.FillDataTable(out dataTableFromCsv);
-											// On a load error, VariableValue stays null.
+											// On a load error, VariableValue stays null and the error
+											// is thrown, as for the other sources.
 											if (string.IsNullOrEmpty(loadErrorText))
 											{
 												tempVar.VarDataTable.VariableValue = dataTableFromCsv;
+											}
+											else
+											{
+												throw new ConcreteTaskExecutorCustomException(loadErrorText);
 											}
 										}
 										else
@@ -562,10 +567,11 @@ namespace TA.Player
 							}
 							catch (Exception ex)
 							{
-								// Other failures are logged only. The result then depends on
-								// parserErrorText alone.
+								// Other failures, such as a column the table lacks, are logged
+								// and leave the reference not found, as a missing row does.
 								Log.Write(Log.Modules.CommonHelperClass, Log.LogTypes.Error, Resources.ErrorWhileGettingVariableValueFromTable
 									, ex.Message, ex);
+								parserErrorText = ex.Message;
 							}
 
 							if (string.IsNullOrEmpty(parserErrorText))
