@@ -585,7 +585,7 @@ namespace TA.Player {
 														this.AdvanceToNextCommand(ref errorText, ref commandIndex, ref lineNumberText, ref this.currentCommand);
 													}
 													shouldPlay = false;
-													if (((CommandStep)this.currentCommand).GetCurrentIteration() > ((CommandStep)this.currentCommand).GetIterationTotal()) {
+													if (this.currentCommand != null && ((CommandStep)this.currentCommand).GetCurrentIteration() > ((CommandStep)this.currentCommand).GetIterationTotal()) {
 														isExecuted = true;
 													}
 												}

@@ -109,7 +109,9 @@ namespace TA.Player
             int toggleIndex = lastCmdIndex;
             bool isToggleJumpNoFront;
             bool isExecuted = false;
-            do
+            // With no matching enabled end tag the walk stops at the last command, so play ends
+            // there.
+            while (!isExecuted && i < MyTask.Commands.Count - 1)
             {
                 i++;
 
@@ -205,7 +207,7 @@ namespace TA.Player
                 {
                     isExecuted = true;
                 }
-            } while (!isExecuted);
+            }
         }
 
         private string LoopProcessing(ref int iii, ref int ii, ref List<Char> li, ref PlayCommand playCmd, ref int idx)

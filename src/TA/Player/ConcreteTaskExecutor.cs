@@ -258,6 +258,9 @@ namespace TA.Player
                         }
                         if (Path.GetExtension(TaskFilePath).ToLower() == EnvironmentVariables.EXT_TASKFILE)
                         {
+                            // The workspace opened above for the same extension is closed before
+                            // the task replaces it.
+                            task.Close();
                             task = new Task(this.TaskFilePath, string.Empty, TaskTypes.Task, TaskOpenModes.TaskInformation);
 
                         }
@@ -710,14 +713,16 @@ namespace TA.Player
                 MyTask.Properties.LastRunTime = CommonMethods.FormateDateTime(LastRunTime, '/', ':');
                 MyTask.Properties.Status = TaskStatus.ToString();
                 ArchiveTaskFile(filePath);
-                // Settings are restored only if everything before this succeeds. An exception here
-                // is logged and swallowed, so a failed archive leaves stealth and input blocking
-                // as they were.
-                RestoreAdvanceSettings();
             }
             catch (Exception ex)
             {
                 Log.Write(Log.Modules.PlayerControl, Log.LogTypes.Error, "Error in PropertiesAfterTaskPlay", string.Empty, ex);
+            }
+            finally
+            {
+                // Settings are restored even when the archive fails, so stealth windows are shown
+                // again and input is unblocked.
+                RestoreAdvanceSettings();
             }
         }
 
