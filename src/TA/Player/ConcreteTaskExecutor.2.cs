@@ -49,10 +49,8 @@ namespace TA.Player
                                              || (extension.CompareTo(Properties.GlobalResources.BPExtension) == 0);
                         if (isProcessTask)
                         {
-                            // Strips as many characters as the task extension has. A process or BP
-                            // file whose extension differs in length would lose the wrong number
-                            // of characters.
-                            filePath = filePath.Substring(0, filePath.Length - CommonMethods.TaskFileExtension.Length);
+                            // Strips the file's own extension, whichever of the three it is.
+                            filePath = filePath.Substring(0, filePath.Length - extension.Length);
                             filePath += Properties.GlobalResources.StarterLogFileExtension;
                         }
                         StringBuilder tempBuilder = new StringBuilder();
@@ -173,7 +171,8 @@ namespace TA.Player
                     {
                         tempBuilder.Append( GetPlayBrowserType(Convert.ToInt32(RepeatBrowsersArray[i])));
                         // The comma depends on the index, not on what follows, so an empty last
-                        // entry leaves a trailing comma, e.g. "A,B," for {"1","2",""}.
+                        // entry leaves a trailing comma, e.g. "A,B," for {"1","2",""}, which is
+                        // trimmed below.
                         if (i != (RepeatBrowsersArray.Length-1))
                         {
                             tempBuilder.Append(Properties.GlobalResources.Comma);
@@ -181,7 +180,7 @@ namespace TA.Player
                     }
 
                 }
-                return tempBuilder.ToString();
+                return tempBuilder.ToString().TrimEnd(Properties.GlobalResources.Comma.ToCharArray());
             }
             catch(Exception) 
             {
@@ -388,9 +387,11 @@ namespace TA.Player
 
                     IsStopTaskReady = true;
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
                     IsStopTaskReady = true;
+                    TaskErrorText = Properties.GlobalResources.TaskExecutionFailed;
+                    Log.Write(Log.Modules.ConcreteTaskExec, Log.LogTypes.Error, Properties.GlobalResources.InErrorExecution, TaskErrorText, ex);
                 }
             }
         }
@@ -507,6 +508,7 @@ namespace TA.Player
                     else
                     {
                         // User clicked Cancel in the dialog box
+                        MyTask.Close();
                         // Add error message for email notification
                         TaskErrorText = Properties.GlobalResources.UserCancelled;
                         IsStopTaskReady = true;
@@ -848,6 +850,10 @@ namespace TA.Player
                 IsStopTaskReady = true;
                 TaskErrorText = Properties.GlobalResources.TaskExecutionFailed;
                 Log.Write(Log.Modules.ConcreteTaskExec, Log.LogTypes.Error, Properties.GlobalResources.InErrorExecution, TaskErrorText, ex);
+                if (MyTask != null)
+                {
+                    MyTask.Close();
+                }
             }
         }
 

@@ -71,10 +71,16 @@ namespace TA.Player
                     fmError.SetCaption(TaskSMARTTip);
                     fmError.SetPriority(HelpIndex);
                     // The dialog returns the image that is then written as the task's snapshot;
-                    // the dialog is disposed only after the save.
-                    Image bg = fmError.ShowTimedMessage(closeInnerProcesses, disableCloseInnerProcessButton);
-                    SaveSnapImageToFile(bg);
-                    fmError.Dispose();
+                    // the dialog is disposed only after the save, or when showing or saving fails.
+                    try
+                    {
+                        Image bg = fmError.ShowTimedMessage(closeInnerProcesses, disableCloseInnerProcessButton);
+                        SaveSnapImageToFile(bg);
+                    }
+                    finally
+                    {
+                        fmError.Dispose();
+                    }
                 }
             }
         }
