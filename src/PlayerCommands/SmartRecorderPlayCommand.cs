@@ -132,9 +132,9 @@ namespace PlayerCommands
             }
             catch (Exception e)
             {
-                // Exceptions are logged and the step reports an empty string, the same value as
-                // success.
+                // Exceptions are logged and the step reports the exception's message as its error.
                 Log.Write(Log.Modules.CommandExecution, Log.LogTypes.Error, PayloadLoader.LoadConfigString(27774), String.Empty, e);
+                return e.Message;
             }
             return String.Empty;
         }
@@ -257,8 +257,10 @@ namespace PlayerCommands
                     FindWindowFromIndicator();
                 }
             }
-            catch
+            catch (Exception exception)
             {
+                // A lookup that throws ends the step with its message, as a window not found does.
+                errorMessage = exception.Message;
             }
         }
         private void FindWindowFromIndicator()
@@ -2089,9 +2091,11 @@ namespace PlayerCommands
 
                 return string.Empty;
             }
-            catch
+            catch (Exception exception)
             {
-                return string.Empty;
+                // A verification that throws fails the checkpoint with the exception's message.
+                checkpointPassed = false;
+                return exception.Message;
             }
         }
 

@@ -97,6 +97,17 @@ namespace TA.Player.Tests.HostSteps
         }
 
         [Fact]
+        public void AStepWhoseWindowLookupFailsStopsWithThatError()
+        {
+            // This desktop has no taskbar, so the lookup goes on to read "Taskbar" as an
+            // indicator, which throws.
+            ConcreteTaskExecutor executor = PlayTask(null, Step("SMARTActions", "Click", "CmdOpt", "Window", "WndInd", "Taskbar", "Wait", "1",
+                "ObjInfo", string.Format(ObjInfo, AAOABObjectAction.Click)));
+
+            Assert.Equal("Input string was not in a correct format.", executor.TaskErrorText);
+        }
+
+        [Fact]
         public void TheCheckedPropertiesBecomeTheSearchCriteriaAndNoneCheckedLeavesTheDefault()
         {
             Record(AAOABObjectAction.Click, AAOABObjectType.Button);
