@@ -316,7 +316,9 @@ namespace PlayerCommands
                 #endregion
 
                 #region SearchObject
-                if (ValidateActionParameters())
+                // A value of the step that failed to resolve ends it with that error before the
+                // search.
+                if (string.IsNullOrEmpty(errorMessage) && ValidateActionParameters())
                 {
                     AAOABTechnology technologyObj = new AAOABTechnology(playCommand.AASmartObject.Technology.ToString(), playCommand.AASmartObject.Platform);
                     isOpacitySet = false;
@@ -1637,6 +1639,11 @@ namespace PlayerCommands
             ImageRuns.ImageRunner imageRunner = new ImageRuns.ImageRunner(playCommand, targetWindowHandle, CmdTask);
             imageRunner.ebovq4k29 = GetVariableValue(playCommand.TextValue);
             playCommand.Percentage = GetVariableValue(playCommand.Percentage);
+            // A value of the step that failed to resolve ends it with that error.
+            if (!string.IsNullOrEmpty(errorMessage))
+            {
+                return errorMessage;
+            }
 
             long Tickcount;
             if (CheckforStopSuspendTask(out Tickcount))
@@ -1675,6 +1682,11 @@ namespace PlayerCommands
             iPlayCoordinate.exUDVWDbc = Convert.ToInt32(GetVariableValue(playCommand.MouseX));
             iPlayCoordinate.e2RAIpCvr = Convert.ToInt32(GetVariableValue(playCommand.MouseY));
             iPlayCoordinate.euOUXWiCm = GetVariableValue(playCommand.TextValue);
+            // A value of the step that failed to resolve ends it with that error.
+            if (!string.IsNullOrEmpty(errorMessage))
+            {
+                return errorMessage;
+            }
 
             bool val = CheckforStopSuspendTask(out session_timeout);
 
@@ -1688,7 +1700,7 @@ namespace PlayerCommands
         }
         /// <summary>
         /// Resolves task variables in the text. Errors from the resolver are reported through
-        /// errorMessage.
+        /// errorMessage, which a later resolution that succeeds leaves as it is.
         /// </summary>
         private String GetVariableValue(String text)
         {
@@ -1702,9 +1714,6 @@ namespace PlayerCommands
                 errorMessage = ex.Message;
                 return String.Empty;
             }
-            // Success clears errorMessage, so any resolution that succeeds after a failed one
-            // hides the earlier error.
-            errorMessage = String.Empty;
             return vText;
         }
         /// <summary>
@@ -2078,6 +2087,13 @@ namespace PlayerCommands
 
                 VerifyStateProperties(dataTable, objSearched);
                 #endregion
+
+                // A value of the step that failed to resolve fails the checkpoint with that error.
+                if (!string.IsNullOrEmpty(errorMessage))
+                {
+                    checkpointPassed = false;
+                    return errorMessage;
+                }
 
                 // Any row in the result table means at least one property did not match, so the
                 // checkpoint fails.
