@@ -1586,7 +1586,7 @@ namespace PlayerCommands
         }
 
         /// <summary>
-        /// Ensures that the date entered can be parsed
+        /// Ensures that the date entered can be parsed, month first as IsValidDate reads it
         /// </summary>
         /// <param name="dateValue">Constant Date</param>
         /// <returns>boolean returns </returns>
@@ -1596,7 +1596,7 @@ namespace PlayerCommands
             try
             {
                 IFormatProvider culture = new CultureInfo("en-US", false);
-                DateTime.ParseExact(dateValue.Trim(), new string[] { "d-M-yyyy", "d/M/yyyy" }, culture, DateTimeStyles.None);
+                DateTime.ParseExact(dateValue.Trim(), new string[] { "M-d-yyyy", "M/d/yyyy", "M.d.yyyy" }, culture, DateTimeStyles.None);
             }
             catch
             {
@@ -1607,13 +1607,14 @@ namespace PlayerCommands
         }
 
         /// <summary>
-        /// Checks the day or year value entered
+        /// Checks the month or year value entered
         /// </summary>
         /// <param name="textValue">value to be checked</param>
-        /// <param name="ShowYear">true if the value is a year</param>
+        /// <param name="ShowYear">true if the value is a year, false if it is a month</param>
         /// <returns>boolean returns if the value is valid</returns>
-        private Boolean IsValidDayOrYear(string textValue, Boolean ShowYear)
+        private Boolean IsValidMonthOrYear(string textValue, Boolean ShowYear)
         {
+            int month;
             String dateChkMsg = PayloadLoader.LoadConfigString(33726) + playCommand.SelectedAction.ToString() + PayloadLoader.LoadConfigString(33768);
             if (ShowYear)
             {
@@ -1623,7 +1624,7 @@ namespace PlayerCommands
                     return false;
                 }
             }
-            else if ((string.IsNullOrEmpty(textValue)) || (textValue.Length > 2) || (Convert.ToInt32(textValue) > 31))
+            else if ((string.IsNullOrEmpty(textValue)) || (textValue.Length > 2) || !int.TryParse(textValue, out month) || month < 1 || month > 12)
             {
                 errorMessage = dateChkMsg + PayloadLoader.LoadConfigString(33836);
                 return false;
@@ -1800,11 +1801,11 @@ namespace PlayerCommands
                     }
                 case AAOABObjectAction.SelectMonth:
                     {
-                        return (IsValidDayOrYear(firstActionValue, false));
+                        return (IsValidMonthOrYear(firstActionValue, false));
                     }
                 case AAOABObjectAction.SelectYear:
                     {
-                        return (IsValidDayOrYear(firstActionValue, true));
+                        return (IsValidMonthOrYear(firstActionValue, true));
                     }
                 case AAOABObjectAction.MouseHvr:
                 case AAOABObjectAction.MouseMove:
