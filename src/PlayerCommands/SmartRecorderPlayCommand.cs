@@ -213,13 +213,14 @@ namespace PlayerCommands
                 if (!avatarAccessBridge.IsAvatarPresent(playCommand.AvatarId))
                 {
                     errorMessage = PayloadLoader.LoadConfigString(27978);
+                    avatarFile.Close();
                     return;
                 }
                 // Get the Window Indicator from the GlobalAvatar using AvatarID
                 windowStructure = avatarAccessBridge.GetAvatarWindowDetails(playCommand.AvatarId);
                 if (avatarAccessBridge.GetAvatarWindowTitleIDFromID(playCommand.AvatarId) == playCommand.WindowTitleID && windowStructure.Title != playCommand.WindowTitle)
                 {
-                    // The global avatar file is opened here, so it is closed on both paths before
+                    // The global avatar file is opened here, so it is closed on every path before
                     // leaving.
                     avatarFile.Close();
                     FindWindowFromIndicator();
@@ -2006,6 +2007,8 @@ namespace PlayerCommands
             }
             catch
             {
+                // A path the path methods cannot read is reported as an invalid path.
+                errorMessage = PayloadLoader.LoadConfigString(34682);
             }
             return false;
         }

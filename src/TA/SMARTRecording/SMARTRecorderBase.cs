@@ -1590,31 +1590,27 @@ namespace TA.SMARTRecording
                 {
                     AAPropertyInfo extraProperty = new AAPropertyInfo(false, StringEnum.GetStringValue(AAOABObjectPropertyName.ItemName), accObjNode.objItem.Name);
                     objSmartInfo.ExtraItemProperty.Add(extraProperty);
-                    // This reads mAAObjNode rather than accObjNode, so the branch depends on the
-                    // recorder's current node even when another node is passed in.
-                    if (mAAObjNode.objNode.Technology.techType == AAOABTechnologyType.SAPJava)
+                    if (accObjNode.objNode.Technology.techType == AAOABTechnologyType.SAPJava)
                     {
-                        if (mAAObjNode.objItem.Value != string.Empty)
+                        if (accObjNode.objItem.Value != string.Empty)
                         {
                             extraProperty = new AAPropertyInfo(false, StringEnum.GetStringValue(AAOABObjectPropertyName.ItemValue), accObjNode.objItem.Value);
                             objSmartInfo.ExtraItemProperty.Add(extraProperty);
                         }
                         else
                         {
-                            int searchIndex = mAAObjNode.objItem.Properties.IndexOf(new AAOABObjectProperty("HINT_TEXT", string.Empty));
-                            // The index must be above 0, so a hint property in the first position
-                            // of the list is ignored. IndexOf depends on how AAOABObjectProperty
-                            // compares equality.
-                            if (searchIndex > 0)
+                            int searchIndex = accObjNode.objItem.Properties.IndexOf(new AAOABObjectProperty("HINT_TEXT", string.Empty));
+                            // IndexOf depends on how AAOABObjectProperty compares equality.
+                            if (searchIndex >= 0)
                             {
-                                objSmartInfo.ExtraItemProperty.Add(new AAPropertyInfo(false, "Hint Text", mAAObjNode.objItem.Properties[searchIndex].Value));
+                                objSmartInfo.ExtraItemProperty.Add(new AAPropertyInfo(false, "Hint Text", accObjNode.objItem.Properties[searchIndex].Value));
                             }
                             else
                             {
-                                searchIndex = mAAObjNode.objItem.Properties.IndexOf(new AAOABObjectProperty("HINT_TOOLTIP_TEXT", string.Empty));
-                                if (searchIndex > 0)
+                                searchIndex = accObjNode.objItem.Properties.IndexOf(new AAOABObjectProperty("HINT_TOOLTIP_TEXT", string.Empty));
+                                if (searchIndex >= 0)
                                 {
-                                    objSmartInfo.ExtraItemProperty.Add(new AAPropertyInfo(false, "Hint ToolTip Text", mAAObjNode.objItem.Properties[searchIndex].Value));
+                                    objSmartInfo.ExtraItemProperty.Add(new AAPropertyInfo(false, "Hint ToolTip Text", accObjNode.objItem.Properties[searchIndex].Value));
                                 }
                             }
                         }

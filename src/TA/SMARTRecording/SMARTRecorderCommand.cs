@@ -44,7 +44,12 @@ namespace TA.SMARTRecording
 		{
 			try
 			{
-				LoadCommandParameters();
+				// A parameter that fails to load (such as a source or play mode of no known name)
+				// stops the step.
+				if (!LoadCommandParameters())
+				{
+					return "The step's parameters could not be read.";
+				}
 				return string.Empty;
 			}
 			catch (Exception ex)
