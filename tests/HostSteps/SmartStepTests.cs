@@ -6,6 +6,7 @@ using Automation.ObjectAccessibility;
 using Automation.ObjectModel;
 using Payload.Core;
 using PlayerCommands;
+using TA.Player.PlayerUtilities;
 using TA.SMARTRecording;
 using Xunit;
 
@@ -73,6 +74,18 @@ namespace TA.Player.Tests.HostSteps
             typeof(SmartRecorderPlayCommand).GetField("secondActionValue", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(smart, values[1]);
             bool valid = (bool)Call("ValidateActionParameters");
             return new[] { (string)values[0], (string)values[1], valid ? "valid" : (string)Field("errorMessage") };
+        }
+
+        /// <summary>
+        /// Adds a string variable to the step's task: of text value, or read from a CSV file.
+        /// </summary>
+        private void AddVariable(string name, string option, string value)
+        {
+            smart.CmdTask.GlobalVars.Add(new PlayVariable
+            {
+                VariableName = name, VariableType = Constants.StringVarTypeValue, IsValueType = option == Constants.TextValue,
+                VarString = new StringVariable { VariableOption = option, VariableValue = value, FileName = value, ColumnName = "City" }
+            });
         }
 
         private static string Hidden(params int[] ids)
@@ -149,6 +162,21 @@ namespace TA.Player.Tests.HostSteps
 
             recorded.PropertyName = "Colour";
             Assert.Equal("Colour", Prepare()[0]);
+        }
+
+        [Fact]
+        public void AValueThatFailsToResolveEndsTheStepWithItsErrorThoughALaterOneResolves()
+        {
+            Record(AAOABObjectAction.SelectCell, AAOABObjectType.Table);
+            AddVariable("City", Constants.ExcelCSVValue, PathOf("missing.csv"));
+            recorded.TextValue = "$City$";
+            recorded.Row = "2";
+            recorded.Column = "3";
+            recorded.Wait = "0";
+
+            string error = (string)Call("PlayObject", recorded.ConvertSMARTInfoToAAobject(recorded.AASmartObject.SmartObject));
+
+            Assert.StartsWith("Could not find file", error);
         }
 
         [Theory]
