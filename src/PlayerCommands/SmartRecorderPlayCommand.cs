@@ -1435,17 +1435,16 @@ namespace PlayerCommands
                     try
                     {
                         // The property name is passed in its enum form when it maps to one.
-                        // Otherwise the name is passed exactly as entered, without variable
-                        // resolution.
+                        // Otherwise the resolved name is passed as it is.
                         str1 = Convert.ToString(StringEnum.GetEnumByStringvalue(pName, typeof(AAOABObjectPropertyName)));
                         if (string.IsNullOrEmpty(str1))
                         {
-                            str1 = playCommand.PropertyName;
+                            str1 = pName;
                         }
                     }
                     catch
                     {
-                        str1 = playCommand.PropertyName;
+                        str1 = pName;
                     }
                     break;
                 case AAOABObjectAction.SelectDate:

@@ -162,6 +162,10 @@ namespace TA.Player.Tests.HostSteps
 
             recorded.PropertyName = "Colour";
             Assert.Equal("Colour", Prepare()[0]);
+
+            AddVariable("Prop", Constants.TextValue, "Colour");
+            recorded.PropertyName = "$Prop$";
+            Assert.Equal("Colour", Prepare()[0]);
         }
 
         [Fact]
