@@ -57,9 +57,9 @@ namespace XmlSerialization
 				// The serializer is built for sourceType, so sourceObject must be assignable to
 				// that type.
 				System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(sourceType);
-				// The writer encodes into the memory stream as UTF-8, and the XML declaration it
-				// writes names UTF-8.
-				System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, System.Text.Encoding.UTF8);
+				// The writer encodes into the memory stream as UTF-8 with no byte order mark, which
+				// the returned string would keep, and the XML declaration it writes names UTF-8.
+				System.Xml.XmlTextWriter writer = new System.Xml.XmlTextWriter(stream, new System.Text.UTF8Encoding(false));
 
 				serializer.Serialize(writer, sourceObject);
 				// BaseStream is the stream passed to the writer, so the serialized bytes are read

@@ -53,6 +53,14 @@ namespace TA.Player.Tests.Common
         }
 
         [Fact]
+        public void Utf8XmlReadsBackAsText()
+        {
+            string xml = XmlHelper.SerializeToUtf8Xml(new Sample { Name = "ä task" }, typeof(Sample));
+
+            Assert.Equal("ä task", ((Sample)XmlHelper.DeserializeFromXmlText(xml, typeof(Sample))).Name);
+        }
+
+        [Fact]
         public void EnumMembersGiveTheirDescriptionAndStringValue()
         {
             Assert.Equal("Cannot open a.tsk", EnumDescriptionAttribute.GetDescription(Described.Open, "a.tsk"));
