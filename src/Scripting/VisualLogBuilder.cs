@@ -144,8 +144,10 @@ namespace Scripting
                                 eImage.Save(ms, ImageFormat.Jpeg);
 
                                 // Re-encoding into a new Bitmap detaches the image from the file,
-                                // which the using block unlocks before the folder is deleted.
-                                var newBMP = new Bitmap(ms);
+                                // which the using block unlocks before the folder is deleted. The
+                                // Bitmap reads from a stream of its own, open as long as it lives,
+                                // since ms is disposed before the log is saved.
+                                var newBMP = new Bitmap(new MemoryStream(ms.ToArray()));
                                 var newVLog = new VisualLog(eVisualLogFile) { VisualImage = newBMP, LineNumber = eLineNumber };
 
                                 eVisualLogFile.Logs.Add(newVLog);
