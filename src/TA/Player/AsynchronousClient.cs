@@ -41,6 +41,7 @@ namespace TA.Player
 		catch
 		{
             //Method will return false, if SAAA is not available.
+            tcpClient.Close();
             tcpClient = null;
             GC.Collect();
             Thread.Sleep(100);
@@ -88,6 +89,7 @@ namespace TA.Player
 					// time can overrun it.
 					if ((then - now) >= 30000)
 					{
+						sender.Close();
 						return;
 					}
 				}
@@ -181,7 +183,7 @@ namespace TA.Player
 			else
 			{
 				// All the data has arrived; put it in response.
-				if (state.TextBuilder.Length > 1)
+				if (state.TextBuilder.Length > 0)
 				{
 					response = state.TextBuilder.ToString();
 				}
