@@ -22,7 +22,7 @@ namespace TA.Player
             try
             {
                 string[] row = s.GetNextRow(delimiter);
-                if (row == null) return null;
+                if (row == null) { stream.Close(); return null; }
 
                 if (headers)
                 {
