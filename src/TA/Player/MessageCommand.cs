@@ -234,7 +234,7 @@ namespace TA.Player
             using (rtxtMessageContents.CreateGraphics())
             {
                 SizeF textBoxSize = TextRenderer.MeasureText(rtxtMessageContents.Text,
-                        new Font(rtxtMessageContents.Font.FontFamily, rtxtMessageContents.Font.Size));
+                        rtxtMessageContents.Font);
 
                 rtxtMessageContents.Width = (int)Math.Round(textBoxSize.Width) + SystemInformation.VerticalScrollBarWidth;
 
@@ -304,7 +304,7 @@ namespace TA.Player
                 using (Graphics g = rtxtMessageContents.CreateGraphics())
                 {
                     SizeF textBoxSize = TextRenderer.MeasureText(rtxtMessageContents.Text,
-                        new Font(rtxtMessageContents.Font.FontFamily, rtxtMessageContents.Font.Size));
+                        rtxtMessageContents.Font);
 
                     int noOfLines = (int)(textBoxSize.Height / (rtxtMessageContents.Width -
                         SystemInformation.VerticalScrollBarWidth)) + 1;
