@@ -36,6 +36,10 @@ namespace TA.Player
 
         private bool bRandom;
 
+        // One generator for every call: generators made in quick succession share a time seed
+        // and give the same index.
+        private static readonly Random rand = new Random();
+
         /// <summary>
         /// getter and setter for Random
         /// </summary>
@@ -105,6 +109,7 @@ namespace TA.Player
                 }
                 catch (Exception)
                 {
+                    varList = null;
                 }
                 finally
                 {
@@ -130,7 +135,6 @@ namespace TA.Player
         /// <returns>Returns an integer</returns>
         public int GetRandomIndex()
         {
-            Random rand = new Random();
             if (VariableValue == null)
             {
                 return 0;
