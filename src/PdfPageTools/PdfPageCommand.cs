@@ -1880,7 +1880,7 @@ namespace PdfPageTools
             {
                 // The stream stays open after loading because the wrapper reads from it while
                 // exporting. CloseFile releases it.
-                fileStream = new FileStream(PDFPath2(), FileMode.Open);
+                fileStream = new FileStream(PDFPath2(), FileMode.Open, FileAccess.Read);
                 m_pdfWrapper.LoadPDF(fileStream);
                 m_totPageCount = m_pdfWrapper.PageCount;
             }

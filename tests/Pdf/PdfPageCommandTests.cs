@@ -76,6 +76,23 @@ namespace TA.Player.Tests.Pdf
         }
 
         [Fact]
+        public void ExportTextReadsAPdfThatMayNotBeWritten()
+        {
+            string input = MakePdf("in.pdf", "shared");
+            string output = Path.Combine(dir, "out.txt");
+            Command step = Step("247306", input, "247326", "", "247354", "",
+                "247384", output, "247404", "1", "247434", "1", "247460", "", "247474", "true");
+
+            // Held open by a reader that lets others only read it, as a viewer may (a read-only
+            // file would not do here: the tests run as root, who may write it all the same).
+            using (File.Open(input, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.Equal(string.Empty, Run("exportpdf", step));
+            }
+            Assert.Contains("shared", File.ReadAllText(output));
+        }
+
+        [Fact]
         public void ImageExportRendersThePageAt200DpiInTheAskedFormatAndColours()
         {
             Command step = Step("247750", MakePdf("in.pdf", "one", "two"), "247770", "", "247798", "",
