@@ -608,9 +608,11 @@ namespace PdfPageTools
                             img = converter.RenderPage(d0816Lib, page, 200);
                             if (!Savefile(img, imagePath, HorizontalDpi(), VerticalDpi(), changecoloroption()))
                             {
+                                img.Dispose();
                                 progress.Close();
                                 return PayloadLoader.LoadConfigString(248108) + imagePath + PayloadLoader.LoadConfigString(248152);
                             }
+                            img.Dispose();
                         }
                     }
                     progress.Close();
@@ -659,9 +661,11 @@ namespace PdfPageTools
                             img = converter.RenderPage(d0816Lib, page, 200);
                             if (!Savefile(img, imagePath, HorizontalDpi(), VerticalDpi(), changecoloroption()))
                             {
+                                img.Dispose();
                                 progress.Close();
                                 return PayloadLoader.LoadConfigString(248264) + imagePath + PayloadLoader.LoadConfigString(248308);
                             }
+                            img.Dispose();
                         }
                     }
                     progress.Close();
@@ -846,6 +850,7 @@ namespace PdfPageTools
                     {
                         imgToManage1 = converter.ConvertTo24bppOptimized(READYTOSAVEIMAGE);
                         READYTOSAVEIMAGE = (Bitmap)imgToManage1.Clone();
+                        imgToManage1.Dispose();
                     }
                 }
 
@@ -900,6 +905,15 @@ namespace PdfPageTools
                     }
                 }
 
+                // The copies made here are released. The rendered page belongs to the caller.
+                if (READYTOSAVEIMAGE != imgToManage)
+                {
+                    READYTOSAVEIMAGE.Dispose();
+                }
+                if (imgToManage != img)
+                {
+                    imgToManage.Dispose();
+                }
                 bresult = true;
             }
             catch (Exception ex)

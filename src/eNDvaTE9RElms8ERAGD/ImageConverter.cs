@@ -77,6 +77,7 @@ namespace eNDvaTE9RElms8ERAGD
             EncoderParameters parameters = new EncoderParameters(1);
             parameters.Param[0] = new EncoderParameter(Encoder.Compression, (long)compression);
             blackWhite.Save(path, Codec(ImageFormat.Tiff), parameters);
+            blackWhite.Dispose();
         }
 
         public void JpegSave(string path, Bitmap image, int quality)
