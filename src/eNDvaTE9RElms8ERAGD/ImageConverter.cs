@@ -47,9 +47,15 @@ namespace eNDvaTE9RElms8ERAGD
             return Quantize(image, PixelFormat.Format8bppIndexed);
         }
 
+        /// <summary>
+        /// A 24-bit copy at the image's resolution (a new Mono bitmap has none, which GDI+ refuses to
+        /// copy onto another).
+        /// </summary>
         public Bitmap ConvertTo24bppOptimized(Bitmap image)
         {
-            return (Bitmap)Extend.ChangePixelFormat(image, PixelFormat.Format24bppRgb, null);
+            Bitmap result = (Bitmap)Extend.ChangePixelFormat(image, PixelFormat.Format24bppRgb, null);
+            result.SetResolution(image.HorizontalResolution, image.VerticalResolution);
+            return result;
         }
 
         /// <summary>

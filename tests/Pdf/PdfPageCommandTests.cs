@@ -111,6 +111,21 @@ namespace TA.Player.Tests.Pdf
         }
 
         [Fact]
+        public void ImageExportWithTheColourOptionSavesATiff()
+        {
+            Command step = Step("247750", MakePdf("in.pdf", "one"), "247770", "", "247798", "",
+                "247828", dir, "247852", "pg", "247874", "TIFF", "247896", "90", "247922", "150",
+                "247948", "150", "247974", "0", "247988", "2", "248014", "LZW", "248034", "0",
+                "248060", "1", "248074", "true");
+
+            Assert.Equal(string.Empty, Run("PDFImageExtract", step));
+            using (Bitmap image = new Bitmap(Path.Combine(dir, "pg248252248360tiff")))
+            {
+                Assert.Equal(ImageFormat.Tiff.Guid, image.RawFormat.Guid);
+            }
+        }
+
+        [Fact]
         public void GetFieldReadsAFormFieldAndTheTextInAnArea()
         {
             string path = MakePdf("form.pdf", "Total 42", "Name:");
