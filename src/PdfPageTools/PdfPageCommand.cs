@@ -366,11 +366,13 @@ namespace PdfPageTools
             catch (ConcreteTaskExecutorCustomException ex)
             {
                 sERROR = ex.Message;
+                CloseFile();
             }
             catch (Exception ex)
             {
                 Log.Write(Log.Modules.EventManager, Log.LogTypes.Error, PayloadLoader.LoadConfigString(247266), string.Empty, ex);
                 sERROR = ex.Message;
+                CloseFile();
             }
 
             return sERROR;
@@ -457,6 +459,7 @@ namespace PdfPageTools
             catch (Exception ex)
             {
                 Log.Write(Log.Modules.EventManager, Log.LogTypes.Error, PayloadLoader.LoadConfigString(247518), string.Empty, ex);
+                return ex.Message;
             }
 
             // When overwriting is off and the output exists, this returns without writing, and the
@@ -499,7 +502,13 @@ namespace PdfPageTools
                 {
                     m_pdfWrapper.ExportText(sTempFilePath, page, page, PreserveFormatting(), !PreserveFormatting());
                     if (File.Exists(sTempFilePath) == false)
+                    {
+                        if (writer != null)
+                        {
+                            writer.Close();
+                        }
                         return PayloadLoader.LoadConfigString(247706);
+                    }
 
                     // The output is created on the first exported page only, so a range that fails
                     // validation or export leaves no empty file behind.
