@@ -1162,9 +1162,8 @@ namespace PdfPageTools
                             return PayloadLoader.LoadConfigString(249086) + PageRange() + PayloadLoader.LoadConfigString(249128);
                         }
                         string extension = Path.GetExtension(SplitFileName());
-                        // The suffix is inserted before the extension. Replace changes every
-                        // occurrence of the extension text in the path.
-                        SplitFileName(SplitFileName().Replace(extension, PayloadLoader.LoadConfigString(249134) + extension));
+                        // The suffix is inserted before the extension at the end of the path.
+                        SplitFileName(SplitFileName().Substring(0, SplitFileName().Length - extension.Length) + PayloadLoader.LoadConfigString(249134) + extension);
                         if (File.Exists(SplitFileName()))
                         {
                             string sDelete = OpenTempFileToCreateFile(SplitFileName());
@@ -1353,7 +1352,7 @@ namespace PdfPageTools
                     {
                         endPage = page;
                         bisFileCreated = false;
-                        newfilename = osglFilePath.Replace(ext, PayloadLoader.LoadConfigString(249682) + fileIndex + ext);
+                        newfilename = osglFilePath.Substring(0, osglFilePath.Length - ext.Length) + PayloadLoader.LoadConfigString(249682) + fileIndex + ext;
                         if (!Overwrite() && File.Exists(newfilename))
                         {
                             bisFileCreated = true;
