@@ -1917,9 +1917,9 @@ namespace PdfPageTools
         /// <summary>
         /// Loads PDFPath2() into the QuickPDF library. The owner password is tried first, then the
         /// user password, then none. errorStatus receives the value from LoadFromFile: zero means
-        /// the load failed, and any other value is the loaded document's ID. Callers use it as an
-        /// ID (see ReadDocumentInformation). errorStatus stays 0 when the file does not exist, so
-        /// callers must test it and not the returned string.
+        /// the load failed and 1 that it succeeded; the loaded document's ID is SelectedDocument()
+        /// (ReadDocumentInformation passes the status as an ID). errorStatus stays 0 when the file
+        /// does not exist, so callers must test it and not the returned string.
         /// </summary>
         private string LoadPdfDocument(out int errorStatus)
         {
@@ -2104,16 +2104,16 @@ namespace PdfPageTools
                 {
                     return PayloadLoader.LoadConfigString(252294);
                 }
-                // The nonzero load status is the document ID, so it can be selected and later
-                // removed directly.
+                // The nonzero load status (1) names no document of its own, so this selects
+                // nothing and the loaded document stays selected.
                 d0816Lib.SelectDocument(errorStatus);
                 // Three document-information entries are published as system variables.
                 // ClearDocumentInformation empties them after the command.
                 CmdTask.GlobalSysVars.SetSystemVariable(PayloadLoader.LoadConfigString(252338), d0816Lib.GetInformation(2));
                 CmdTask.GlobalSysVars.SetSystemVariable(PayloadLoader.LoadConfigString(252358), d0816Lib.GetInformation(1));
                 CmdTask.GlobalSysVars.SetSystemVariable(PayloadLoader.LoadConfigString(252380), d0816Lib.GetInformation(3));
-                // The probe document is removed so that its page count and selection do not leak
-                // into the command that follows.
+                // Nor does this remove the loaded document: PDFImageExtract renders it after this
+                // call without loading it again.
                 d0816Lib.RemoveDocument(errorStatus);
             }
             catch (Exception ex)
